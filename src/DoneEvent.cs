@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Events are grouped by tens, and related events run consecutively from their group base, e.g.
+/// home steps 30 to 33. unlocked sits at 5, below every group.
+/// </summary>
+public enum DoneEvent {
+	none = 0,
+	unlocked = 5,
+	walked = 10,
+	jumped = 20,
+	home_left_bedroom = 30,
+	home_reached_level0 = 31,
+	home_left_level0 = 32,
+	home_reached_bed = 33,
+	zoomed_out = 40,
+	zoomed_in_far = 41,
+	zoomed_in_normal = 42,
+	used_main_console = 50,
+	used_magnet = 55,
+	read_work = 60,
+	opened_email = 65,
+	opened_cargolist = 66,
+	got_nailgun = 70,
+	got_hailgun = 71,
+	got_snack = 72,
+	got_item = 73,
+	shot_crate_with_nailgun = 80,
+	shot_ceiling = 81,
+	struck_crate = 82,
+	shot_crate_with_hailgun = 83,
+	shot_mine = 84,
+	reloaded = 90,
+	weapon_switched = 91,
+	drilled_wall = 100,
+	entered_home = 120,
+	entered_space = 121,
+	entered_container1 = 122,
+	entered_container2 = 123,
+	entered_container3 = 124,
+	destroyed_spawners = 130,
+	killed_enemies = 140,
+	stored_cargo = 150,
+	container1_reached_wall = 160,
+	container1_reached_cabinet = 161,
+	container2_reached_back = 170,
+	container3_docked = 180,
+	container3_reached_enemies = 181,
+	took_damage = 190,
+	/// <summary>
+	/// Ready events for the unravel steps share the 200 group.
+	/// </summary>
+	unravel_container1_ready = 200,
+	unravel_container3_ready = 201,
+	sector_unlocked = 210,
+	sector_traveled = 211,
+	home_unlocked = 212,
+	triggered_mine = 220,
+	triggered_all_mines = 221,
+	passwave_spawned = 230,
+	got_pass = 231,
+	committed_pass = 232,
+	lost_pass = 233,
+	committed_12_cargo = 240,
+	fuckyou = 250
+}

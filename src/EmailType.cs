@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Values mostly run consecutively, but 5 and 30 are skipped. Postcards start at 50, moosehat is 60
+/// and gift 100.
+/// </summary>
+public enum EmailType {
+	none = 0,
+	recruit_welcome = 1,
+	wife_goodluck = 2,
+	highscores_top1_gone = 3,
+	highscores_top10_gone = 4,
+	secretary_gamification = 6,
+	recruit_sectors = 7,
+	promotion_2 = 8,
+	wife_firstdays = 9,
+	secretary_ranks = 10,
+	promotion_3 = 11,
+	wife_roofleaks = 12,
+	promotion_4 = 13,
+	promotion_5 = 14,
+	wife_promotion = 15,
+	secretary_ranksupdated = 16,
+	promotion_6 = 17,
+	wife_weird = 18,
+	promotion_7 = 19,
+	wife_blupplebee = 20,
+	wife_momcrying = 21,
+	promotion_8 = 22,
+	wife_work = 23,
+	engineer_promotionsystembroken = 24,
+	wife_son_ill = 25,
+	wife_son_better = 26,
+	wife_sorry = 27,
+	wife_school = 28,
+	wife_comehome = 29,
+	free_txt = 31,
+	supply_scanners = 32,
+	first_pass = 33,
+	spam1 = 34,
+	abandoned1 = 35,
+	abandoned2 = 36,
+	abandoned3 = 37,
+	postcard_re_wife = 50,
+	postcard_re_son = 51,
+	postcard_re_bud = 52,
+	postcard_re_secretary = 53,
+	moosehat = 60,
+	gift = 100
+}
