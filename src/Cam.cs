@@ -403,7 +403,7 @@ public class Cam : MonoBehaviour {
 			// Aim tilt applies only in game, with a target and a non-keyboard aim type. Otherwise
 			// tilt decays 5% per frame, so the decay depends on frame rate. On the large main menu
 			// the tilt is left as it is.
-			if (this.target && Global.mainState == MainState.game && Controls.aimType != Controls.AimType.cursor_keys) {
+			if (this.target && Global.mainState == MainState.game && Controls.aimType != AimType.cursor_keys) {
 				// set by controls
 				tilt = this.aimTilt;
 			} else {

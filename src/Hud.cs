@@ -570,7 +570,7 @@ public class Hud : MonoBehaviour
             ammoStr = clip + "/" + ber;
         else
             ammoStr = (clip + ber).ToString();
-        if (gun.ammoType == AmmoType.unlimited)
+        if (gun.ammoType == AmmoType.infinite)
             ammoStr = "-";
 
         ShowLabel(x + ammo_dx, y, 1, 1, ammoStr, styleMessageLeft, c);

@@ -60,8 +60,8 @@ public class MagnetLever : MonoBehaviour {
     
     public void Update() {
         MagnetState newState = state;
-        // Milestone mode only: disabled states advance as containers dock and leave.
-        if(Global.gameMode == GameMode.milestone) switch(state) {
+        // Arcade mode only: disabled states advance as containers dock and leave.
+        if(Global.gameMode == GameMode.arcade) switch(state) {
 	    case MagnetState.on:
             // Once every arcade container is docked, the pull effect and audio stop while the
             // state stays on.
@@ -152,7 +152,7 @@ public class MagnetLever : MonoBehaviour {
     void StartEffect(ref GameObject fx_cur, GameObject fx) {
         if(fx_cur == null) {
             Container container = containerObject.container;
-            fx_cur = Utils.Effect(fx, container.transform.position + container.GetBounds().center, -1.0f);
+            fx_cur = Utils.Effect(fx, container.transform.position + (Vector3)container.GetBounds().center, -1.0f);
         }
     }
     /// <summary>

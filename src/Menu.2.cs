@@ -129,6 +129,167 @@ public partial class Menu : MonoBehaviour
             LayoutLabel(Global.onlineMessage2, size, style);
         }
     }
+
+    static readonly float[] fontSizes = { 0.033f, 0.025f, 0.05f };
+
+    public static float RelX(float x)
+    {
+        return x * Screen.width;
+    }
+
+    public static float RelY(float y)
+    {
+        return y * Screen.height;
+    }
+
+    /// <summary>
+    /// x, y, width and height are fractions of the screen.
+    /// </summary>
+    public static Rect RelRect(float x, float y, float w, float h)
+    {
+        return new Rect(RelX(x), RelY(y), RelX(w), RelY(h));
+    }
+
+    /// <summary>
+    /// Builds the label and button styles of each size and UIStyle, and the large window, again
+    /// whenever the screen height changes. OnGUI calls it before drawing.
+    /// </summary>
+    void UpdateLayout()
+    {
+        if (stylesHeight == Screen.height && labelStyles != null)
+        {
+            return;
+        }
+        stylesHeight = Screen.height;
+        int n = (int)UIStyle.max;
+        labelStyles = new GUIStyle[(int)UISize.max * n];
+        buttonStyles = new GUIStyle[(int)UISize.max * n];
+        for (int i = 0; i < labelStyles.Length; i++)
+        {
+            int fontSize = Mathf.RoundToInt(fontSizes[i / n] * Screen.height);
+            labelStyles[i] = new GUIStyle(styleLabel);
+            buttonStyles[i] = new GUIStyle(styleButton);
+            labelStyles[i].fontSize = buttonStyles[i].fontSize = fontSize;
+            labelStyles[i].normal.textColor = buttonStyles[i].normal.textColor = styleColors[i % n];
+        }
+        styleTextFieldMedium.fontSize = Mathf.RoundToInt(fontSizes[(int)UISize.medium] * Screen.height);
+        styleTextFieldSmall.fontSize = styleCargo.fontSize = Mathf.RoundToInt(fontSizes[(int)UISize.small] * Screen.height);
+        windowRectLargeMenu = RelRect(0.1f, 0.08f, 0.8f, 0.84f);
+        cargoCol1Width = cargoFieldWidth + RelX(0.05f);
+    }
+
+    void LayoutLabel(string text, UISize size)
+    {
+        LayoutLabel(text, null, size, UIStyle.normal);
+    }
+
+    void LayoutLabel(string text, UISize size, UIStyle style, params GUILayoutOption[] options)
+    {
+        LayoutLabel(text, null, size, style, options);
+    }
+
+    void LayoutLabel(string text, string tooltip, UISize size)
+    {
+        LayoutLabel(text, tooltip, size, UIStyle.normal);
+    }
+
+    void LayoutLabel(string text, string tooltip, UISize size, UIStyle style, params GUILayoutOption[] options)
+    {
+        UpdateLayout();
+        if (shadowPass > 0)
+        {
+            GUI.color = Color.black;
+        }
+        GUILayout.Label(text, labelStyles[(int)size * (int)UIStyle.max + (int)style], options);
+        GUI.color = Color.white;
+        if (shadowPass == 0)
+        {
+            CheckTooltip(tooltip);
+        }
+    }
+
+    bool LayoutButton(string text, UISize size)
+    {
+        return LayoutButton(text, null, size, UIStyle.normal);
+    }
+
+    bool LayoutButton(string text, UISize size, UIStyle style)
+    {
+        return LayoutButton(text, null, size, style);
+    }
+
+    bool LayoutButton(string text, string tooltip, UISize size)
+    {
+        return LayoutButton(text, tooltip, size, UIStyle.normal);
+    }
+
+    /// <summary>
+    /// Like LayoutImageButton, the shadow pass draws a black copy and never reports a press.
+    /// </summary>
+    bool LayoutButton(string text, string tooltip, UISize size, UIStyle style)
+    {
+        UpdateLayout();
+        GUIStyle st = buttonStyles[(int)size * (int)UIStyle.max + (int)style];
+        if (shadowPass > 0)
+        {
+            GUI.color = Color.black;
+            GUILayout.Button(text, st);
+            GUI.color = Color.white;
+            return false;
+        }
+
+        bool pressed = GUILayout.Button(text, st);
+        CheckTooltip(tooltip);
+        CheckButtonSounds(text, pressed);
+        return pressed;
+    }
+
+    /// <summary>
+    /// Shows the tooltip while the mouse is over the last layout control. Rects are only real in
+    /// the repaint event.
+    /// </summary>
+    void CheckTooltip(string tooltip)
+    {
+        if (!string.IsNullOrEmpty(tooltip) && Event.current.type == EventType.Repaint && GUILayoutUtility.GetLastRect().Contains(Event.current.mousePosition))
+        {
+            tooltipOverride = tooltip;
+        }
+    }
+
+    void CheckButtonSounds(bool clicked)
+    {
+        if (clicked)
+        {
+            MenuSound(MenuSoundType.clicked);
+        }
+    }
+
+    void CheckButtonSounds(string id, bool clicked)
+    {
+        CheckButtonSounds(id, Event.current.type == EventType.Repaint ? GUILayoutUtility.GetLastRect() : new Rect(), clicked);
+    }
+
+    /// <summary>
+    /// The hover sound plays once when the mouse enters control id; leaving it lets it play again.
+    /// </summary>
+    void CheckButtonSounds(string id, Rect r, bool clicked)
+    {
+        CheckButtonSounds(clicked);
+        if (Event.current.type != EventType.Repaint)
+        {
+            return;
+        }
+        bool over = r.Contains(Event.current.mousePosition);
+        if (over && id != lastHover)
+        {
+            lastHover = id;
+            MenuSound(MenuSoundType.over);
+        }
+        else if (!over && id == lastHover)
+        {
+            lastHover = string.Empty;
+        }
+    }
     #endregion
 
     #region Misc Functions

@@ -3,6 +3,64 @@ using UnityEngine;
 
 public partial class Menu : MonoBehaviour
 {
+	public static bool travelHyperdrive;
+
+	public MenuState state;
+	public AudioSource drone;
+	public SFX sfxBuy, sfxButtonClick, sfxButtonOver;
+	public Texture texBarEmpty, texBarFull, texCargoHighlight, textCargoScanner;
+	public GUIStyle styleLabel = new GUIStyle (), styleButton = new GUIStyle (), styleCargo = new GUIStyle ();
+	public GUIStyle styleTextFieldMedium = new GUIStyle (), styleTextFieldSmall = new GUIStyle ();
+	/// <summary>
+	/// Text colour of each UIStyle, in its order: normal, error, header, highlight, disabled, back.
+	/// </summary>
+	public Color[] styleColors = {
+		Color.white, new Color (1f, 0.35f, 0.3f), new Color (1f, 0.8f, 0.4f),
+		new Color (0.45f, 1f, 0.45f), new Color (0.5f, 0.5f, 0.5f), new Color (0.75f, 0.9f, 1f)
+	};
+
+	// Layout
+	public Rect windowRectLargeMenu;
+	public Vector2 scrollPos;
+	public float cargoCol1Width, cargoScreenLeft = 0.12f, cargoScreenTop = 0.3f;
+	public int cargoListHeight = 9;
+	public int shadowPass;
+	public int controlActive = -1, controlIndex;
+	public string tooltipOverride = string.Empty;
+	public MenuSoundType currentSound;
+	string lastHover = string.Empty;
+	GUIStyle[] labelStyles, buttonStyles;
+	int stylesHeight = -1;
+
+	// Progress screen
+	public MenuState resultProgressFrom;
+	public int paNCollected, paRankPrev = -1, paScannersAvailable;
+	public bool paNewCargoHighlight, paNewScannersHighlight;
+	public List<CargoSet> paNewSets = new List<CargoSet> ();
+	public List<int> paCargoHighlights = new List<int> ();
+	public List<ObjectIntPair> paCargoList = new List<ObjectIntPair> ();
+	public List<Collectible> paScanners = new List<Collectible> ();
+	public bool paCanClickCargo;
+	public int paCargoMessageNr = -1;
+	public string paCargoMessage = string.Empty;
+	public bool progressAnimDone;
+
+	// Shop
+	public bool showShop;
+	public int payPossible, shopTotalCost, shopService, shopDelivery, paid;
+	public List<ObjectIntPair> shopCargoList = new List<ObjectIntPair> ();
+	public int selectedCargo = -1;
+	public bool installScannerChosen;
+
+	// Drawings and postcards
+	public int drawingIndex, nDrawings;
+	public bool drawingNew;
+	public Texture2D[] drawings = new Texture2D[0];
+	public bool postcardEditing;
+	public int postcardsIndex = -1;
+	public Postcard postcard;
+	public List<Postcard> postcards = new List<Postcard> ();
+
 	//
 	// ENDMENUS
 	//
@@ -699,6 +757,131 @@ public partial class Menu : MonoBehaviour
 		GUILayout.EndHorizontal ();
 
 		GUILayout.EndVertical ();
+	}
+
+	void OnGUI ()
+	{
+		if (state == MenuState.none) {
+			return;
+		}
+		UpdateLayout ();
+		MenuState shown = state;
+		tooltipOverride = string.Empty;
+		Rect r = IsLargeMenu () ? windowRectLargeMenu : RelRect (0.3f, 0.25f, 0.4f, 0.5f);
+		// The shadow pass draws the same window offset and dark, then the visible pass on top.
+		for (shadowPass = 1; shadowPass >= 0; shadowPass--) {
+			GUILayout.Window (shadowPass, new Rect (r.x + shadowPass * 3, r.y + shadowPass * 3, r.width, r.height), WindowMenu, string.Empty, styleLabel);
+		}
+		if (tooltipOverride != string.Empty) {
+			GUI.Label (RelRect (0.1f, 0.93f, 0.8f, 0.05f), tooltipOverride, styleLabel);
+		}
+		if (state != shown) {
+			Music.UpdateMusic ();
+		}
+	}
+
+	void WindowMenu (int id)
+	{
+		switch (state) {
+		case MenuState.main:
+			LayoutOnlineMessage (UISize.small, UIStyle.normal);
+			if (LayoutButton (Text.Get ("MENUMAIN_START"), UISize.large)) {
+				Global.global0.StartGame ();
+			}
+			break;
+		case MenuState.result_newcargo:
+			WindowResultNewCargo ();
+			break;
+		case MenuState.result_progress:
+			WindowResultProgress ();
+			break;
+		case MenuState.shop:
+			WindowShop ();
+			break;
+		case MenuState.result_rewards:
+			WindowResultRewards ();
+			break;
+		case MenuState.drawings:
+			WindowDrawings ();
+			break;
+		default:
+			if (LayoutButton (Text.Get ("GENERIC_BACK"), UISize.medium)) {
+				Back ();
+			}
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Leads from the current screen to the one before or after it.
+	/// </summary>
+	public void Back ()
+	{
+		scrollPos = Vector2.zero;
+		switch (state) {
+		case MenuState.result_highscore:
+		case MenuState.result_newcargo:
+			GameResult result = Highscore.lastResult;
+			resultProgressFrom = state;
+			state = (state == MenuState.result_highscore && (result.newCargo.Count > 0 || result.passFound)) ? MenuState.result_newcargo : MenuState.result_progress;
+			break;
+		case MenuState.result_progress:
+			state = resultProgressFrom == MenuState.main ? MenuState.main : MenuState.result_rewards;
+			break;
+		case MenuState.shop:
+			state = MenuState.result_progress;
+			break;
+		case MenuState.result_rewards:
+			if (resultProgressFrom == MenuState.main) {
+				state = MenuState.result_progress;
+			} else {
+				state = MenuState.main;
+				Global.mainState = MainState.menu;
+				Music.UpdateMusic ();
+			}
+			break;
+		case MenuState.console_unlock_view:
+			state = MenuState.console_unlock_select;
+			break;
+		case MenuState.backMenu:
+		case MenuState.drawings:
+		case MenuState.postcard:
+			state = MenuState.none;
+			Global.mainState = MainState.game;
+			break;
+		case MenuState.main:
+		case MenuState.none:
+			break;
+		default:
+			if (state >= MenuState.console_cargo && state < MenuState.result_highscore) {
+				if (Console.currentConsole != null) {
+					Console.currentConsole.Close ();
+				}
+				state = MenuState.none;
+			} else {
+				state = Global.mainState == MainState.backmenu ? MenuState.backMenu : MenuState.main;
+			}
+			break;
+		}
+	}
+
+	int FindCollectible (List<ObjectIntPair> list, int nr)
+	{
+		for (int i = 0; i < list.Count; i++) {
+			Collectible c = list [i].ob as Collectible;
+			if (c != null && c.nr == nr) {
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// The screens drawn in windowRectLargeMenu.
+	/// </summary>
+	public bool IsLargeMenu ()
+	{
+		return state == MenuState.result_newcargo || state == MenuState.result_progress || state == MenuState.result_rewards || state == MenuState.shop;
 	}
 
 }

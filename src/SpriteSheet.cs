@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum SpritePlayType { looping, looping_random, clamp, once };
 
 /// <summary>
 /// Animates a grid sheet of _uvTieX columns by _uvTieY rows by moving the main texture offset.

@@ -152,7 +152,7 @@ public class Text
     {
         // En uses column 3, and every other language uses 4 plus its enum value, so value 2 maps
         // to 6. Columns from TextCol(Language.max) onward end the row.
-        return lang == Language.En ? 3 : 4 + (int)lang;
+        return lang == Language.en ? 3 : 4 + (int)lang;
     }
 
     static XmlNode FindNodeName(XmlNode node, string node_name)

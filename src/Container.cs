@@ -1,0 +1,219 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A ship of width x height tiles whose objects live under content. Keeps the list of all
+/// containers, its tile grid, its interactives, and repairs the start container over time.
+/// Local frame: tile (x, y) spans x..x+1 tileWidth and y..y+1 tileHeight from the origin.
+/// </summary>
+public class Container : MonoBehaviour {
+	public static List<Container> containers = new List<Container>();
+
+	public ContainerType type;
+	public int width, height;
+	public float tileWidth = 1f, tileHeight = 1f;
+	public float camAngleOffset;
+	[HideInInspector]
+	public float playerDist;
+	public float musicValue;
+	public bool isUnraveled;
+	public bool docked;
+	public bool explored;
+	public GameObject content;
+	public GameObject front;
+	public Transform fxFlyAway;
+	public Transform transformConsoleScreen;
+	public AudioSource audioHomeContainer;
+	public AudioSource audioMagnet;
+	public Creation creation = new Creation();
+	public Stack<Structure> toRepair = new Stack<Structure>();
+	public float repairDelay = 2f;
+	public Structure[,] tiles;
+	public List<Interactive> interactives = new List<Interactive>();
+	[HideInInspector]
+	public bool meshesCombined;
+	[HideInInspector]
+	public int nCombinedRenderers;
+
+	float nextRepairTime;
+	float combineTime;
+	bool combinePending;
+
+	void Awake() {
+		containers.Add(this);
+		if (content == null) {
+			Transform t = transform.Find("Content");
+			if (t == null) {
+				t = new GameObject("Content").transform;
+				t.parent = transform;
+				t.localPosition = Vector3.zero;
+				t.localRotation = Quaternion.identity;
+			}
+			content = t.gameObject;
+		}
+		if (front == null && transform.Find("Front") != null) front = transform.Find("Front").gameObject;
+		if (fxFlyAway == null) fxFlyAway = transform.Find("FxFlyAway");
+	}
+
+	void Start() {
+		if (tiles == null) tiles = new Structure[width, height];
+		foreach (Structure s in content.GetComponentsInChildren<Structure>()) {
+			if (s.container == this) SetTile(s);
+		}
+	}
+
+	void OnDestroy() {
+		containers.Remove(this);
+	}
+
+	void Update() {
+		if (Global.player != null) {
+			Vector3 d = Global.player.transform.position - (Vector3)GetBounds().center;
+			d.z = 0f;
+			playerDist = d.magnitude;
+			if (Global.player.containerObject != null && Global.player.containerObject.container == this) explored = true;
+		}
+		// Repairs start repairDelay after the first block is queued, one block per repairDelay.
+		if (toRepair.Count == 0) nextRepairTime = Time.time + repairDelay;
+		else if (Time.time >= nextRepairTime) {
+			nextRepairTime = Time.time + repairDelay;
+			Repair(toRepair.Pop());
+		}
+		if (combinePending && Time.time >= combineTime) {
+			combinePending = false;
+			nCombinedRenderers = content.GetComponentsInChildren<Renderer>().Length;
+			meshesCombined = true;
+		}
+	}
+
+	public static Container GetStartContainer() {
+		foreach (Container c in Live()) {
+			if (c.type == ContainerType.home) return c;
+		}
+		return null;
+	}
+
+	public static int GetNDockedContainers() {
+		int n = 0;
+		foreach (Container c in Live()) {
+			if (c.docked) n++;
+		}
+		return n;
+	}
+
+	public static List<Container> GetUnexploredContainers() {
+		List<Container> list = new List<Container>();
+		foreach (Container c in Live()) {
+			if (!c.explored) list.Add(c);
+		}
+		return list;
+	}
+
+	public Bounds2 GetLocalBounds() {
+		Bounds2 b = new Bounds2(Vector2.zero);
+		b.Encapsulate(new Vector2(width * tileWidth, height * tileHeight));
+		return b;
+	}
+
+	/// <summary>
+	/// The world box around the four rotated corners of the local bounds.
+	/// </summary>
+	public Bounds2 GetBounds() {
+		Bounds2 l = GetLocalBounds();
+		Bounds2 b = new Bounds2(transform.TransformPoint(l.min));
+		b.Encapsulate(transform.TransformPoint(l.max));
+		b.Encapsulate(transform.TransformPoint(new Vector3(l.min.x, l.max.y, 0f)));
+		b.Encapsulate(transform.TransformPoint(new Vector3(l.max.x, l.min.y, 0f)));
+		return b;
+	}
+
+	public void AddInteractive(Interactive io) {
+		if (io == null) return;
+		if (!interactives.Contains(io)) interactives.Add(io);
+		io.container = this;
+	}
+
+	public void RemoveInteractive(Interactive io) {
+		if (io == null) return;
+		interactives.Remove(io);
+		if (io.container == this) io.container = null;
+	}
+
+	public void StructureRemoved(TilePart part, int x, int y) {
+		if (InGrid(x, y) && tiles[x, y] != null && tiles[x, y].tilePart == part) tiles[x, y] = null;
+	}
+
+	/// <summary>
+	/// With immediately false the combine waits delay seconds; every call starts the wait anew.
+	/// Combining here only counts the content's renderers.
+	/// </summary>
+	public void CombineMeshes(bool immediately, float delay) {
+		meshesCombined = false;
+		combinePending = true;
+		combineTime = immediately ? Time.time : Time.time + delay;
+	}
+
+	public void PutBackFront() {
+		ShowFront(true);
+	}
+
+	public void RemoveFront() {
+		ShowFront(false);
+	}
+
+	public void EnableFxFlyAway() {
+		if (fxFlyAway == null) return;
+		foreach (ParticleEmitter pe in fxFlyAway.GetComponentsInChildren<ParticleEmitter>()) pe.emit = true;
+	}
+
+	public void SetMagnetAudio(bool on) {
+		if (audioMagnet == null) return;
+		if (!on) audioMagnet.Stop();
+		else if (!audioMagnet.isPlaying) {
+			audioMagnet.loop = true;
+			audioMagnet.volume = Global.optionsVolumeSound;
+			audioMagnet.Play();
+		}
+	}
+
+	void ShowFront(bool show) {
+		if (front == null) return;
+		foreach (Renderer r in front.GetComponentsInChildren<Renderer>()) r.enabled = show;
+	}
+
+	static List<Container> Live() {
+		containers.RemoveAll(c => c == null);
+		return containers;
+	}
+
+	bool InGrid(int x, int y) {
+		return tiles != null && x >= 0 && y >= 0 && x < tiles.GetLength(0) && y < tiles.GetLength(1);
+	}
+
+	void SetTile(Structure s) {
+		if (InGrid(s.x, s.y)) tiles[s.x, s.y] = s;
+	}
+
+	/// <summary>
+	/// A block that still exists is put back in its tile at full health; a destroyed one is
+	/// rebuilt from its base object when that still exists.
+	/// </summary>
+	void Repair(Structure s) {
+		Structure r = s;
+		if (s == null) {
+			if (ReferenceEquals(s, null) || s.baseOb == null) return;
+			GameObject go = Instantiate(s.baseOb, transform.TransformPoint(new Vector3(s.x * tileWidth, s.y * tileHeight, 0f)), transform.rotation) as GameObject;
+			go.transform.parent = content.transform;
+			r = go.GetComponentInChildren<Structure>();
+			if (r == null) return;
+		}
+		r.loosened = false;
+		r.Init(this, s.tilePart, s.baseOb, s.x, s.y);
+		SetTile(r);
+		Life life = r.GetComponent<Life>();
+		if (life != null) {
+			life.hp = life.maxHp;
+			r.OnRegen();
+		}
+	}
+}

@@ -1,0 +1,153 @@
+using UnityEngine;
+
+/// <summary>
+/// The start: sits on the start scene's object beside Menu, Hud and Music, and holds the game's
+/// shared state and the scene's references.
+/// </summary>
+public class Global : MonoBehaviour
+{
+	// Scene references (set by the scene)
+
+	public Shader shaderDissolve;
+	public Texture textureDissolve;
+	public Camera cameraMain;
+	public Cam camMain;
+	public Transform spaceTransform;
+	public Sky[] skiesScene;
+	public Platform platformScene = Platform.login;
+	public Language languageScene = Language.en;
+
+	// Shared state
+
+	public static Global global0;
+	public static Player player;
+	public static Hud hud;
+	public static Menu menu;
+	public static Music music;
+	public static Cam cam;
+	public static Camera camera;
+	public static Sky[] skies;
+	public static Transform space;
+	public static Interactive ioMagnetLever, ioNavigator;
+
+	public static MainState mainState;
+	public static GameMode gameMode;
+	public static Platform platform;
+	public static ArcadeState arcadeState;
+	public static float arcadeWait;
+	public static int arcadeNContainers;
+	public static float nextContainerTime;
+	public static string worldName = "";
+	public static int day;
+	public static int userId;
+	public static bool local = true;
+	public static bool cheat;
+	public static bool xmas;
+	public static bool logMusic;
+	public static bool hideHighscores;
+	public static bool wormholeActive;
+
+	public static int levelStart = 0, levelMenu = 0, levelGame = 0;
+
+	public static float optionsVolumeMusic = 1.0f, optionsVolumeSound = 1.0f;
+	public static bool optionsSilentSpace;
+	public static int optionsCrosshairInfo = 1;
+
+	public static string onlineMessage1 = "", onlineMessage2 = "", onlineMessageLink = "", onlineMessageUrl = "";
+
+	void Awake()
+	{
+		global0 = this;
+		camera = cameraMain;
+		cam = camMain;
+		skies = skiesScene;
+		space = spaceTransform;
+		platform = platformScene;
+		menu = GetComponent<Menu>();
+		hud = GetComponent<Hud>();
+		music = GetComponent<Music>();
+		player = null;
+		mainState = MainState.none;
+	}
+
+	void Start()
+	{
+		Text.Init(languageScene);
+		SoundManager.Init();
+		UpgradesMeta.Init();
+		music.Init();
+		if (platform == Platform.steam && !Steam.Init())
+		{
+			mainState = MainState.menu;
+			menu.state = MenuState.steam_failure;
+			return;
+		}
+		ShowMainMenu();
+	}
+
+	void Update()
+	{
+		Steam.Update();
+	}
+
+	void OnApplicationQuit()
+	{
+		Steam.Save();
+		Steam.Outit();
+	}
+
+	public void ShowMainMenu()
+	{
+		mainState = MainState.menu;
+		menu.state = MenuState.main;
+		Music.UpdateMusic();
+		cam.MainMenuEffect();
+	}
+
+	/// <summary>
+	/// The main menu's start button: the start animation runs, and its end sends StartGame.
+	/// </summary>
+	public void StartGame()
+	{
+		mainState = MainState.game_starting;
+		menu.state = MenuState.none;
+		Music.UpdateMusic();
+		transform.Find("MainMenuContainer").animation.Play("StartGame");
+	}
+
+	void AnimEvent_StartGame()
+	{
+		foreach (Container old in Container.containers.ToArray()) Destroy(old.gameObject);
+		if (player != null) Destroy(player.gameObject);
+
+		GameObject co = new GameObject("Container home");
+		Container c = co.AddComponent<Container>();
+		c.type = ContainerType.home;
+		c.width = 12;
+		c.height = 4;
+		c.tileWidth = c.tileHeight = 1.5f;
+		c.docked = true;
+		c.audioHomeContainer = co.AddComponent<AudioSource>();
+
+		GameObject po = new GameObject("Player");
+		po.transform.position = co.transform.TransformPoint(new Vector3(3f, 1f, 0f));
+		po.AddComponent<AudioSource>();
+		po.AddComponent<Life>();
+		po.AddComponent<Character>();
+		po.AddComponent<ContainerObject>().InitContainer(c);
+		player = po.AddComponent<Player>();
+		player.sfxBuy = menu.sfxBuy;
+
+		Upgrades.Init();
+		UpgradesMeta.GameStarted();
+		UpgradesMeta.AddToStartContainer(c);
+		Postcard.Init(player.postcardsReceived);
+		Postcard.AddToStartContainer(c);
+		Cargo.Init(Collectible.list.GetRange(0, 6));
+		hud.Init(player, player.life);
+		cam.Init(player.containerObject);
+		mainState = MainState.game;
+		Music.UpdateMusic();
+		Audio.SetEnv(c);
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Something the player can use. message is the HUD's context text, action the message the use
+/// key sends with the player. It registers with the container of its nearest ContainerObject.
+/// </summary>
+public class Interactive : MonoBehaviour {
+	public bool disabled;
+	public bool doomed;
+	public string message = string.Empty;
+	public string action = "OnInteractivate";
+	[HideInInspector]
+	public Container container;
+
+	void Start() {
+		for (Transform t = transform; t != null && container == null; t = t.parent) {
+			ContainerObject co = t.GetComponent<ContainerObject>();
+			if (co != null && co.container != null) co.container.AddInteractive(this);
+		}
+	}
+
+	void OnDestroy() {
+		if (container != null) container.RemoveInteractive(this);
+	}
+
+	public static void SetActive(Interactive io, bool active) {
+		if (io != null) io.disabled = !active;
+	}
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// Loads prefabs from Resources and spawns ResourceObjects (prefab "Objects/" + name) into a
+/// container's content.
+/// </summary>
+public static class Resource {
+	public static GameObject Load(string path) {
+		return Resources.Load(path) as GameObject;
+	}
+
+	/// <summary>
+	/// x and y count tiles from the container's origin, in its local frame.
+	/// </summary>
+	public static GameObject Spawn(Container c, float x, float y, ResourceObject ro, bool seeded) {
+		return Spawn(c, x, y, ro, seeded, false);
+	}
+
+	public static GameObject Spawn(Container c, float x, float y, ResourceObject ro, bool seeded, bool doomed) {
+		Vector3 pos = new Vector3(x, y, 0);
+		if (c != null) pos = c.transform.TransformPoint(new Vector3(x * c.tileWidth, y * c.tileHeight, 0));
+		return Spawn(c, pos, ro, seeded, doomed);
+	}
+
+	/// <summary>
+	/// pos is in world space. A *_random member becomes one concrete member, drawn seeded when
+	/// seeded is set. The flag (doomed) marks the spawned object's interactives to go after one use.
+	/// Returns null, with a warning, when the prefab is missing.
+	/// </summary>
+	public static GameObject Spawn(Container c, Vector3 pos, ResourceObject ro, bool seeded, bool doomed) {
+		ResourceObject r = Resolve(ro, seeded);
+		GameObject prefab = Load("Objects/" + r);
+		if (prefab == null && r != ro) prefab = Load("Objects/" + ro);
+		if (prefab == null) {
+			Debug.LogWarning("Resource.Spawn: no prefab 'Objects/" + r + "'");
+			return null;
+		}
+		GameObject go = Object.Instantiate(prefab, pos, c != null ? c.transform.rotation : Quaternion.identity) as GameObject;
+		go.name = r.ToString();
+		ContainerObject cob = go.GetComponent<ContainerObject>();
+		if (cob == null) cob = go.AddComponent<ContainerObject>();
+		cob.InitContainer(c);
+		foreach (Interactive io in go.GetComponentsInChildren<Interactive>()) {
+			if (c != null) c.AddInteractive(io);
+			if (doomed) io.doomed = true;
+		}
+		return go;
+	}
+
+	static ResourceObject Resolve(ResourceObject ro, bool seeded) {
+		ResourceObject[] choices = null;
+		switch (ro) {
+		case ResourceObject.weapon_random:
+			choices = new ResourceObject[] { ResourceObject.weapon_blaster, ResourceObject.weapon_nailgun, ResourceObject.weapon_sixshooter, ResourceObject.weapon_hailgun, ResourceObject.weapon_mines };
+			break;
+		case ResourceObject.ammo_random:
+			choices = new ResourceObject[] { ResourceObject.ammo_bullets, ResourceObject.ammo_nails, ResourceObject.ammo_shells, ResourceObject.ammo_mines };
+			break;
+		case ResourceObject.spawner_ammo_random:
+			choices = new ResourceObject[] { ResourceObject.spawner_bullets, ResourceObject.spawner_nails, ResourceObject.spawner_shells, ResourceObject.spawner_mines };
+			break;
+		}
+		return choices == null ? ro : choices[Rnd.Range(0, choices.Length, seeded)];
+	}
+}

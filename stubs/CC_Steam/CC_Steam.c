@@ -1,0 +1,83 @@
+/*
+ * Stand-in for the native Steam client library (libCC_Steam), with the entry points src/Steam.cs
+ * imports. No Steam client is involved: init succeeds, the user id and name come from the
+ * environment (STEAM_USER_ID, STEAM_USER_NAME), there are no friends, and achievements, stats and
+ * saves are written to stdout.
+ */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+
+static int inited = 0;
+
+/* 2 is the only result Steam.Init counts as success. */
+int Steam_Init(void)
+{
+	inited = 1;
+	return 2;
+}
+
+void Steam_Outit(void)
+{
+	inited = 0;
+}
+
+uint64_t Steam_GetUserID(void)
+{
+	const char *s = getenv("STEAM_USER_ID");
+	return (s && *s) ? strtoull(s, NULL, 10) : 1000;
+}
+
+const char *Steam_GetTicket(void)
+{
+	return "ticket";
+}
+
+const char *Steam_GetUserName(void)
+{
+	const char *s = getenv("STEAM_USER_NAME");
+	return s ? s : "player";
+}
+
+int Steam_GetNFriends(void)
+{
+	return 0;
+}
+
+uint64_t Steam_GetFriend(int i)
+{
+	(void)i;
+	return 0;
+}
+
+void Steam_SetAchievement(int achievement_nr)
+{
+	printf("steam: achievement %d\n", achievement_nr);
+	fflush(stdout);
+}
+
+void Steam_AddStat(int stat_nr, int inc)
+{
+	printf("steam: stat %d %+d\n", stat_nr, inc);
+	fflush(stdout);
+}
+
+/* Returns 1 while initialised, 0 otherwise. */
+int Steam_Update(void)
+{
+	return inited;
+}
+
+void Steam_Save(void)
+{
+	printf("steam: save\n");
+	fflush(stdout);
+}
+
+/* int, not C bool: the C# side marshals its bool return as a 4-byte BOOL. */
+int Steam_ClearStats(void)
+{
+	printf("steam: clear stats\n");
+	fflush(stdout);
+	return 1;
+}

@@ -1,0 +1,158 @@
+// Stand-in for the Unity engine: Resources.Load of blank placeholder assets from Data/Resources/.
+//
+// Resources.Load(path) looks for Data/Resources/<path><ext> and caches the result by path:
+//   .mat     a Material named after the file. Optional lines:  shader NAME  /  color R G B A  (floats 0..1)
+//   .prefab  a GameObject kept out of the scene (not updated, no Awake) for Instantiate to copy. One line per
+//            object:  PATH: Type, Type, ...   where PATH is "." for the root, or a slash path of child names
+//            ("Sticker", "Body/Head"; missing parents are made). Types are component class names looked up in
+//            every loaded assembly (game classes and engine ones such as MeshRenderer, BoxCollider, Rigidbody,
+//            AudioSource, Animation). A line  PATH: layer N  sets the layer. Blank lines and # comments are skipped.
+//   .png .jpg .tex         a blank 64x64 Texture2D named after the file
+//   .ogg .wav .clip        a blank AudioClip named after the file; its length in seconds may be the file's
+//                          content (one number), else 1 second
+//   .anim    an AnimationClip named after the file; optional lines  length SECONDS  /  event TIME FUNCTION
+// Returns null when nothing exists at the path.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly string[] exts = { ".prefab", ".mat", ".png", ".jpg", ".tex", ".ogg", ".wav", ".clip", ".anim" };
+        static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+
+        internal static void ResetAll() { cache.Clear(); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type type)
+        {
+            string key = path + "|" + type.Name;
+            if (cache.TryGetValue(key, out var o) && Object.Alive(o)) return o;
+            string baseName = Path.Combine(Application.dataPath, "Resources", path);
+            foreach (var ext in exts)
+            {
+                string file = baseName + ext;
+                if (!File.Exists(file)) continue;
+                o = LoadFile(file, ext, Path.GetFileName(path));
+                if (o != null && type.IsInstanceOfType(o)) { cache[key] = o; return o; }
+            }
+            return null;
+        }
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var list = new List<T>();
+            string dir = Path.Combine(Application.dataPath, "Resources", path);
+            if (!Directory.Exists(dir)) return list.ToArray();
+            foreach (var f in Directory.GetFiles(dir))
+            {
+                var a = Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'));
+                if (a != null && !list.Contains(a)) list.Add(a);
+            }
+            return list.ToArray();
+        }
+        public static void UnloadUnusedAssets() { }
+
+        static Object LoadFile(string file, string ext, string name)
+        {
+            var lines = File.ReadAllLines(file);
+            switch (ext)
+            {
+                case ".mat": return LoadMaterial(lines, name);
+                case ".prefab": return LoadPrefab(lines, name, file);
+                case ".ogg": case ".wav": case ".clip":
+                    float len = 1f;
+                    if (lines.Length > 0) float.TryParse(lines[0].Trim(), NumberStyles.Float, inv, out len);
+                    return AudioClip.Blank(name, len);
+                case ".anim": return LoadAnim(lines, name);
+                default: return new Texture2D(64, 64) { name = name };
+            }
+        }
+
+        static IEnumerable<string[]> Words(string[] lines)
+        {
+            foreach (var raw in lines)
+            {
+                var l = raw.Trim();
+                if (l.Length == 0 || l.StartsWith("#")) continue;
+                yield return l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+        static float F(string s) { return float.Parse(s, inv); }
+
+        static Material LoadMaterial(string[] lines, string name)
+        {
+            var m = new Material(Shader.Find("Diffuse")) { name = name };
+            foreach (var w in Words(lines))
+            {
+                if (w[0] == "shader" && w.Length > 1) m.shader = Shader.Find(string.Join(" ", w, 1, w.Length - 1));
+                else if (w[0] == "color" && w.Length >= 4) m.color = new Color(F(w[1]), F(w[2]), F(w[3]), w.Length > 4 ? F(w[4]) : 1f);
+            }
+            return m;
+        }
+
+        static AnimationClip LoadAnim(string[] lines, string name)
+        {
+            var c = new AnimationClip { name = name, length = 1f };
+            foreach (var w in Words(lines))
+            {
+                if (w[0] == "length" && w.Length > 1) c.length = F(w[1]);
+                else if (w[0] == "event" && w.Length > 2) c.AddEvent(new AnimationEvent(F(w[1]), w[2]));
+            }
+            return c;
+        }
+
+        static GameObject LoadPrefab(string[] lines, string name, string file)
+        {
+            bool was = Engine.creatingAsset;
+            Engine.creatingAsset = true;
+            try
+            {
+                var root = new GameObject(name);
+                foreach (var raw in lines)
+                {
+                    var l = raw.Trim();
+                    if (l.Length == 0 || l.StartsWith("#")) continue;
+                    int colon = l.IndexOf(':');
+                    string path = (colon < 0 ? l : l.Substring(0, colon)).Trim();
+                    string rest = colon < 0 ? "" : l.Substring(colon + 1).Trim();
+                    var go = path == "." || path == "" ? root : Child(root, path);
+                    if (rest.StartsWith("layer ")) { go.layer = int.Parse(rest.Substring(6).Trim(), inv); continue; }
+                    foreach (var tn in rest.Split(','))
+                    {
+                        var n = tn.Trim();
+                        if (n.Length == 0) continue;
+                        var t = Engine.FindType(n);
+                        if (t == null) Debug.LogWarning("Prefab " + file + ": no component type " + n);
+                        else go.AddComponent(t);
+                    }
+                }
+                return root;
+            }
+            finally { Engine.creatingAsset = was; }
+        }
+
+        static GameObject Child(GameObject root, string path)
+        {
+            var cur = root.transform;
+            foreach (var part in path.Split('/'))
+            {
+                if (part.Length == 0 || part == ".") continue;
+                var next = cur.Find(part);
+                if (next == null)
+                {
+                    var g = new GameObject(part);
+                    g.transform.mParent = cur;
+                    cur.children.Add(g.transform);
+                    next = g.transform;
+                }
+                cur = next;
+            }
+            return cur.gameObject;
+        }
+    }
+}
