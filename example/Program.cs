@@ -9,9 +9,7 @@ public static class Program
 {
 	public static void Main()
 	{
-		Engine.Reset();
-		Scene.Build();
-		Engine.Frames(2);
+		Boot();
 		bool any = false;
 		string line;
 		while ((line = System.Console.ReadLine()) != null)
@@ -22,6 +20,25 @@ public static class Program
 		if (!any) System.Console.Write(Engine.ScreenText());
 	}
 
+	public static void Boot()
+	{
+		Engine.Reset();
+		Scene.Build();
+		Engine.Frames(2);
+	}
+
+	/// <summary>
+	/// Runs frames; a level load that the game asks for brings up the start scene anew.
+	/// </summary>
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			Engine.Frame();
+			if (Engine.loadedLevels.Count > 0) Boot();
+		}
+	}
+
 	public static void Do(string line)
 	{
 		int space = line.IndexOf(' ');
@@ -29,14 +46,14 @@ public static class Program
 		string arg = space < 0 ? "" : line.Substring(space + 1);
 		switch (cmd)
 		{
-			case "frames": Engine.Frames(int.Parse(arg)); break;
-			case "click": Engine.Click(arg); Engine.Frame(); break;
-			case "type": Engine.Type(arg); Engine.Frame(); break;
-			case "key": Engine.PressKey(arg); Engine.Frame(); break;
+			case "frames": Frames(int.Parse(arg)); break;
+			case "click": Engine.Click(arg); Frames(1); break;
+			case "type": Engine.Type(arg); Frames(1); break;
+			case "key": Engine.PressKey(arg); Frames(1); break;
 			case "mouse":
 				string[] xy = arg.Split(' ');
 				Engine.MoveMouse(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
-				Engine.Frame();
+				Frames(1);
 				break;
 			case "show": System.Console.Write(Engine.ScreenText()); break;
 			case "": break;

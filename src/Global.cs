@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -140,14 +142,51 @@ public class Global : MonoBehaviour
 
 		Upgrades.Init();
 		UpgradesMeta.GameStarted();
-		UpgradesMeta.AddToStartContainer(c);
 		Postcard.Init(player.postcardsReceived);
+		// The start container's content is drawn from the world's seed.
+		Rnd.SetBaseSeed(worldName);
+		Rnd.SetSeeded(0);
+		UpgradesMeta.AddToStartContainer(c);
 		Postcard.AddToStartContainer(c);
+		Rnd.SetUnseeded();
 		Cargo.Init(Collectible.list.GetRange(0, 6));
 		hud.Init(player, player.life);
 		cam.Init(player.containerObject);
 		mainState = MainState.game;
 		Music.UpdateMusic();
 		Audio.SetEnv(c);
+	}
+
+	/// <summary>
+	/// The death music plays for a while, then the result screens follow.
+	/// </summary>
+	public void PlayerDied()
+	{
+		mainState = MainState.dead;
+		Music.UpdateMusic();
+		StartCoroutine(CEndRun(deathDelay));
+	}
+
+	public float deathDelay = 4f;
+
+	IEnumerator CEndRun(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		EndRun();
+	}
+
+	/// <summary>
+	/// The run is over: its result leads to the result screens, whose last Back returns to the main menu.
+	/// </summary>
+	public void EndRun()
+	{
+		GameResult result = new GameResult();
+		result.newCargo = new List<Collectible>(player.collected);
+		result.passFound = player.sectorPassTaken;
+		result.score = player.score;
+		Highscore.lastResult = result;
+		hud.Outit();
+		mainState = MainState.postgame;
+		menu.SendMessage("ShowResults"); // LEAD-TODO: direct call once Menu has it
 	}
 }

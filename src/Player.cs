@@ -53,6 +53,10 @@ public class Player : MonoBehaviour {
 		if (containerObject == null) containerObject = GetComponent<ContainerObject>();
 	}
 
+	void OnKill(DamageInfo info) {
+		Global.global0.PlayerDied();
+	}
+
 	void Update() {
 		if (pain > 0) pain = Mathf.Max(0f, pain - painFade * Time.deltaTime);
 	}

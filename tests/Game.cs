@@ -15,8 +15,7 @@ public static class Game
 {
 	public static Global Boot(Platform platform = Platform.login, Language language = Language.en)
 	{
-		Engine.Reset();
-		ResetStatics();
+		Fresh();
 		Global g = Scene.Build(platform, language);
 		Engine.Frames(2);
 		return g;
@@ -25,15 +24,21 @@ public static class Game
 	/// <summary>
 	/// Boots, clicks the main menu's start button and waits for the start animation.
 	/// </summary>
-	public static Player Start()
+	public static Player Start(Platform platform = Platform.login)
 	{
-		Boot();
+		Boot(platform);
 		Engine.Click(Text.Get("MENUMAIN_START"));
 		Engine.Frames(80);
 		return Global.player;
 	}
 
 	static Dictionary<FieldInfo, object> initial;
+
+	public static void Fresh()
+	{
+		Engine.Reset();
+		ResetStatics();
+	}
 
 	/// <summary>
 	/// Each test is a fresh start of the program: the game's statics go back to their first values,
@@ -60,7 +65,7 @@ public static class Game
 	static object Copy(object v)
 	{
 		if (v is Array a) return a.Clone();
-		if (v is IEnumerable && !(v is string)) return Activator.CreateInstance(v.GetType(), v);
+		if (v is IEnumerable && v.GetType().Namespace == "System.Collections.Generic") return Activator.CreateInstance(v.GetType(), v);
 		return v;
 	}
 }
