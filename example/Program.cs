@@ -50,6 +50,8 @@ public static class Program
 			case "click": Engine.Click(arg); Frames(1); break;
 			case "type": Engine.Type(arg); Frames(1); break;
 			case "key": Engine.PressKey(arg); Frames(1); break;
+			case "hold": Engine.HoldKey(arg); Frames(1); break;
+			case "release": Engine.ReleaseKey(arg); Frames(1); break;
 			case "mouse":
 				string[] xy = arg.Split(' ');
 				Engine.MoveMouse(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));

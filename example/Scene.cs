@@ -66,7 +66,9 @@ public static class Scene
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object && !(UnityEngine.Object)f.GetValue(c))) continue;
+			object v = f.GetValue(c);
+			bool unset = v == null || (v is UnityEngine.Object && !(UnityEngine.Object)v) || (v is SFX && ((SFX)v).audioClips.Length == 0) || v is Color;
+			if (!unset) continue;
 			Type t = f.FieldType;
 			if (t == typeof(SFX))
 			{
@@ -78,6 +80,7 @@ public static class Scene
 			else if (typeof(Texture).IsAssignableFrom(t)) f.SetValue(c, new Texture2D(4, 4) { name = f.Name });
 			else if (t == typeof(GUIStyle)) f.SetValue(c, new GUIStyle { name = f.Name, fontSize = 20 });
 			else if (t == typeof(AudioSource)) f.SetValue(c, c.gameObject.AddComponent<AudioSource>());
+			else if (t == typeof(Color) && ((Color)v).a == 0) f.SetValue(c, Color.white);
 		}
 	}
 }

@@ -15,6 +15,7 @@ public class Console : MonoBehaviour {
         Global.mainState = MainState.console;
         Global.menu.state = rootMenu;
         if(rootMenu == MenuState.console_cargo) Checklist.ActionDone(DoneEvent.used_main_console);
+        Global.cam.SetConsoleView(transform.position + transform.rotation * new Vector3(0f, 0f, -2f), transform.rotation);
         Global.cam.consoleView = true;
         // Only one console is current at a time. Close resets this to null.
         currentConsole = this;

@@ -56,9 +56,33 @@ public class Container : MonoBehaviour {
 	}
 
 	void Start() {
+		BuildStructures();
 		if (tiles == null) tiles = new Structure[width, height];
 		foreach (Structure s in content.GetComponentsInChildren<Structure>()) {
 			if (s.container == this) SetTile(s);
+		}
+	}
+
+	/// <summary>
+	/// The shell: a ring of blocks round the edge of the tile grid (floors along the bottom and top
+	/// rows, hull walls up the sides, from the prefab "Structures/" + tile part, sized to the tile)
+	/// and a front to hide the inside, which drilling removes.
+	/// </summary>
+	void BuildStructures() {
+		if (front == null) {
+			front = new GameObject("Front");
+			front.AddComponent<MeshRenderer>();
+			front.transform.parent = transform;
+		}
+		for (int x = 0; x < width; x++) for (int y = 0; y < height; y++) {
+			if (x > 0 && y > 0 && x < width - 1 && y < height - 1) continue;
+			TilePart part = y == 0 || y == height - 1 ? TilePart.floor : TilePart.wall_hull;
+			GameObject b = Resource.Load("Structures/" + part);
+			b.transform.localScale = new Vector3(tileWidth, tileHeight, 1f);
+			b.GetComponent<BoxCollider>().center = new Vector3(0.5f, 0.5f, 0f);
+			GameObject go = Instantiate(b, transform.TransformPoint(new Vector3(x * tileWidth, y * tileHeight, 0f)), transform.rotation) as GameObject;
+			go.transform.parent = content.transform;
+			go.GetComponent<Structure>().Init(this, part, b, x, y);
 		}
 	}
 
@@ -71,8 +95,12 @@ public class Container : MonoBehaviour {
 			Vector3 d = Global.player.transform.position - (Vector3)GetBounds().center;
 			d.z = 0f;
 			playerDist = d.magnitude;
-			if (Global.player.containerObject != null && Global.player.containerObject.container == this) explored = true;
+			if (Global.player.containerObject != null && Global.player.containerObject.container == this) {
+				explored = true;
+				if (type == ContainerType.home) StoreCargo(Global.player);
+			}
 		}
+		if (type == ContainerType.home && Global.gameMode == GameMode.arcade) UpdateArcade();
 		// Repairs start repairDelay after the first block is queued, one block per repairDelay.
 		if (toRepair.Count == 0) nextRepairTime = Time.time + repairDelay;
 		else if (Time.time >= nextRepairTime) {
@@ -96,7 +124,7 @@ public class Container : MonoBehaviour {
 	public static int GetNDockedContainers() {
 		int n = 0;
 		foreach (Container c in Live()) {
-			if (c.docked) n++;
+			if (c.docked && c.type != ContainerType.home) n++;
 		}
 		return n;
 	}
@@ -214,6 +242,67 @@ public class Container : MonoBehaviour {
 		if (life != null) {
 			life.hp = life.maxHp;
 			r.OnRegen();
+		}
+	}
+
+	int nCargoStored;
+
+	/// <summary>
+	/// The cargo the player brings home goes into the hold once: each piece falls into its box, and
+	/// the score gains it.
+	/// </summary>
+	void StoreCargo(Player p) {
+		for (; nCargoStored < p.collected.Count; nCargoStored++) {
+			Cargo.Add(p.collected[nCargoStored]);
+			p.score += Utils.CargoToScore(1);
+			Checklist.ActionDone(DoneEvent.stored_cargo);
+		}
+	}
+
+	/// <summary>
+	/// Arcade waves, run by the start container: the lever's pull (start with a wait set) brings one
+	/// container more than the last wave, docking one a second beside it; switching the magnet off
+	/// undocks them, they float away after a while (not one holding the player), and then the next
+	/// start waits.
+	/// </summary>
+	void UpdateArcade() {
+		List<Container> visitors = Live().FindAll(c => c != this);
+		switch (Global.arcadeState) {
+		case ArcadeState.start:
+			if (Global.arcadeWait <= 0f || Time.time < Global.arcadeWait) break;
+			Global.arcadeNContainers++;
+			Global.arcadeState = ArcadeState.new_wave;
+			break;
+		case ArcadeState.new_wave:
+			if (Time.time < Global.arcadeWait) break;
+			if (visitors.Count >= Global.arcadeNContainers) {
+				Global.arcadeState = ArcadeState.exploring;
+				break;
+			}
+			Container v = new GameObject("Container " + visitors.Count).AddComponent<Container>();
+			v.width = 8;
+			v.height = height;
+			v.tileWidth = tileWidth;
+			v.tileHeight = tileHeight;
+			v.docked = true;
+			v.transform.position = transform.TransformPoint(new Vector3((width + 1 + visitors.Count * 9) * tileWidth, 0f, 0f));
+			Global.arcadeWait = Time.time + 1f;
+			break;
+		case ArcadeState.magnet_off:
+			foreach (Container c in visitors) c.docked = false;
+			Global.arcadeWait = Time.time + 3f;
+			Global.arcadeState = ArcadeState.float_away;
+			break;
+		case ArcadeState.float_away:
+			if (Time.time < Global.arcadeWait) break;
+			foreach (Container c in visitors) {
+				if (Global.player.containerObject.container != c) Destroy(c.gameObject);
+			}
+			if (visitors.Count == 0) {
+				Global.arcadeState = ArcadeState.wait_start;
+				Interactive.SetActive(Global.ioNavigator, true);
+			}
+			break;
 		}
 	}
 }

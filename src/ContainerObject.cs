@@ -115,6 +115,8 @@ public class ContainerObject : MonoBehaviour {
 			if (c != null) c.AddInteractive(io);
 		}
 		container = c;
+		// The player's place sets the music, the sound of the room and the look of open space.
+		if (Global.player != null && Global.player.containerObject == this) { Music.UpdateMusic(); Audio.SetEnv(c); Global.cam.SpaceEffect(c == null); }
 	}
 
 	/// <summary>

@@ -22,6 +22,7 @@ public class Countdown : MonoBehaviour {
 	IEnumerator CCountdown() {
 		yield return new WaitForSeconds(duration);
 		if (sfxBlast != null) Audio.PlaySFX(sfxBlast, transform.position);
+		Global.cam.Shake(transform.position, radius, radius * 4f, 0.5f, 1f);
 		List<Life> hit = new List<Life>();
 		foreach (Collider c in Physics.OverlapSphere(transform.position, radius, ~0)) {
 			Life l = c.GetComponent<Life>();

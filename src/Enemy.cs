@@ -19,6 +19,18 @@ public class Enemy : MonoBehaviour {
 		nEnemies++;
 	}
 
+	/// <summary>
+	/// The dead mutant leaves its ragdoll in its pose, kicked by the killing hit.
+	/// </summary>
+	void OnKill(DamageInfo info) {
+		GameObject go = Instantiate(Resource.Load("Weapons/Ragdoll"), transform.position, transform.rotation) as GameObject;
+		ContainerObject cob = GetComponent<ContainerObject>();
+		go.GetComponent<ContainerObject>().InitContainer(cob != null ? cob.container : null);
+		Ragdoll r = go.GetComponent<Ragdoll>();
+		r.TakeOverPose(transform, "Bip01", "Bip01 Pelvis");
+		r.Kick(info);
+	}
+
 	void OnDestroy() {
 		nEnemies--;
 	}

@@ -103,6 +103,7 @@ public class Global : MonoBehaviour
 		mainState = MainState.menu;
 		menu.state = MenuState.main;
 		Music.UpdateMusic();
+		Audio.SetEnv();
 		cam.MainMenuEffect();
 	}
 
@@ -130,9 +131,16 @@ public class Global : MonoBehaviour
 		c.tileWidth = c.tileHeight = 1.5f;
 		c.docked = true;
 		c.audioHomeContainer = co.AddComponent<AudioSource>();
+		GameObject screen = new GameObject("ConsoleScreen");
+		screen.transform.parent = co.transform;
+		screen.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		c.transformConsoleScreen = screen.transform;
+		Monitor monitor = new Monitor(new RenderTexture(256, 192, 16));
 
 		GameObject po = new GameObject("Player");
-		po.transform.position = co.transform.TransformPoint(new Vector3(3f, 1f, 0f));
+		po.transform.position = co.transform.TransformPoint(new Vector3(3f * c.tileWidth, c.tileHeight + 0.5f, 0f));
+		po.layer = (int)LC.player;
+		po.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);
 		po.AddComponent<AudioSource>();
 		po.AddComponent<Life>();
 		po.AddComponent<Character>();
@@ -151,6 +159,7 @@ public class Global : MonoBehaviour
 		Rnd.SetUnseeded();
 		Cargo.Init(Collectible.list.GetRange(0, 6));
 		hud.Init(player, player.life);
+		hud.SetConsoleScreen(monitor.rtScreen);
 		cam.Init(player.containerObject);
 		mainState = MainState.game;
 		Music.UpdateMusic();
@@ -187,6 +196,6 @@ public class Global : MonoBehaviour
 		Highscore.lastResult = result;
 		hud.Outit();
 		mainState = MainState.postgame;
-		menu.SendMessage("ShowResults"); // LEAD-TODO: direct call once Menu has it
+		menu.ShowResults();
 	}
 }

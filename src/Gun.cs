@@ -28,6 +28,36 @@ public class Gun {
 		icon.name = weapon.ToString();
 	}
 
+	/// <summary>
+	/// Takes a round from the clip, or from the reserve when the clip size is 0, and sends the
+	/// weapon's projectile (prefab "Weapons/" + weapon) from from towards to, with OnShot. A mine
+	/// sticks where the line first meets a wall or floor, else at to; at most 3 plus the upgrades
+	/// stick at once.
+	/// </summary>
+	public void Fire(Player p, Vector3 from, Vector3 to) {
+		bool mine = ammoType == AmmoType.mine;
+		if ((clipSize > 0 ? ammoInClip : p.AskAmmo(ammoType)) <= 0 || (mine && stickies.Count >= 3 + Upgrades.maxStickiesExtra)) return;
+		if (clipSize > 0) ammoInClip--;
+		else p.AddAmmo(ammoType, -1);
+		RaycastHit hit;
+		if (mine && Physics.Linecast(from, to, out hit, Layer.Mask(LC.platform, LC.hull))) to = hit.point;
+		GameObject go = Object.Instantiate(Resource.Load("Weapons/" + resourceType), mine ? to : from, Quaternion.identity) as GameObject;
+		if (mine) {
+			go.GetComponent<ContainerObject>().InitContainer(p.containerObject.container);
+			stickies.Add(go.GetComponent<Clickable>());
+		} else {
+			go.rigidbody.velocity = (to - from).normalized * 30f;
+			go.SendMessage("OnShot", p.gameObject);
+			Object.Destroy(go, 2f);
+		}
+	}
+
+	public void Reload(Player p) {
+		int n = Mathf.Min(clipSize - ammoInClip, p.AskAmmo(ammoType));
+		ammoInClip += n;
+		p.AddAmmo(ammoType, -n);
+	}
+
 	public static string GetWeaponName(ResourceObject weapon) {
 		return Text.Get(weapon.ToString().ToUpper());
 	}

@@ -138,6 +138,9 @@ public class Hud : MonoBehaviour
 
         fpsTimeLast = 0;
 
+        SetArrow(Container.GetStartContainer());
+        checklist = Global.gameMode == GameMode.tutorial ? new Checklist(ChecklistType.bedroom) : null;
+
         enabled = true;
     }
 

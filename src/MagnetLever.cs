@@ -17,6 +17,7 @@ public class MagnetLever : MonoBehaviour {
         statePrev = MagnetState.none;
         state = MagnetState.off;
         containerObject = GetComponent<ContainerObject>();
+        Global.ioMagnetLever = GetComponent<Interactive>();
     }
     
     public void Start() {

@@ -47,7 +47,7 @@ public partial class Menu : MonoBehaviour
 
 	// Shop
 	public bool showShop;
-	public int payPossible, shopTotalCost, shopService, shopDelivery, paid;
+	public int payPossible, shopTotalCost, shopService = 5, shopDelivery = 10, paid;
 	public List<ObjectIntPair> shopCargoList = new List<ObjectIntPair> ();
 	public int selectedCargo = -1;
 	public bool installScannerChosen;
@@ -60,6 +60,7 @@ public partial class Menu : MonoBehaviour
 	public int postcardsIndex = -1;
 	public Postcard postcard;
 	public List<Postcard> postcards = new List<Postcard> ();
+	public PostcardCoords postcardCoords = new PostcardCoords ();
 
 	//
 	// ENDMENUS
@@ -767,7 +768,17 @@ public partial class Menu : MonoBehaviour
 		UpdateLayout ();
 		MenuState shown = state;
 		tooltipOverride = string.Empty;
-		Rect r = IsLargeMenu () ? windowRectLargeMenu : RelRect (0.3f, 0.25f, 0.4f, 0.5f);
+		if (state == MenuState.result_progress || state == MenuState.shop) {
+			List<ObjectIntPair> list = state == MenuState.shop ? shopCargoList : paCargoList;
+			if (Event.current.type == EventType.MouseDown) {
+				CargoClick (list);
+			}
+			CargoScreen (ref list);
+		}
+		if (state == MenuState.drawings) {
+			DrawingScreen ();
+		}
+		Rect r = IsLargeMenu () || state == MenuState.drawings || state == MenuState.postcard ? windowRectLargeMenu : RelRect (0.3f, 0.25f, 0.4f, 0.5f);
 		// The shadow pass draws the same window offset and dark, then the visible pass on top.
 		for (shadowPass = 1; shadowPass >= 0; shadowPass--) {
 			GUILayout.Window (shadowPass, new Rect (r.x + shadowPass * 3, r.y + shadowPass * 3, r.width, r.height), WindowMenu, string.Empty, styleLabel);
@@ -776,6 +787,7 @@ public partial class Menu : MonoBehaviour
 			GUI.Label (RelRect (0.1f, 0.93f, 0.8f, 0.05f), tooltipOverride, styleLabel);
 		}
 		if (state != shown) {
+			selectedCargo = -1;
 			Music.UpdateMusic ();
 		}
 	}
@@ -787,6 +799,11 @@ public partial class Menu : MonoBehaviour
 			LayoutOnlineMessage (UISize.small, UIStyle.normal);
 			if (LayoutButton (Text.Get ("MENUMAIN_START"), UISize.large)) {
 				Global.global0.StartGame ();
+			}
+			if (LayoutButton (Text.Get ("MENUMAIN_PROGRESS"), UISize.medium)) {
+				FillProgress (new List<Collectible> ());
+				resultProgressFrom = MenuState.main;
+				state = MenuState.result_progress;
 			}
 			break;
 		case MenuState.result_newcargo:
@@ -803,6 +820,12 @@ public partial class Menu : MonoBehaviour
 			break;
 		case MenuState.drawings:
 			WindowDrawings ();
+			break;
+		case MenuState.postcard:
+			WindowPostcard ();
+			break;
+		case MenuState.console_upgrades:
+			WindowUpgrades ();
 			break;
 		default:
 			if (LayoutButton (Text.Get ("GENERIC_BACK"), UISize.medium)) {
@@ -835,6 +858,11 @@ public partial class Menu : MonoBehaviour
 			if (resultProgressFrom == MenuState.main) {
 				state = MenuState.result_progress;
 			} else {
+				foreach (UpgradeMeta m in UpgradesMeta.upgrades.Values) {
+					if (!m.unlocked && paNCollected >= m.needed) {
+						m.Buy ();
+					}
+				}
 				state = MenuState.main;
 				Global.mainState = MainState.menu;
 				Music.UpdateMusic ();
@@ -862,6 +890,215 @@ public partial class Menu : MonoBehaviour
 				state = Global.mainState == MainState.backmenu ? MenuState.backMenu : MenuState.main;
 			}
 			break;
+		}
+	}
+
+	/// <summary>
+	/// The run's end: the result screens over Highscore.lastResult, in the order Back leads.
+	/// </summary>
+	public void ShowResults ()
+	{
+		FillProgress (Highscore.lastResult.newCargo);
+		state = MenuState.result_highscore;
+		Back ();
+	}
+
+	/// <summary>
+	/// The progress and parcel state: the count of each cargo found so far (kept in the online cargo
+	/// list, -1 for never found) plus new_cargo, and what it can pay.
+	/// </summary>
+	void FillProgress (List<Collectible> new_cargo)
+	{
+		paCargoList = new List<ObjectIntPair> ();
+		foreach (Collectible c in Collectible.list) {
+			int i = FindCollectible (Database.cargoList, c.nr);
+			paCargoList.Add (new ObjectIntPair (c, i < 0 ? -1 : Database.cargoList [i].i));
+		}
+		int nBefore = CountFound ();
+		List<CargoSet> setsBefore = CompletedSets ();
+		paCargoHighlights.Clear ();
+		foreach (Collectible c in new_cargo) {
+			paCargoList [c.nr].i = Mathf.Max (paCargoList [c.nr].i, 0) + 1;
+			paCargoHighlights.Add (c.nr);
+		}
+		Database.SetCargoList (paCargoList);
+		paNCollected = CountFound ();
+		paRankPrev = UpgradesMeta.GetRankFromCargoFound (nBefore);
+		paNewCargoHighlight = paNCollected > nBefore;
+		// One scanner for each completed set.
+		paNewSets = CompletedSets ();
+		paScannersAvailable = paNewSets.Count - MetaData.scanners.Count;
+		paNewSets.RemoveAll (setsBefore.Contains);
+		paNewScannersHighlight = paNewSets.Count > 0;
+		paScanners = new List<Collectible> (MetaData.scanners);
+		paCanClickCargo = progressAnimDone = true;
+		shopCargoList = new List<ObjectIntPair> ();
+		payPossible = paid = 0;
+		foreach (ObjectIntPair op in paCargoList) {
+			shopCargoList.Add (new ObjectIntPair (op.ob, op.i));
+			payPossible += Mathf.Max (op.i, 0) * (op.ob as Collectible).GetCost ();
+		}
+		shopTotalCost = shopDelivery + shopService;
+		showShop = paNCollected > 0;
+	}
+
+	int CountFound ()
+	{
+		int n = 0;
+		foreach (ObjectIntPair op in paCargoList) {
+			if (op.i > -1) {
+				n++;
+			}
+		}
+		return n;
+	}
+
+	List<CargoSet> CompletedSets ()
+	{
+		List<CargoSet> sets = new List<CargoSet> ();
+		foreach (ObjectIntPair op in paCargoList) {
+			CargoSet s = (op.ob as Collectible).cargoSet;
+			if (!sets.Contains (s)) {
+				sets.Add (s);
+			}
+		}
+		foreach (ObjectIntPair op in paCargoList) {
+			if (op.i < 0) {
+				sets.Remove ((op.ob as Collectible).cargoSet);
+			}
+		}
+		return sets;
+	}
+
+	/// <summary>
+	/// The drawings pickup: the drawings the delivered parcels (gift emails) brought, three each.
+	/// </summary>
+	public void OpenDrawings ()
+	{
+		int n = 0;
+		foreach (Email e in Email.emails) {
+			n += e.type == EmailType.gift ? 3 : 0;
+		}
+		List<Texture2D> list = new List<Texture2D> ();
+		for (int i = 1; i <= n; i++) {
+			Texture2D tex = Resources.Load ("Drawings/drawing" + i) as Texture2D;
+			if (tex != null) {
+				list.Add (tex);
+			}
+		}
+		drawings = list.ToArray ();
+		nDrawings = drawings.Length;
+		drawingIndex = nDrawings - 1;
+		Global.mainState = MainState.backmenu;
+		state = MenuState.drawings;
+	}
+
+	/// <summary>
+	/// The empty postcard's pickup: a card to write.
+	/// </summary>
+	public void OpenPostcardEditor ()
+	{
+		postcard = new Postcard ();
+		postcard.writable = true;
+		postcard.Show ();
+		postcardEditing = true;
+	}
+
+	void WindowPostcard ()
+	{
+		PostcardCoords pc = postcardCoords;
+		Postcard card = postcardsIndex >= 0 ? postcards [postcardsIndex] : postcard;
+		GUILayout.BeginArea (new Rect (pc.textX, pc.textY, pc.textW, pc.textH));
+		if (postcardEditing) {
+			card.text = LayoutTextField (card.text, 300, UISize.medium, GUILayout.Height (pc.textH));
+		} else {
+			LayoutLabel (card.text, UISize.medium);
+		}
+		GUILayout.EndArea ();
+		if (postcardEditing) {
+			GUILayout.BeginArea (new Rect (pc.linesX, pc.textY, windowRectLargeMenu.width - pc.linesX, pc.senderY - pc.textY));
+			Postcard type = new Postcard ();
+			type.writable = true;
+			foreach (ReceiverType t in System.Enum.GetValues (typeof(ReceiverType))) {
+				type.receiverType = t;
+				if (t != ReceiverType.none && LayoutToggle (card.receiverType == t, type.GetReceiverTypeText (string.Empty)) && card.receiverType != t) {
+					card.receiverType = t;
+					GUI.FocusControl ("Receiver");
+				}
+			}
+			GUILayout.Space (RelY (0.03f));
+			if (card.receiverType == ReceiverType.email) {
+				GUI.SetNextControlName ("Receiver");
+				card.receiverEmail = Utils.FilterEmail (LayoutTextField (card.receiverEmail, 60, UISize.small));
+			}
+			if (card.receiverType == ReceiverType.player_id) {
+				GUI.SetNextControlName ("Receiver");
+				int.TryParse (LayoutTextField (card.receiverId > 0 ? card.receiverId.ToString () : string.Empty, 9, UISize.small), out card.receiverId);
+			}
+			GUILayout.EndArea ();
+		} else {
+			PostcardLabel (pc.linesX, pc.line1Y, Text.Get ("MENUPOSTCARD_TO") + " " + card.GetReceiverTypeText ("???"));
+			PostcardLabel (pc.linesX, pc.line2Y, card.receiverType == ReceiverType.email ? card.receiverEmail : card.receiverName);
+			PostcardLabel (pc.senderX, pc.senderY, Text.Get ("MENUPOSTCARD_FROM") + " " + card.senderName);
+		}
+		GUILayout.BeginArea (new Rect (pc.linesX, pc.senderY, windowRectLargeMenu.width - pc.linesX, RelY (0.1f)));
+		GUILayout.BeginHorizontal ();
+		if (postcardsIndex > 0 && LayoutButton (Text.Get ("MENUPARCEL_PREVIOUS"), UISize.medium)) {
+			postcardsIndex--;
+		}
+		if (postcardsIndex >= 0 && postcardsIndex < postcards.Count - 1 && LayoutButton (Text.Get ("MENUPARCEL_NEXT"), UISize.medium)) {
+			postcardsIndex++;
+		}
+		if (postcardEditing) {
+			if (!card.IsFilled ()) {
+				LayoutLabel (Text.Get ("MENUPOSTCARD_SEND"), UISize.medium, UIStyle.disabled);
+			} else if (LayoutButton (Text.Get ("MENUPOSTCARD_SEND"), UISize.medium)) {
+				card.Send ();
+				Back ();
+			}
+		}
+		if (LayoutButton (Text.Get ("GENERIC_BACK"), UISize.medium, UIStyle.back)) {
+			Back ();
+		}
+		GUILayout.EndHorizontal ();
+		GUILayout.EndArea ();
+	}
+
+	void PostcardLabel (int x, int y, string text)
+	{
+		GUILayout.BeginArea (new Rect (x, y, windowRectLargeMenu.width - x, RelY (0.1f)));
+		LayoutLabel (text, UISize.medium);
+		GUILayout.EndArea ();
+	}
+
+	/// <summary>
+	/// The upgrades console: each upgrade with its cost, bought when the caps cover it.
+	/// </summary>
+	void WindowUpgrades ()
+	{
+		LayoutLabel (Text.Get ("MENUUPGRADES_TITLE"), UISize.large, UIStyle.header);
+		LayoutLabel (Text.Get ("MENUUPGRADES_CAPS", Global.player.caps.ToString ()), UISize.medium);
+		scrollPos = GUILayout.BeginScrollView (scrollPos);
+		foreach (Upgrade u in Upgrades.upgrades) {
+			string note = Text.Get ("MENUUPGRADES_COST", u.cost.ToString ());
+			if (u.state == UpgradeState.installed) {
+				note = Text.Get ("MENUUPGRADES_INSTALLED");
+			} else if (u.state == UpgradeState.unavailable) {
+				note = Text.Get ("MENUUPGRADES_UNAVAILABLE");
+			}
+			GUILayout.BeginHorizontal ();
+			if (u.state != UpgradeState.available || Global.player.caps < u.cost) {
+				LayoutLabel (u.name, UISize.small, u.state == UpgradeState.installed ? UIStyle.highlight : UIStyle.disabled);
+			} else if (LayoutButton (u.name, u.desc, UISize.small)) {
+				u.Buy ();
+			}
+			LayoutLabel (note, UISize.small);
+			GUILayout.EndHorizontal ();
+			LayoutLabel ("   " + u.desc, UISize.small);
+		}
+		GUILayout.EndScrollView ();
+		if (LayoutButton (Text.Get ("GENERIC_BACK"), UISize.medium, UIStyle.back)) {
+			Back ();
 		}
 	}
 

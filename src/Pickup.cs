@@ -2,19 +2,26 @@ using UnityEngine;
 
 /// <summary>
 /// Something lying around to be picked up: ammo, health, caps, cargo, the sector pass, mail or a
-/// postcard. Touching it applies it to the player and removes it. PickUp also serves loot that has
-/// no object of its own (a corpse passes null for the pickup).
+/// postcard. Touching one without a prompt, or using one with a prompt, applies it to the player
+/// with the pickup sound and removes it. PickUp also serves loot that has no object of its own (a
+/// corpse passes null for the pickup).
 /// </summary>
 public class Pickup : MonoBehaviour {
 	public PickupType type;
 	public int amount = 1;
 	public Collectible collectible;
 	public Postcard postcard;
+	public SFX sfxPickup;
 	bool taken;
 
 	public void OnTouch(Player p) {
+		if (GetComponent<Interactive>().message == string.Empty) OnInteractivate(p);
+	}
+
+	public void OnInteractivate(Player p) {
 		if (taken) return;
 		taken = true;
+		Audio.PlaySFX(p.audio, sfxPickup);
 		PickUp(p, type, amount, this, true);
 		Destroy(gameObject);
 	}
@@ -48,14 +55,15 @@ public class Pickup : MonoBehaviour {
 					return;
 				}
 				p.collected.Add(pickup.collectible);
-				p.score += Utils.CargoToScore(1);
 				msg = Text.Get("PICKUP_CARGO", pickup.collectible.name);
 				break;
 			case PickupType.mail:
 				msg = Text.Get("PICKUP_MAIL");
+				Global.menu.OpenDrawings();
 				break;
 			case PickupType.postcard:
 				if (pickup != null && pickup.postcard != null) pickup.postcard.PickUp();
+				else Global.menu.OpenPostcardEditor();
 				break;
 		}
 		if (showMessage && msg != null && Global.hud != null && Global.hud.enabled)

@@ -10,6 +10,7 @@ public class Player : MonoBehaviour {
 	public Gun[] weaponsAvailable = new Gun[2];
 	int mCurrentSlot;
 	Gun mWieldNext;
+	float nextShot;
 	Dictionary<AmmoType, int> ammo = new Dictionary<AmmoType, int>();
 
 	public int score;
@@ -54,11 +55,69 @@ public class Player : MonoBehaviour {
 	}
 
 	void OnKill(DamageInfo info) {
+		Global.hud.ShowMessage(Text.Get("HUD_DEAD"), Global.global0.deathDelay);
 		Global.global0.PlayerDied();
 	}
 
 	void Update() {
 		if (pain > 0) pain = Mathf.Max(0f, pain - painFade * Time.deltaTime);
+		UpdateWeapons();
+		UpdateInteraction();
+	}
+
+	/// <summary>
+	/// In a game the player touches the nearest enabled interactive of its container within a tile
+	/// (OnTouch, OnTrigger) and the HUD shows its prompt while it has one; with a prompt the use key
+	/// sends its action. A doomed interactive goes after that.
+	/// </summary>
+	void UpdateInteraction() {
+		Container c = containerObject.container;
+		if (Global.mainState != MainState.game || c == null) return;
+		Interactive io = null;
+		float dist = c.tileWidth;
+		foreach (Interactive i in c.interactives) {
+			if (i == null || i.disabled) continue;
+			Vector3 d = i.transform.position - transform.position;
+			d.z = 0f;
+			if (d.magnitude <= dist) { io = i; dist = d.magnitude; }
+		}
+		Global.hud.contextAction = io == null ? null : new ContextAction(io.gameObject, Vector3.zero, io.action, io.message, null);
+		if (io == null) return;
+		io.SendMessage("OnTouch", this, SendMessageOptions.DontRequireReceiver);
+		io.SendMessage("OnTrigger", SendMessageOptions.DontRequireReceiver);
+		if (Global.hud.contextAction != null && Global.hud.contextAction.message == string.Empty) Global.hud.contextAction = null;
+		if (Global.hud.contextAction != null && Controls.WasPressed(Key.use)) io.SendMessage(io.action, this);
+		if (io.doomed) Destroy(io);
+	}
+
+	/// <summary>
+	/// In a game the player aims at the HUD's aim target: a Clickable under it is hovered and
+	/// clicked by the shoot key, else the shoot key fires the gun in hand (the nailgun with autofire
+	/// while held); the switch and reload keys act on the guns, and the tool drills the wall or
+	/// floor within reach of the aim.
+	/// </summary>
+	void UpdateWeapons() {
+		isAiming = Global.mainState == MainState.game;
+		if (!isAiming) return;
+		Vector3 from = transform.position + GetAimSourceOffset(), to = Global.hud.aimTarget;
+		Clickable hover = null;
+		foreach (Collider c in Physics.OverlapSphere(to, 0.3f, Layer.Mask(LC.clickable))) if (hover == null) hover = c.GetComponent<Clickable>();
+		if (hover != clickableUnderCursor) {
+			if (clickableUnderCursor != null) clickableUnderCursor.SetHover(false);
+			if (hover != null) hover.SetHover(true);
+			clickableUnderCursor = hover;
+		}
+		Gun w = GetCurrentWeapon();
+		if (Controls.WasPressed(Key.weapon_switch) && GetCurrentOtherWeapon() != null) mCurrentSlot = 1 - GetCurrentPrimarySlot();
+		else if (Controls.WasPressed(Key.reload)) w.Reload(this);
+		else if (Controls.WasPressed(Key.shoot) && hover != null) hover.Click();
+		else if (Controls.WasPressed(Key.shoot) || (nailgunAuto && w.resourceType == ResourceObject.weapon_nailgun && Controls.IsDown(Key.shoot) && Time.time >= nextShot)) {
+			w.Fire(this, from, to);
+			nextShot = Time.time + 0.1f;
+		}
+		RaycastHit hit;
+		if (Controls.IsDown(Key.tool) && Physics.Raycast(from, to - from, out hit, 2f, Layer.Mask(LC.platform, LC.hull)) && hit.collider.GetComponent<Life>() != null)
+			hit.collider.GetComponent<Life>().Damage(50f * Upgrades.drillSpeed * Time.deltaTime, DamageReason.drilled, gameObject);
 	}
 
 	void OnDamage(DamageInfo info) {

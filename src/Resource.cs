@@ -24,7 +24,8 @@ public static class Resource {
 
 	/// <summary>
 	/// pos is in world space. A *_random member becomes one concrete member, drawn seeded when
-	/// seeded is set. The flag (doomed) marks the spawned object's interactives to go after one use.
+	/// seeded is set. The flag (doomed) marks the spawned object's interactives to go after the
+	/// player's first touch or use.
 	/// Returns null, with a warning, when the prefab is missing.
 	/// </summary>
 	public static GameObject Spawn(Container c, Vector3 pos, ResourceObject ro, bool seeded, bool doomed) {

@@ -28,6 +28,29 @@ public class StartTests
 	}
 
 	[Fact]
+	public void DeathEndsTheRunAndTheResultsLeadBackToTheMainMenu()
+	{
+		Player p = Game.Start();
+		p.life.Damage(1000, DamageReason.melee);
+		Engine.Frames(2);
+		Assert.Equal(MainState.dead, Global.mainState);
+		Engine.Frames(300);
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.NotNull(Highscore.lastResult);
+		Engine.Click("Continue");
+		Engine.Frames(2);
+		Assert.Equal(MenuState.result_rewards, Global.menu.state);
+		Engine.Click("Continue");
+		Engine.Frames(2);
+		Assert.Equal(MenuState.main, Global.menu.state);
+		Engine.Click("New game");
+		Engine.Frames(80);
+		Assert.Equal(MainState.game, Global.mainState);
+		Assert.NotSame(p, Global.player);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void TextLoadsFillsPluralsAndFallsBack()
 	{
 		Game.Boot();

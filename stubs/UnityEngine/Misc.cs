@@ -131,9 +131,9 @@ namespace UnityEngine
         public static bool GetButton(string name) { return GetKey(name); }
         public static bool GetButtonDown(string name) { return GetKeyDown(name); }
         public static bool GetButtonUp(string name) { return GetKeyUp(name); }
-        public static bool GetMouseButton(int b) { return mouse.Contains(b); }
-        public static bool GetMouseButtonDown(int b) { return mouse.Contains(b) && !prevMouse.Contains(b); }
-        public static bool GetMouseButtonUp(int b) { return !mouse.Contains(b) && prevMouse.Contains(b); }
+        public static bool GetMouseButton(int b) { return mouse.Contains(b) || held.Contains("mouse " + b); }
+        public static bool GetMouseButtonDown(int b) { return GetMouseButton(b) && !prevMouse.Contains(b) && !prevHeld.Contains("mouse " + b); }
+        public static bool GetMouseButtonUp(int b) { return !GetMouseButton(b) && (prevMouse.Contains(b) || prevHeld.Contains("mouse " + b)); }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out var v) ? v : 0f; }
         public static float GetAxisRaw(string name) { return GetAxis(name); }
 

@@ -229,6 +229,7 @@ namespace UnityEngine
             if (t == typeof(Transform)) return mTransform;
             var c = (Component)Activator.CreateInstance(t, true);
             c.go = this;
+            Resources.Defaults(c, 0);
             components.Add(c);
             if (!isAsset && activeInHierarchy) Engine.Awaken(c);
             return c;

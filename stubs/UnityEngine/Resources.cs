@@ -6,7 +6,11 @@
 //            object:  PATH: Type, Type, ...   where PATH is "." for the root, or a slash path of child names
 //            ("Sticker", "Body/Head"; missing parents are made). Types are component class names looked up in
 //            every loaded assembly (game classes and engine ones such as MeshRenderer, BoxCollider, Rigidbody,
-//            AudioSource, Animation). A line  PATH: layer N  sets the layer. Blank lines and # comments are skipped.
+//            AudioSource, Animation). A line  PATH: layer N  sets the layer. A line  PATH: Type.member[.member] = VALUE
+//            sets a serialized value: an enum name, a number, true/false, text, a child path ("." the root) for an
+//            object or component reference, or an asset path for another asset (an array gets one element). As in
+//            Unity, the game's components hold "" for unset strings, empty arrays and lists, and an instance of
+//            each [Serializable] class. Blank lines and # comments are skipped.
 //   .png .jpg .tex         a blank 64x64 Texture2D named after the file
 //   .ogg .wav .clip        a blank AudioClip named after the file; its length in seconds may be the file's
 //                          content (one number), else 1 second
@@ -122,6 +126,8 @@ namespace UnityEngine
                     string rest = colon < 0 ? "" : l.Substring(colon + 1).Trim();
                     var go = path == "." || path == "" ? root : Child(root, path);
                     if (rest.StartsWith("layer ")) { go.layer = int.Parse(rest.Substring(6).Trim(), inv); continue; }
+                    int eq = rest.IndexOf('=');
+                    if (eq > 0) { Set(root, go, rest.Substring(0, eq).Trim(), rest.Substring(eq + 1).Trim()); continue; }
                     foreach (var tn in rest.Split(','))
                     {
                         var n = tn.Trim();
@@ -134,6 +140,59 @@ namespace UnityEngine
                 return root;
             }
             finally { Engine.creatingAsset = was; }
+        }
+
+        internal static void Defaults(object o, int depth)
+        {
+            if (depth > 3 || o.GetType().Assembly == typeof(Object).Assembly) return;
+            foreach (var f in o.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                Type t = f.FieldType;
+                if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(o) != null) continue;
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var v = Activator.CreateInstance(t);
+                    Defaults(v, depth + 1);
+                    f.SetValue(o, v);
+                }
+            }
+        }
+
+        static void Set(GameObject root, GameObject go, string lhs, string value)
+        {
+            var names = lhs.Split('.');
+            Type ct = Engine.FindType(names[0]);
+            object o = ct != null ? go.GetComponent(ct) : null;
+            for (int i = 1; o != null && i < names.Length; i++)
+            {
+                var f = o.GetType().GetField(names[i]);
+                var p = f == null ? o.GetType().GetProperty(names[i]) : null;
+                if (f == null && p == null) break;
+                if (i < names.Length - 1) { o = f != null ? f.GetValue(o) : p.GetValue(o); continue; }
+                object v = Value(root, f != null ? f.FieldType : p.PropertyType, value);
+                if (f != null) f.SetValue(o, v); else p.SetValue(o, v);
+                return;
+            }
+            Debug.LogWarning("Prefab " + root.name + ": cannot set " + lhs);
+        }
+
+        static object Value(GameObject root, Type t, string s)
+        {
+            if (t.IsEnum) return Enum.Parse(t, s);
+            if (t == typeof(string)) return s;
+            if (t.IsArray)
+            {
+                var a = Array.CreateInstance(t.GetElementType(), 1);
+                a.SetValue(Value(root, t.GetElementType(), s), 0);
+                return a;
+            }
+            if (t == typeof(GameObject)) return Child(root, s);
+            if (typeof(Component).IsAssignableFrom(t)) return Child(root, s).GetComponent(t);
+            if (typeof(Object).IsAssignableFrom(t)) return Load(s, t);
+            return Convert.ChangeType(s, t, inv);
         }
 
         static GameObject Child(GameObject root, string path)

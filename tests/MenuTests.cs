@@ -1,0 +1,290 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	/// <summary>
+	/// Boots online (postcards reach the service), then starts a game from the main menu.
+	/// </summary>
+	static Player Start(Platform platform = Platform.login)
+	{
+		Game.Boot(platform);
+		Global.local = false;
+		return NewGame();
+	}
+
+	static Player NewGame()
+	{
+		Click(Text.Get("MENUMAIN_START"));
+		Engine.Frames(80);
+		return Global.player;
+	}
+
+	static string Click(string text)
+	{
+		Engine.Click(text);
+		Engine.Frame();
+		return Engine.ScreenText();
+	}
+
+	static string ClickCargo(int nr)
+	{
+		Collectible c = Collectible.Get(nr);
+		Menu m = Global.menu;
+		float d = 24 + (int)Menu.RelX(0.006f);
+		Engine.ClickAt(Menu.RelX(m.cargoScreenLeft) + c.x * d + 12, Menu.RelY(m.cargoScreenTop) + c.y * d + 12);
+		Engine.Frame();
+		return Engine.ScreenText();
+	}
+
+	static string EndRun(Player p, params int[] cargo)
+	{
+		foreach (int nr in cargo) p.collected.Add(Collectible.Get(nr));
+		Global.global0.EndRun();
+		Engine.Frame();
+		return Engine.ScreenText();
+	}
+
+	static void UseConsole(Player p)
+	{
+		Resource.Spawn(Container.GetStartContainer(), 5, 1, ResourceObject.console_upgrades, false).SendMessage("OnInteractivate", p);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void UpgradesAreBoughtAtTheConsoleWithCaps()
+	{
+		Game.Boot(Platform.steam);
+		foreach (UpgradeMeta m in UpgradesMeta.upgrades.Values) m.unlocked = m.effect.ToString().StartsWith("upgrade_");
+		Player p = NewGame();
+		UseConsole(p);
+		Assert.Equal(MainState.console, Global.mainState);
+		p.caps = 5;
+		Assert.Contains("[label] Running boots", Click("Running boots"));
+		Assert.Equal(1f, Upgrades.moveSpeed);
+
+		p.caps = 200;
+		string s = Click("Running boots");
+		Assert.Equal(194, p.caps);
+		Assert.Equal(1.2f, Upgrades.moveSpeed, 3);
+		Assert.DoesNotContain("[button] Running boots", s);
+		Assert.Contains("[label] Installed", s);
+		Assert.Contains("[button] Snack", s);
+
+		StringWriter log = new StringWriter();
+		TextWriter stdout = System.Console.Out;
+		System.Console.SetOut(log);
+		try
+		{
+			foreach (Upgrade u in Upgrades.upgrades)
+			{
+				if (u.buy_again || u.state == UpgradeState.installed) continue;
+				Assert.DoesNotContain("max_upgrades", log.ToString());
+				Click(u.name);
+			}
+		}
+		finally { System.Console.SetOut(stdout); }
+		Assert.Contains("Achievement: max_upgrades", log.ToString());
+		Assert.True(p.rotatorLaser && p.nailgunAuto);
+
+		Click(Text.Get("GENERIC_BACK"));
+		Assert.Equal(MainState.game, Global.mainState);
+		Assert.Equal(MenuState.none, Global.menu.state);
+		Assert.Null(Console.currentConsole);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void CargoFoundRaisesTheRankAndItsPromotionsApplyAtTheNextStart()
+	{
+		Player p = Start();
+		int caps = p.caps;
+		EndRun(p, 0, 1, 2, 3, 4, 5, 6, 7);
+		string s = Click("Continue");
+		Assert.Contains("[label] 3", s);
+		Assert.Contains("[label] (" + UpgradesMeta.RankTitle(3) + ")", s);
+		s = Click("Continue");
+		Assert.Contains("[label] Promotion!", s);
+		Assert.Contains("[label] Reward: " + Text.Get("METAUPGRADE_CAPS1"), s);
+		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.money0));
+		Click("Continue");
+		Assert.True(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.money0));
+		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.maintenance_menu));
+
+		Assert.Equal(caps + 10, NewGame().caps);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TheResultScreensFollowARunBackToTheMainMenu()
+	{
+		Player p = Start();
+		string s = EndRun(p, 0, 0, 3);
+		Assert.Equal(MenuState.result_newcargo, Global.menu.state);
+		Assert.Contains("[label] Cargo found", s);
+		Assert.Contains("[label] Striped sock", s);
+		s = Click("Continue");
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.Contains("[label]  of 9 cargo found", s);
+		Assert.Contains("[texture] Rubber duck", s);
+		Assert.Contains("[texture] unknown", s);
+		Assert.Contains("[label] 2x", ClickCargo(0));
+		Assert.Contains("[label] Unknown", ClickCargo(2));
+		Click("Continue");
+		Assert.Equal(MenuState.result_rewards, Global.menu.state);
+		Assert.Contains("[button] New game", Click("Continue"));
+		Assert.Equal(MainState.menu, Global.mainState);
+
+		s = Click(Text.Get("MENUMAIN_PROGRESS"));
+		Assert.Contains("[label] 2", s);
+		Assert.Contains("[label] Next reward: " + Text.Get("METAUPGRADE_UPGRADES"), Click("Promotions"));
+		Click("Back");
+		Click("Back");
+		Assert.Equal(MenuState.main, Global.menu.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ARunWithoutCargoGoesToTheProgressAndAPassShowsItself()
+	{
+		Player p = Start();
+		EndRun(p);
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Click("Continue");
+		Click("Continue");
+		p = NewGame();
+		p.sectorPassTaken = true;
+		Assert.Contains("[label] Sector pass found", EndRun(p));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AParcelIsPaidWithCargoAndBringsDrawings()
+	{
+		Player p = Start();
+		EndRun(p, 0, 0, 0, 1);
+		string s = Click("Continue");
+		Assert.Contains("[label] 3x", ClickCargo(0));
+		s = Click("Send a parcel");
+		Assert.Equal(MenuState.shop, Global.menu.state);
+		Assert.Contains("[label] 15", s);
+		Assert.Contains("[label] Paid: 0", s);
+		Assert.DoesNotContain("[button] Send parcel", s);
+		ClickCargo(0);
+		s = ClickCargo(0);
+		Assert.Contains("[label] Paid: 10", s);
+		Assert.DoesNotContain("[button] Send parcel", s);
+		s = ClickCargo(1);
+		Assert.Contains("[label] Paid: 20", s);
+		Assert.Contains("[button] Send parcel", s);
+		s = Click("Send parcel");
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.DoesNotContain("[button] Send a parcel", s);
+		Assert.Contains(Email.emails, e => e.type == EmailType.gift);
+		Assert.Equal(1, Database.cargoList[0].i);
+		Assert.Equal(0, Database.cargoList[1].i);
+		Click("Continue");
+		Click("Continue");
+
+		p = NewGame();
+		Global.menu.OpenDrawings();
+		Engine.Frame();
+		s = Engine.ScreenText();
+		Assert.Contains("[texture] drawing3", s);
+		Assert.DoesNotContain("[button] Next", s);
+		Assert.Contains("[texture] drawing2", Click("Previous"));
+		Assert.Contains("[texture] drawing3", Click("Next"));
+		Click("Close");
+		Assert.Equal(MainState.game, Global.mainState);
+		Assert.Equal(MenuState.none, Global.menu.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TheCargoLogCompletesSetsAndInstallsScanners()
+	{
+		Player p = Start();
+		UpgradesMeta.upgrades[14].Buy();
+		EndRun(p, 3, 4);
+		string s = Click("Continue");
+		Assert.Contains("[label] Scanners available: ", s);
+		Assert.DoesNotContain("[label] Set completed!", s);
+		Click("Continue");
+		Click("Continue");
+		EndRun(NewGame(), 7);
+		s = Click("Continue");
+		Assert.Contains("[label] Set completed!", s);
+		Assert.Contains("[button]  - Socks", s);
+		ClickCargo(7);
+		Click("Install scanner");
+		s = Click("Sure? Click to install");
+		Assert.Contains("[label] Scanner installed", s);
+		Assert.Contains(Collectible.Get(7), MetaData.scanners);
+		Assert.Equal(0, Global.menu.paScannersAvailable);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void PostcardsAreReadBrowsedWrittenAndSent()
+	{
+		Player p = Start();
+		Postcard[] cards = { new Postcard(), new Postcard() };
+		for (int i = 0; i < 2; i++)
+		{
+			cards[i].id = 7 + i;
+			cards[i].text = "Card " + i;
+			cards[i].senderId = 3;
+			cards[i].senderName = "Kim";
+			cards[i].receiverType = ReceiverType.char_wife;
+			p.postcardsReceived.Add(cards[i]);
+			cards[i].Spawn(Container.GetStartContainer(), 2, 1).SendMessage("OnInteractivate", p);
+			Engine.Frame();
+			string s = Engine.ScreenText();
+			Assert.Contains("[label] Card " + i, s);
+			Assert.Contains("[label] To: " + Text.Get("MENUPOSTCARD_RTYPE_WIFE_ALT4"), s);
+			Assert.Contains("[label] From: Kim", s);
+			Assert.Contains(7 + i, Database.readIds);
+			Click("Back");
+			Assert.Equal(MainState.game, Global.mainState);
+		}
+		Postcard.OpenReceivedPostcards();
+		Engine.Frame();
+		Assert.Contains("[label] Card 1", Engine.ScreenText());
+		Assert.Contains("[label] Card 0", Click("Previous"));
+		Click("Back");
+
+		Global.menu.OpenPostcardEditor();
+		Engine.Frame();
+		Engine.Type("Wish you were here");
+		Engine.Frame();
+		Assert.Contains("[label] Send", Click("Email address"));
+		Engine.Type("me@home.example");
+		Engine.Frame();
+		Click("Send");
+		Assert.Equal("me@home.example", Database.sent[0].receiverEmail);
+		Assert.Equal("Wish you were here", Database.sent[0].text);
+		for (int i = 0; i < 9; i++)
+		{
+			Assert.DoesNotContain(Email.emails, e => e.type == EmailType.moosehat);
+			Global.menu.OpenPostcardEditor();
+			Engine.Frame();
+			Assert.DoesNotContain("[button] Send", Click("Wife"));
+			Engine.Type("Hi");
+			Engine.Frame();
+			Click("Send");
+		}
+		Assert.Equal(10, Database.sent.Count);
+		Assert.Equal(9, Email.emails.FindAll(e => e.type == EmailType.postcard_re_wife).Count);
+		Assert.Single(Email.emails, e => e.type == EmailType.moosehat);
+
+		Global.global0.StartGame();
+		Engine.Frames(80);
+		p = Global.player;
+		p.caps = 1;
+		UseConsole(p);
+		Click("Moose hat");
+		Assert.Equal(HatType.moose, p.hat);
+		Assert.Empty(Engine.errors);
+	}
+}
