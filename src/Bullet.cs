@@ -28,8 +28,8 @@ public class Bullet : MonoBehaviour {
 		RaycastHit hit;
 		if (Physics.Linecast(pos1, pos2, out hit)) {
 			GameObject go = hit.collider.gameObject;
-			if (go != this.shooter && go.GetComponent<Life>()) {
-				// Every collider crossed that carries a Life, except the shooter, is damaged.
+			if (go != this.shooter) {
+				// Every collider crossed, except the shooter, must carry a Life component.
 				go.GetComponent<Life>().Damage(10f, DamageReason.shot, hit.point);
 			}
 			

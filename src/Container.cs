@@ -245,7 +245,7 @@ public class Container : MonoBehaviour {
 		}
 	}
 
-	int nCargoStored;
+	public int nCargoStored;
 
 	/// <summary>
 	/// The cargo the player brings home goes into the hold once: each piece falls into its box, and

@@ -148,6 +148,14 @@ public class Global : MonoBehaviour
 		player = po.AddComponent<Player>();
 		player.sfxBuy = menu.sfxBuy;
 
+		// The home's consoles and lever, left to right beside the player's start.
+		Resource.Spawn(c, 5, 1, ResourceObject.console_upgrades, false);
+		Resource.Spawn(c, 7, 1, ResourceObject.console_navigator, false);
+		Resource.Spawn(c, 9, 1, ResourceObject.magnet_lever, false);
+		arcadeState = ArcadeState.start;
+		arcadeWait = 0f;
+		arcadeNContainers = 0;
+
 		Upgrades.Init();
 		UpgradesMeta.GameStarted();
 		Postcard.Init(player.postcardsReceived);
@@ -190,7 +198,7 @@ public class Global : MonoBehaviour
 	public void EndRun()
 	{
 		GameResult result = new GameResult();
-		result.newCargo = new List<Collectible>(player.collected);
+		result.newCargo = player.collected.GetRange(0, Container.GetStartContainer().nCargoStored);
 		result.passFound = player.sectorPassTaken;
 		result.score = player.score;
 		Highscore.lastResult = result;

@@ -63,7 +63,14 @@ public class Player : MonoBehaviour {
 		if (pain > 0) pain = Mathf.Max(0f, pain - painFade * Time.deltaTime);
 		UpdateWeapons();
 		UpdateInteraction();
+		if (Global.mainState == MainState.game) {
+			float walk = (Controls.IsDown(Key.right) ? 1f : 0f) - (Controls.IsDown(Key.left) ? 1f : 0f);
+			if (walk != 0f) character.turned = walk < 0f;
+			transform.position += containerObject.rotationQuat * new Vector3(walk * walkSpeed * Upgrades.moveSpeed * Time.deltaTime, 0f, 0f);
+		}
 	}
+
+	public float walkSpeed = 4f;
 
 	/// <summary>
 	/// In a game the player touches the nearest enabled interactive of its container within a tile

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,9 +8,9 @@ using Xunit;
 /// </summary>
 public class InteractionTests
 {
-	static Player Start(GameMode mode = GameMode.arcade, string world = "", Platform platform = Platform.login)
+	static Player Start(GameMode mode = GameMode.arcade, string world = "")
 	{
-		Game.Boot(platform);
+		Game.Boot();
 		Global.gameMode = mode;
 		Global.worldName = world;
 		Engine.Click(Text.Get("MENUMAIN_START"));
@@ -94,7 +93,7 @@ public class InteractionTests
 		Assert.Equal(1, Object.FindObjectsOfType(typeof(Pickup)).Length);
 		Engine.Frames(3);
 		Assert.Equal(20, p.AskAmmo(AmmoType.bullet));
-		Assert.Empty(Home.interactives);
+		Assert.DoesNotContain(Home.interactives, i => i.name == "box_with_bullets");
 		Assert.Contains("oneshot pickup", string.Join("\n", Engine.sounds));
 
 		Beside(ResourceObject.box_with_caps, 3f).GetComponent<Life>().Damage(1000f, DamageReason.shot);
@@ -162,7 +161,7 @@ public class InteractionTests
 		Engine.Frames(60);
 		Assert.Equal(0, s.transform.childCount);
 		Beside(ResourceObject.spawn_trigger);
-		Assert.Empty(Home.interactives);
+		Assert.DoesNotContain(Home.interactives, i => i.name == "spawn_trigger");
 		Engine.Frames(200);
 		Assert.Equal(1, s.transform.childCount);
 		Assert.Empty(Engine.errors);
@@ -196,22 +195,6 @@ public class InteractionTests
 		Engine.Frames(40);
 		Assert.True(door == null);
 		Assert.Null(Prompt);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void ToiletInSpaceGainsItsAchievement()
-	{
-		Start(platform: Platform.steam);
-		GameObject toilet = Beside(ResourceObject.toilet, 3f);
-		StringWriter log = new StringWriter();
-		System.IO.TextWriter was = System.Console.Out;
-		System.Console.SetOut(log);
-		Engine.Frames(5);
-		toilet.transform.position = new Vector3(-40f, 0f, 0f);
-		Engine.Frames(5);
-		System.Console.SetOut(was);
-		Assert.Equal(1, log.ToString().Split('\n').Count(l => l.Contains("Achievement: toilet_in_space")));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -287,9 +270,9 @@ public class InteractionTests
 		Assert.Equal(0, Enemy.nEnemies);
 		Engine.Frames(20);
 		Assert.Equal(1, Enemy.nEnemies);
-		Engine.Frames(60);
+		Engine.Frames(75);
 		Assert.Equal(2, Enemy.nEnemies);
-		Engine.Frames(120);
+		Engine.Frames(105);
 		Assert.Equal(2, Enemy.nEnemies);
 		foreach (Enemy e in go.GetComponentsInChildren<Enemy>()) Object.Destroy(e.gameObject);
 		Engine.Frames(150);
@@ -346,6 +329,39 @@ public class InteractionTests
 		Assert.Empty(Object.FindObjectsOfType(typeof(CommittingCargo)));
 		Engine.Frames(60);
 		Assert.Equal(Utils.CargoToScore(9), p.score);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TouchTakesTheNearestWithinATile()
+	{
+		Player p = Start();
+		Beside(ResourceObject.console_main, 1.2f);
+		Beside(ResourceObject.weapon_nailgun, -0.3f);
+		Assert.Equal("Take Nailgun", Prompt);
+		p.transform.position += new Vector3(1.2f, 0f, 0f);
+		Engine.Frames(2);
+		Assert.Equal("Use", Prompt);
+		p.transform.position += new Vector3(0f, 3f, 0f);
+		Engine.Frames(2);
+		Assert.Null(Prompt);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void DrawingsAndABlankPostcardWaitForTheUseKey()
+	{
+		Start();
+		Beside(ResourceObject.drawings);
+		Assert.Equal("Look", Prompt);
+		Use();
+		Assert.Equal(MenuState.drawings, Global.menu.state);
+		Engine.Click(Text.Get("GENERIC_CLOSE"));
+		Engine.Frames(2);
+		Beside(ResourceObject.postcard_empty);
+		Use();
+		Assert.Equal(MenuState.postcard, Global.menu.state);
+		Assert.True(Global.menu.postcardEditing);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -41,6 +41,7 @@ public class MenuTests
 	static string EndRun(Player p, params int[] cargo)
 	{
 		foreach (int nr in cargo) p.collected.Add(Collectible.Get(nr));
+		Engine.Frames(2);
 		Global.global0.EndRun();
 		Engine.Frame();
 		return Engine.ScreenText();
