@@ -16,8 +16,10 @@ public static class Program
 		{
 			any = true;
 			Do(line.Trim());
+			if (Engine.quitRequested) break;
 		}
 		if (!any) System.Console.Write(Engine.ScreenText());
+		Engine.Quit();
 	}
 
 	public static void Boot()

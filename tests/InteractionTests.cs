@@ -90,7 +90,7 @@ public class InteractionTests
 		Beside(ResourceObject.box_with_bullets);
 		Assert.Equal("Open", Prompt);
 		Use(1);
-		Assert.Equal(1, Object.FindObjectsOfType(typeof(Pickup)).Length);
+		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)));
 		Engine.Frames(3);
 		Assert.Equal(20, p.AskAmmo(AmmoType.bullet));
 		Assert.DoesNotContain(Home.interactives, i => i.name == "box_with_bullets");
@@ -143,7 +143,7 @@ public class InteractionTests
 		GameObject fx = new GameObject("Spark");
 		go.GetComponent<Reaction>().pfxTouch = fx;
 		Engine.Frames(10);
-		Assert.Single(Object.FindObjectsOfType(typeof(Transform)).Where(o => o.name == "Spark(Clone)"));
+		Assert.Single(Object.FindObjectsOfType(typeof(Transform)), o => o.name == "Spark(Clone)");
 		go.transform.position += new Vector3(5f, 0f, 0f);
 		Engine.Frames(3);
 		go.transform.position -= new Vector3(5f, 0f, 0f);

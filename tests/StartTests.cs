@@ -125,6 +125,7 @@ public class StartTests
 		string onSteam = SteamOutput(() => ToiletInSpaceAndCorpse(Platform.steam));
 		Assert.Contains("steam: achievement " + (int)Achievement.toilet_in_space, onSteam);
 		Assert.Contains("steam: stat " + (int)SteamStat.corpses_looted, onSteam);
+		Assert.Contains("steam: save", SteamOutput(Engine.Quit));
 		Assert.DoesNotContain("steam:", SteamOutput(() => ToiletInSpaceAndCorpse(Platform.login)));
 	}
 }

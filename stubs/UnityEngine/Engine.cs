@@ -79,6 +79,8 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        // The program ends: every behaviour hears OnApplicationQuit.
+        public static void Quit() { Run("OnApplicationQuit"); }
         public static void Click(string text) { GUI.pendingClicks.Add(text); }
         public static void ClickAt(float x, float yFromTop)
         {
