@@ -124,7 +124,7 @@ public class Container : MonoBehaviour {
 	public static int GetNDockedContainers() {
 		int n = 0;
 		foreach (Container c in Live()) {
-			if (c.docked && c.type != ContainerType.home) n++;
+			if (c.docked) n++;
 		}
 		return n;
 	}

@@ -129,7 +129,6 @@ public class Global : MonoBehaviour
 		c.width = 12;
 		c.height = 4;
 		c.tileWidth = c.tileHeight = 1.5f;
-		c.docked = true;
 		c.audioHomeContainer = co.AddComponent<AudioSource>();
 		GameObject screen = new GameObject("ConsoleScreen");
 		screen.transform.parent = co.transform;

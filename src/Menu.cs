@@ -863,9 +863,7 @@ public partial class Menu : MonoBehaviour
 						m.Buy ();
 					}
 				}
-				state = MenuState.main;
-				Global.mainState = MainState.menu;
-				Music.UpdateMusic ();
+				Global.global0.ShowMainMenu ();
 			}
 			break;
 		case MenuState.console_unlock_view:
