@@ -48,9 +48,9 @@ public static class Scene
 		intro.AddComponent<AnimationEvents>();
 		AnimationClip clip = new AnimationClip();
 		clip.name = "StartGame";
-		clip.length = 1f;
+		clip.length = 0.5f;
 		AnimationEvent ev = new AnimationEvent();
-		ev.time = 1f;
+		ev.time = 0.5f;
 		ev.functionName = "StartGame";
 		clip.AddEvent(ev);
 		intro.AddComponent<Animation>().AddClip(clip, clip.name);
