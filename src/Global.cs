@@ -42,7 +42,7 @@ public class Global : MonoBehaviour
 	public static string worldName = "";
 	public static int day;
 	public static int userId;
-	public static bool local = true;
+	public static bool local;
 	public static bool cheat;
 	public static bool xmas;
 	public static bool logMusic;

@@ -5,12 +5,11 @@ using Xunit;
 public class MenuTests
 {
 	/// <summary>
-	/// Boots online (postcards reach the service), then starts a game from the main menu.
+	/// Boots, then starts a game from the main menu.
 	/// </summary>
 	static Player Start(Platform platform = Platform.login)
 	{
 		Game.Boot(platform);
-		Global.local = false;
 		return NewGame();
 	}
 
