@@ -74,7 +74,6 @@ public class Cam : MonoBehaviour {
 		this.target = _target;
 		
 		this.targetOffset = this.initTargetOffset;
-		SpaceEffect(false);
 	}
 	
 	public void Attach(Transform t, bool direct) {
@@ -125,10 +124,6 @@ public class Cam : MonoBehaviour {
 		}
 		
 		// Zoom
-		if (this.target != null && Global.mainState == MainState.game) {
-			if (Controls.IsDown(Key.zoom_in)) this.SetZoom(GetZoom() * (1.0f - Time.deltaTime));
-			if (Controls.IsDown(Key.zoom_out)) this.SetZoom(GetZoom() * (1.0f + Time.deltaTime));
-		}
 		if (this.autoZoom != 0) {
 			// Zoom is the negative z offset, so a positive speed brings z toward zero. Speed 1 at
 			// 60 fps multiplies z by about 0.983 per frame.

@@ -5,10 +5,6 @@ public class Console : MonoBehaviour {
     public MenuState rootMenu;
 
     public static Console currentConsole = null;
-
-    void Awake() {
-        if(rootMenu == MenuState.console_navigator) Global.ioNavigator = GetComponent<Interactive>();
-    }
     
     /// <summary>
     /// Disables its own Interactive so the console cannot be reopened until Close re-enables it.

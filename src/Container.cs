@@ -78,12 +78,19 @@ public class Container : MonoBehaviour {
 			if (x > 0 && y > 0 && x < width - 1 && y < height - 1) continue;
 			TilePart part = y == 0 || y == height - 1 ? TilePart.floor : TilePart.wall_hull;
 			GameObject b = Resource.Load("Structures/" + part);
-			b.transform.localScale = new Vector3(tileWidth, tileHeight, 1f);
-			b.GetComponent<BoxCollider>().center = new Vector3(0.5f, 0.5f, 0f);
-			GameObject go = Instantiate(b, transform.TransformPoint(new Vector3(x * tileWidth, y * tileHeight, 0f)), transform.rotation) as GameObject;
-			go.transform.parent = content.transform;
-			go.GetComponent<Structure>().Init(this, part, b, x, y);
+			PlaceBlock(b, x, y).GetComponent<Structure>().Init(this, part, b, x, y);
 		}
+	}
+
+	/// <summary>
+	/// A copy of a block's prefab at tile (x, y), sized to the tile.
+	/// </summary>
+	GameObject PlaceBlock(GameObject baseOb, int x, int y) {
+		GameObject go = Instantiate(baseOb, transform.TransformPoint(new Vector3(x * tileWidth, y * tileHeight, 0f)), transform.rotation) as GameObject;
+		go.transform.parent = content.transform;
+		go.transform.localScale = new Vector3(tileWidth, tileHeight, 1f);
+		go.GetComponent<BoxCollider>().center = new Vector3(0.5f, 0.5f, 0f);
+		return go;
 	}
 
 	void OnDestroy() {
@@ -230,9 +237,7 @@ public class Container : MonoBehaviour {
 		Structure r = s;
 		if (s == null) {
 			if (ReferenceEquals(s, null) || s.baseOb == null) return;
-			GameObject go = Instantiate(s.baseOb, transform.TransformPoint(new Vector3(s.x * tileWidth, s.y * tileHeight, 0f)), transform.rotation) as GameObject;
-			go.transform.parent = content.transform;
-			r = go.GetComponentInChildren<Structure>();
+			r = PlaceBlock(s.baseOb, s.x, s.y).GetComponentInChildren<Structure>();
 			if (r == null) return;
 		}
 		r.loosened = false;

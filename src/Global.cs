@@ -120,8 +120,10 @@ public class Global : MonoBehaviour
 
 	void AnimEvent_StartGame()
 	{
-		foreach (Container old in Container.containers.ToArray()) Destroy(old.gameObject);
-		if (player != null) Destroy(player.gameObject);
+		// What the last run left, in its containers or out in space, goes with them.
+		foreach (Container old in Container.containers) Destroy(old.gameObject);
+		foreach (ContainerObject old in FindObjectsOfType(typeof(ContainerObject))) Destroy(old.gameObject);
+		Container.containers.Clear();
 
 		GameObject co = new GameObject("Container home");
 		Container c = co.AddComponent<Container>();
@@ -149,8 +151,8 @@ public class Global : MonoBehaviour
 
 		// The home's consoles and lever, left to right beside the player's start.
 		Resource.Spawn(c, 5, 1, ResourceObject.console_upgrades, false);
-		Resource.Spawn(c, 7, 1, ResourceObject.console_navigator, false);
-		Resource.Spawn(c, 9, 1, ResourceObject.magnet_lever, false);
+		ioNavigator = Resource.Spawn(c, 7, 1, ResourceObject.console_navigator, false).GetComponent<Interactive>();
+		ioMagnetLever = Resource.Spawn(c, 9, 1, ResourceObject.magnet_lever, false).GetComponent<Interactive>();
 		arcadeState = ArcadeState.start;
 		arcadeWait = 0f;
 		arcadeNContainers = 0;
@@ -167,7 +169,10 @@ public class Global : MonoBehaviour
 		Cargo.Init(Collectible.list.GetRange(0, 6));
 		hud.Init(player, player.life);
 		hud.SetConsoleScreen(monitor.rtScreen);
+		hud.SetArrow(c);
+		Hud.checklist = gameMode == GameMode.tutorial ? new Checklist(ChecklistType.bedroom) : null;
 		cam.Init(player.containerObject);
+		cam.SpaceEffect(false);
 		mainState = MainState.game;
 		Music.UpdateMusic();
 		Audio.SetEnv(c);
@@ -178,6 +183,8 @@ public class Global : MonoBehaviour
 	/// </summary>
 	public void PlayerDied()
 	{
+		if (Console.currentConsole != null) Console.currentConsole.Close();
+		menu.state = MenuState.none;
 		mainState = MainState.dead;
 		Music.UpdateMusic();
 		StartCoroutine(CEndRun(deathDelay));
@@ -199,7 +206,6 @@ public class Global : MonoBehaviour
 		GameResult result = new GameResult();
 		result.newCargo = player.collected.GetRange(0, Container.GetStartContainer().nCargoStored);
 		result.passFound = player.sectorPassTaken;
-		result.score = player.score;
 		Highscore.lastResult = result;
 		hud.Outit();
 		mainState = MainState.postgame;

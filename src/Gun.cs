@@ -8,20 +8,30 @@ using System.Collections.Generic;
 public class Gun {
 	public ResourceObject resourceType;
 	public AmmoType ammoType;
-	public int clipSize;
 	public int ammoInClip;
 	public Texture icon;
 
 	public static List<Clickable> stickies = new List<Clickable>();
 
+	public int clipSize {
+		get {
+			switch(resourceType) {
+				case ResourceObject.weapon_nailgun: return 20;
+				case ResourceObject.weapon_sixshooter: return Mathf.Max(6, Upgrades.bulletClipSizeRaw);
+				case ResourceObject.weapon_hailgun: return Mathf.Max(2, Upgrades.shellClipSizeRaw);
+				default: return 0;
+			}
+		}
+	}
+
 	public Gun(ResourceObject weapon) {
 		resourceType = weapon;
 		switch(weapon) {
-			case ResourceObject.weapon_nailgun: ammoType = AmmoType.nail; clipSize = 20; break;
-			case ResourceObject.weapon_sixshooter: ammoType = AmmoType.bullet; clipSize = Mathf.Max(6, Upgrades.bulletClipSizeRaw); break;
-			case ResourceObject.weapon_hailgun: ammoType = AmmoType.shell; clipSize = Mathf.Max(2, Upgrades.shellClipSizeRaw); break;
-			case ResourceObject.weapon_mines: ammoType = AmmoType.mine; clipSize = 0; break;
-			default: ammoType = AmmoType.infinite; clipSize = 0; break;
+			case ResourceObject.weapon_nailgun: ammoType = AmmoType.nail; break;
+			case ResourceObject.weapon_sixshooter: ammoType = AmmoType.bullet; break;
+			case ResourceObject.weapon_hailgun: ammoType = AmmoType.shell; break;
+			case ResourceObject.weapon_mines: ammoType = AmmoType.mine; break;
+			default: ammoType = AmmoType.infinite; break;
 		}
 		ammoInClip = clipSize;
 		icon = new Texture2D(32, 32, TextureFormat.ARGB32, false);

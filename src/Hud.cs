@@ -138,9 +138,6 @@ public class Hud : MonoBehaviour
 
         fpsTimeLast = 0;
 
-        SetArrow(Container.GetStartContainer());
-        checklist = Global.gameMode == GameMode.tutorial ? new Checklist(ChecklistType.bedroom) : null;
-
         enabled = true;
     }
 

@@ -17,7 +17,6 @@ public class MagnetLever : MonoBehaviour {
         statePrev = MagnetState.none;
         state = MagnetState.off;
         containerObject = GetComponent<ContainerObject>();
-        Global.ioMagnetLever = GetComponent<Interactive>();
     }
     
     public void Start() {

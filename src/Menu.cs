@@ -866,10 +866,6 @@ public partial class Menu : MonoBehaviour
 				Global.global0.ShowMainMenu ();
 			}
 			break;
-		case MenuState.console_unlock_view:
-			state = MenuState.console_unlock_select;
-			break;
-		case MenuState.backMenu:
 		case MenuState.drawings:
 		case MenuState.postcard:
 			state = MenuState.none;

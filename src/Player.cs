@@ -44,7 +44,6 @@ public class Player : MonoBehaviour {
 	}
 
 	void Start() {
-		FindParts();
 		UpdateAppearance();
 	}
 
@@ -67,6 +66,8 @@ public class Player : MonoBehaviour {
 			float walk = (Controls.IsDown(Key.right) ? 1f : 0f) - (Controls.IsDown(Key.left) ? 1f : 0f);
 			if (walk != 0f) character.turned = walk < 0f;
 			transform.position += containerObject.rotationQuat * new Vector3(walk * walkSpeed * Upgrades.moveSpeed * Time.deltaTime, 0f, 0f);
+			float zoom = (Controls.IsDown(Key.zoom_out) ? 1f : 0f) - (Controls.IsDown(Key.zoom_in) ? 1f : 0f);
+			if (zoom != 0f) Global.cam.SetZoom(Global.cam.GetZoom() * (1f + zoom * Time.deltaTime));
 		}
 	}
 
@@ -88,11 +89,11 @@ public class Player : MonoBehaviour {
 			d.z = 0f;
 			if (d.magnitude <= dist) { io = i; dist = d.magnitude; }
 		}
-		Global.hud.contextAction = io == null ? null : new ContextAction(io.gameObject, Vector3.zero, io.action, io.message, null);
+		Global.hud.SetContextAction(io == null ? null : new ContextAction(io.gameObject, Vector3.zero, io.action, io.message, null));
 		if (io == null) return;
 		io.SendMessage("OnTouch", this, SendMessageOptions.DontRequireReceiver);
 		io.SendMessage("OnTrigger", SendMessageOptions.DontRequireReceiver);
-		if (Global.hud.contextAction != null && Global.hud.contextAction.message == string.Empty) Global.hud.contextAction = null;
+		if (Global.hud.contextAction != null && Global.hud.contextAction.message == string.Empty) Global.hud.SetContextAction(null);
 		if (Global.hud.contextAction != null && Controls.WasPressed(Key.use)) io.SendMessage(io.action, this);
 		if (io.doomed) Destroy(io);
 	}

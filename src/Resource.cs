@@ -41,10 +41,7 @@ public static class Resource {
 		ContainerObject cob = go.GetComponent<ContainerObject>();
 		if (cob == null) cob = go.AddComponent<ContainerObject>();
 		cob.InitContainer(c);
-		foreach (Interactive io in go.GetComponentsInChildren<Interactive>()) {
-			if (c != null) c.AddInteractive(io);
-			if (doomed) io.doomed = true;
-		}
+		foreach (Interactive io in go.GetComponentsInChildren<Interactive>()) io.doomed = doomed;
 		return go;
 	}
 

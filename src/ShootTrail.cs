@@ -3,28 +3,23 @@ using UnityEngine;
 /// <summary>
 /// A straight line between two points, such as the aim laser: an object with a renderer whose
 /// transform is stretched from one end to the other. Its thickness is the width given at
-/// construction times the scale passed to Show.
+/// construction times the scale passed to Show. It belongs to the player, and goes with it.
 /// </summary>
 public class ShootTrail {
 	public GameObject gameObject;
-	public Color colorFrom, colorTo;
 	public float width;
-	public Vector3 from, to;
-	public bool visible;
 
 	public ShootTrail(Color _colorFrom, Color _colorTo, float _width) {
-		colorFrom = _colorFrom;
-		colorTo = _colorTo;
 		width = _width;
 		gameObject = new GameObject("ShootTrail");
-		gameObject.AddComponent<MeshRenderer>();
+		Material m = new Material(Shader.Find("Particles/Additive"));
+		m.color = Color.Lerp(_colorFrom, _colorTo, 0.5f);
+		gameObject.AddComponent<MeshRenderer>().material = m;
+		if (Global.player != null) gameObject.transform.parent = Global.player.transform;
 		Hide();
 	}
 
-	public void Show(Vector3 _from, Vector3 _to, float widthScale) {
-		from = _from;
-		to = _to;
-		visible = true;
+	public void Show(Vector3 from, Vector3 to, float widthScale) {
 		Vector3 d = to - from;
 		Transform t = gameObject.transform;
 		t.position = from + d * 0.5f;
@@ -34,7 +29,6 @@ public class ShootTrail {
 	}
 
 	public void Hide() {
-		visible = false;
 		gameObject.renderer.enabled = false;
 	}
 }

@@ -51,8 +51,6 @@ public class CombatTests
 	static Player StartWithBody()
 	{
 		Player p = Game.Start();
-		p.gameObject.layer = (int)LC.player;
-		p.gameObject.AddComponent<BoxCollider>();
 		p.transform.position = new Vector3(9f, 3f, 0f);
 		return p;
 	}

@@ -24,9 +24,11 @@ public static class Game
 	/// <summary>
 	/// Boots, clicks the main menu's start button and waits for the start animation.
 	/// </summary>
-	public static Player Start(Platform platform = Platform.login)
+	public static Player Start(Platform platform = Platform.login, GameMode mode = GameMode.arcade, string world = "")
 	{
 		Boot(platform);
+		Global.gameMode = mode;
+		Global.worldName = world;
 		Engine.Click(Text.Get("MENUMAIN_START"));
 		Engine.Frames(80);
 		return Global.player;

@@ -74,7 +74,6 @@ public class HudTests
 		Engine.Frame();
 		Assert.Contains("[label]  Go down to the lower deck", Engine.ScreenText());
 
-		Global.hud.colMessagePickup = Color.green; // as the scene sets it (Scene.Fill leaves colours clear)
 		Pickup.PickUp(p, PickupType.credits, 5, null, true);
 		Engine.Frame();
 		Assert.Contains("[label] +5 caps", Engine.ScreenText());
@@ -107,9 +106,6 @@ public class HudTests
 		Engine.ReleaseKey("=");
 		Assert.True(cam.position.z > far);
 
-		GameObject screen = new GameObject("ConsoleScreen");
-		screen.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
-		Container.GetStartContainer().transformConsoleScreen = screen.transform;
 		GameObject co = new GameObject("Console");
 		co.transform.position = new Vector3(9f, 1f, 0f);
 		co.AddComponent<Interactive>();
@@ -120,7 +116,7 @@ public class HudTests
 		Assert.Equal(MainState.console, Global.mainState);
 		Assert.True(Global.cam.consoleViewStatic);
 		Assert.Equal(new Vector3(9f, 1f, -2f), cam.position);
-		Assert.Equal("consoleScreenTextureGreen", screen.renderer.material.mainTexture.name);
+		Assert.Equal("consoleScreenTextureGreen", Container.GetStartContainer().transformConsoleScreen.renderer.material.mainTexture.name);
 
 		Console.currentConsole.Close();
 		Engine.Frames(2);

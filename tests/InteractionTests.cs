@@ -10,12 +10,7 @@ public class InteractionTests
 {
 	static Player Start(GameMode mode = GameMode.arcade, string world = "")
 	{
-		Game.Boot();
-		Global.gameMode = mode;
-		Global.worldName = world;
-		Engine.Click(Text.Get("MENUMAIN_START"));
-		Engine.Frames(80);
-		return Global.player;
+		return Game.Start(Platform.login, mode, world);
 	}
 
 	static Container Home { get { return Container.GetStartContainer(); } }

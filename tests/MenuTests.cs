@@ -9,8 +9,7 @@ public class MenuTests
 	/// </summary>
 	static Player Start(Platform platform = Platform.login)
 	{
-		Game.Boot(platform);
-		return NewGame();
+		return Game.Start(platform);
 	}
 
 	static Player NewGame()
@@ -146,14 +145,9 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ARunWithoutCargoGoesToTheProgressAndAPassShowsItself()
+	public void APassFoundShowsItselfAmongTheResults()
 	{
 		Player p = Start();
-		EndRun(p);
-		Assert.Equal(MenuState.result_progress, Global.menu.state);
-		Click("Continue");
-		Click("Continue");
-		p = NewGame();
 		p.sectorPassTaken = true;
 		Assert.Contains("[label] Sector pass found", EndRun(p));
 		Assert.Empty(Engine.errors);

@@ -31,9 +31,16 @@ public class StartTests
 	public void DeathEndsTheRunAndTheResultsLeadBackToTheMainMenu()
 	{
 		Player p = Game.Start();
+		Engine.HoldKey("d");
+		Engine.Frames(40);
+		Engine.ReleaseKey("d");
+		Engine.PressKey("e");
+		Engine.Frames(2);
+		Assert.Equal(MenuState.console_upgrades, Global.menu.state);
 		p.life.Damage(1000, DamageReason.melee);
 		Engine.Frames(2);
 		Assert.Equal(MainState.dead, Global.mainState);
+		Assert.Null(Console.currentConsole);
 		Engine.Frames(300);
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.NotNull(Highscore.lastResult);
@@ -47,6 +54,9 @@ public class StartTests
 		Engine.Frames(80);
 		Assert.Equal(MainState.game, Global.mainState);
 		Assert.NotSame(p, Global.player);
+		Assert.Single(Container.containers);
+		Assert.True(Container.GetStartContainer().audioHomeContainer.isPlaying);
+		Assert.False(Global.cam.consoleView);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -7,6 +7,7 @@
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <time.h>
 
 static int inited = 0;
 
@@ -28,9 +29,12 @@ uint64_t Steam_GetUserID(void)
 	return (s && *s) ? strtoull(s, NULL, 10) : 1000;
 }
 
+/* A session ticket, made from the user id and the time of the call. */
 const char *Steam_GetTicket(void)
 {
-	return "ticket";
+	static char ticket[64];
+	snprintf(ticket, sizeof ticket, "%016llx%08lx", (unsigned long long)Steam_GetUserID(), (unsigned long)time(NULL));
+	return ticket;
 }
 
 const char *Steam_GetUserName(void)
