@@ -149,7 +149,8 @@ public class Global : MonoBehaviour
 		player = po.AddComponent<Player>();
 		player.sfxBuy = menu.sfxBuy;
 
-		// The home's consoles and lever, left to right beside the player's start.
+		// The home's blank postcard, consoles and lever, left to right about the player's start.
+		Resource.Spawn(c, 1, 1, ResourceObject.postcard_empty, false);
 		Resource.Spawn(c, 5, 1, ResourceObject.console_upgrades, false);
 		ioNavigator = Resource.Spawn(c, 7, 1, ResourceObject.console_navigator, false).GetComponent<Interactive>();
 		ioMagnetLever = Resource.Spawn(c, 9, 1, ResourceObject.magnet_lever, false).GetComponent<Interactive>();
