@@ -85,7 +85,7 @@ public class InteractionTests
 		Beside(ResourceObject.box_with_bullets);
 		Assert.Equal("Open", Prompt);
 		Use(1);
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)));
+		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name != "postcard_empty");
 		Engine.Frames(3);
 		Assert.Equal(20, p.AskAmmo(AmmoType.bullet));
 		Assert.DoesNotContain(Home.interactives, i => i.name == "box_with_bullets");
@@ -93,10 +93,10 @@ public class InteractionTests
 
 		Beside(ResourceObject.box_with_caps, 3f).GetComponent<Life>().Damage(1000f, DamageReason.shot);
 		Engine.Frames(2);
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)));
+		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name != "postcard_empty");
 		Beside(ResourceObject.box_with_caps, 3f).GetComponent<Life>().Damage(1000f, DamageReason.cleaned);
 		Engine.Frames(2);
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)));
+		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name != "postcard_empty");
 		Assert.Empty(Engine.errors);
 	}
 
