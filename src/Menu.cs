@@ -866,6 +866,7 @@ public partial class Menu : MonoBehaviour
 				Global.global0.ShowMainMenu ();
 			}
 			break;
+		case MenuState.backMenu:
 		case MenuState.drawings:
 		case MenuState.postcard:
 			state = MenuState.none;
