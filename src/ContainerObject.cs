@@ -138,7 +138,8 @@ public class ContainerObject : MonoBehaviour {
 		if (c.width <= 0 || c.height <= 0) return staying;
 		float margin = staying ? 0.5f * Mathf.Max(c.tileWidth, c.tileHeight) : 0f;
 		Bounds2 b = c.GetLocalBounds();
-		Vector3 p = c.transform.InverseTransformPoint(transform.position);
-		return p.x >= b.min.x - margin && p.x <= b.max.x + margin && p.y >= b.min.y - margin && p.y <= b.max.y + margin;
+		b.Encapsulate(b.min - new Vector2(margin, margin));
+		b.Encapsulate(b.max + new Vector2(margin, margin));
+		return b.Contains(c.transform.InverseTransformPoint(transform.position));
 	}
 }
