@@ -10,6 +10,8 @@ public class Box : MonoBehaviour {
     /// </summary>
     public Stack<ResourceObject> contents = new Stack<ResourceObject>();
     public ResourceObject content { set { contents.Push(value); } }
+    [HideInInspector]
+    public Collectible collectible;
     
     public void Open(Player p) {
         SpawnContents();
@@ -45,6 +47,7 @@ public class Box : MonoBehaviour {
                 ContainerObject cob = go.GetComponent<ContainerObject>();
                 // Spawned items get the crate's jumpOnSpawn as vertical motion.
                 if(cob != null) cob.vertMotion = jumpOnSpawn;
+                if(collectible != null && go.GetComponent<Pickup>() != null) go.GetComponent<Pickup>().collectible = collectible;
             }
         }
     }

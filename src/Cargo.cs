@@ -6,8 +6,13 @@ using System.Collections.Generic;
 /// </summary>
 public class Cargo {
 	private static CargoArea[] areas;
+	/// <summary>
+	/// The run's cargo: what the world's containers hold.
+	/// </summary>
+	public static List<Collectible> available;
 	
 	public static void Init(List<Collectible> collectibles) {
+		available = collectibles;
 		areas = new CargoArea[6];
 		
 		float min_x = 0.97f;

@@ -54,6 +54,7 @@ public class Checklist
 		}
 		if (changed && !c.UnlockNext() && c.type != ChecklistType.none && c.type != ChecklistType.end) {
 			Hud.checklist = new Checklist(c.type + 10);
+			Tutorial.ChecklistStarted(Hud.checklist.type);
 		}
 	}
 }

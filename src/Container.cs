@@ -18,6 +18,7 @@ public class Container : MonoBehaviour {
 	public float musicValue;
 	public bool isUnraveled;
 	public bool docked;
+	public int danger;
 	public bool explored;
 	public GameObject content;
 	public GameObject front;
@@ -108,6 +109,8 @@ public class Container : MonoBehaviour {
 			}
 		}
 		if (type == ContainerType.home && Global.gameMode == GameMode.arcade) UpdateArcade();
+		if (type == ContainerType.home && Global.gameMode == GameMode.journey) UpdateJourney();
+		if (type == ContainerType.home && Global.gameMode == GameMode.tutorial) UpdateTutorial();
 		// Repairs start repairDelay after the first block is queued, one block per repairDelay.
 		if (toRepair.Count == 0) nextRepairTime = Time.time + repairDelay;
 		else if (Time.time >= nextRepairTime) {
@@ -284,13 +287,7 @@ public class Container : MonoBehaviour {
 				Global.arcadeState = ArcadeState.exploring;
 				break;
 			}
-			Container v = new GameObject("Container " + visitors.Count).AddComponent<Container>();
-			v.width = 8;
-			v.height = height;
-			v.tileWidth = tileWidth;
-			v.tileHeight = tileHeight;
-			v.docked = true;
-			v.transform.position = transform.TransformPoint(new Vector3((width + 1 + visitors.Count * 9) * tileWidth, 0f, 0f));
+			Dock(visitors);
 			Global.arcadeWait = Time.time + 1f;
 			break;
 		case ArcadeState.magnet_off:
@@ -309,5 +306,42 @@ public class Container : MonoBehaviour {
 			}
 			break;
 		}
+	}
+
+	[HideInInspector]
+	public int nDocked;
+	public float journeyDelay = 90f;
+
+	/// <summary>
+	/// A new container docks beside the last visitor, with the home's tile size, filled from the
+	/// world's seed with its number in the run.
+	/// </summary>
+	void Dock(List<Container> visitors) {
+		Container v = new GameObject("Container " + visitors.Count).AddComponent<Container>();
+		v.width = 14;
+		v.height = height;
+		v.tileWidth = tileWidth;
+		v.tileHeight = tileHeight;
+		v.docked = true;
+		v.transform.position = transform.TransformPoint(new Vector3((width + 1 + visitors.Count * 15) * tileWidth, 0f, 0f));
+		v.creation.Fill(v, ++nDocked);
+	}
+
+	/// <summary>
+	/// Journey: once the lever has asked for it, a container docks every journeyDelay seconds.
+	/// </summary>
+	void UpdateJourney() {
+		if (Global.nextContainerTime <= 0f || Time.time < Global.nextContainerTime) return;
+		Dock(Live().FindAll(c => c != this));
+		Global.nextContainerTime = Time.time + journeyDelay;
+	}
+
+	/// <summary>
+	/// Tutorial: while the lever is on, containers dock until there are as many as the checklist has
+	/// come to.
+	/// </summary>
+	void UpdateTutorial() {
+		MagnetState s = Global.ioMagnetLever.GetComponent<MagnetLever>().state;
+		if ((s == MagnetState.on || s == MagnetState.on_disabled) && nDocked < Tutorial.ContainersWanted()) Dock(Live().FindAll(c => c != this));
 	}
 }

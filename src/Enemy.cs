@@ -31,6 +31,14 @@ public class Enemy : MonoBehaviour {
 		r.Kick(info);
 	}
 
+	/// <summary>
+	/// A spawner's mutant is tuned for the danger of the spawner's container.
+	/// </summary>
+	void OnSpawned(GameObject spawner) {
+		ContainerObject cob = spawner.GetComponent<ContainerObject>();
+		if (cob != null && cob.container != null) Difficulty.AdjustEnemy(cob.container.danger, this);
+	}
+
 	void OnDestroy() {
 		nEnemies--;
 	}

@@ -128,7 +128,7 @@ public class Global : MonoBehaviour
 		GameObject co = new GameObject("Container home");
 		Container c = co.AddComponent<Container>();
 		c.type = ContainerType.home;
-		c.width = 12;
+		c.width = gameMode == GameMode.tutorial ? 18 : 12;
 		c.height = 4;
 		c.tileWidth = c.tileHeight = 1.5f;
 		c.audioHomeContainer = co.AddComponent<AudioSource>();
@@ -151,23 +151,28 @@ public class Global : MonoBehaviour
 
 		// The home's blank postcard, consoles and lever, left to right about the player's start.
 		Resource.Spawn(c, 1, 1, ResourceObject.postcard_empty, false);
-		Resource.Spawn(c, 5, 1, ResourceObject.console_upgrades, false);
+		if (UpgradesMeta.IsUnlocked(UpgradeEffectMeta.upgrade_menu)) Resource.Spawn(c, 5, 1, ResourceObject.console_upgrades, false);
 		ioNavigator = Resource.Spawn(c, 7, 1, ResourceObject.console_navigator, false).GetComponent<Interactive>();
 		ioMagnetLever = Resource.Spawn(c, 9, 1, ResourceObject.magnet_lever, false).GetComponent<Interactive>();
 		arcadeState = ArcadeState.start;
 		arcadeWait = 0f;
 		arcadeNContainers = 0;
+		nextContainerTime = 0f;
+		if (gameMode == GameMode.tutorial) Tutorial.AddToStartContainer(c);
 
 		Upgrades.Init();
 		UpgradesMeta.GameStarted();
 		Postcard.Init(player.postcardsReceived);
-		// The start container's content is drawn from the world's seed.
+		// The start container's content and the run's six pieces of cargo are drawn from the world's seed.
 		Rnd.SetBaseSeed(worldName);
 		Rnd.SetSeeded(0);
 		UpgradesMeta.AddToStartContainer(c);
 		Postcard.AddToStartContainer(c);
+		List<Collectible> available = new List<Collectible>(Collectible.list);
+		while (available.Count > 6) available.RemoveAt(Rnd.SRange(0, available.Count));
 		Rnd.SetUnseeded();
-		Cargo.Init(Collectible.list.GetRange(0, 6));
+		Cargo.Init(available);
+		if (Email.emails.Exists(e => e.type == EmailType.gift)) Resource.Spawn(c, 10, 1, ResourceObject.drawings, false);
 		hud.Init(player, player.life);
 		hud.SetConsoleScreen(monitor.rtScreen);
 		hud.SetArrow(c);

@@ -23,7 +23,7 @@ public partial class Menu : MonoBehaviour
 	public Rect windowRectLargeMenu;
 	public Vector2 scrollPos;
 	public float cargoCol1Width, cargoScreenLeft = 0.12f, cargoScreenTop = 0.3f;
-	public int cargoListHeight = 9;
+	public int cargoListHeight = 10;
 	public int shadowPass;
 	public int controlActive = -1, controlIndex;
 	public string tooltipOverride = string.Empty;
@@ -798,13 +798,16 @@ public partial class Menu : MonoBehaviour
 		case MenuState.main:
 			LayoutOnlineMessage (UISize.small, UIStyle.normal);
 			if (LayoutButton (Text.Get ("MENUMAIN_START"), UISize.large)) {
-				Global.global0.StartGame ();
+				state = MenuState.worlds;
 			}
 			if (LayoutButton (Text.Get ("MENUMAIN_PROGRESS"), UISize.medium)) {
 				FillProgress (new List<Collectible> ());
 				resultProgressFrom = MenuState.main;
 				state = MenuState.result_progress;
 			}
+			break;
+		case MenuState.worlds:
+			WindowWorlds ();
 			break;
 		case MenuState.result_newcargo:
 			WindowResultNewCargo ();
@@ -832,6 +835,25 @@ public partial class Menu : MonoBehaviour
 				Back ();
 			}
 			break;
+		}
+	}
+
+	/// <summary>
+	/// The world's name (its seed) and a start button for each game mode the player may play.
+	/// </summary>
+	void WindowWorlds ()
+	{
+		LayoutLabel (Text.Get ("MENUWORLDS_TITLE"), UISize.large, UIStyle.header);
+		LayoutLabel (Text.Get ("MENUWORLDS_NAME"), UISize.small);
+		Global.worldName = Utils.FilterSectorName (LayoutTextField (Global.worldName, 20, UISize.medium));
+		foreach (GameMode mode in System.Enum.GetValues (typeof(GameMode))) {
+			if ((mode != GameMode.journey || UpgradesMeta.IsUnlocked (UpgradeEffectMeta.journey)) && LayoutButton (Text.Get ("MENUWORLDS_" + mode.ToString ().ToUpper ()), UISize.medium)) {
+				Global.gameMode = mode;
+				Global.global0.StartGame ();
+			}
+		}
+		if (LayoutButton (Text.Get ("GENERIC_BACK"), UISize.medium, UIStyle.back)) {
+			Back ();
 		}
 	}
 

@@ -65,7 +65,9 @@ public class Player : MonoBehaviour {
 		if (Global.mainState == MainState.game) {
 			float walk = (Controls.IsDown(Key.right) ? 1f : 0f) - (Controls.IsDown(Key.left) ? 1f : 0f);
 			if (walk != 0f) character.turned = walk < 0f;
-			transform.position += containerObject.rotationQuat * new Vector3(walk * walkSpeed * Upgrades.moveSpeed * Time.deltaTime, 0f, 0f);
+			// Walls and floors stop the walk; a drilled hole lets it through.
+			Vector3 step = containerObject.rotationQuat * new Vector3(walk * walkSpeed * Upgrades.moveSpeed * Time.deltaTime, 0f, 0f);
+			if (walk != 0f && !Physics.Raycast(transform.position, step, step.magnitude + 0.3f, Layer.Mask(LC.platform, LC.hull))) transform.position += step;
 			float zoom = (Controls.IsDown(Key.zoom_out) ? 1f : 0f) - (Controls.IsDown(Key.zoom_in) ? 1f : 0f);
 			if (zoom != 0f) Global.cam.SetZoom(Global.cam.GetZoom() * (1f + zoom * Time.deltaTime));
 		}

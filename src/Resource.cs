@@ -23,8 +23,8 @@ public static class Resource {
 	}
 
 	/// <summary>
-	/// pos is in world space. A *_random member becomes one concrete member, drawn seeded when
-	/// seeded is set. The flag (doomed) marks the spawned object's interactives to go after the
+	/// pos is in world space. A *_random member becomes one concrete member, and cargo_random a
+	/// piece of the run's cargo, drawn seeded when seeded is set. The flag (doomed) marks the spawned object's interactives to go after the
 	/// player's first touch or use.
 	/// Returns null, with a warning, when the prefab is missing.
 	/// </summary>
@@ -42,10 +42,18 @@ public static class Resource {
 		if (cob == null) cob = go.AddComponent<ContainerObject>();
 		cob.InitContainer(c);
 		foreach (Interactive io in go.GetComponentsInChildren<Interactive>()) io.doomed = doomed;
+		if (ro == ResourceObject.cargo_random) go.GetComponent<Pickup>().collectible = Cargo.available[Rnd.Range(0, Cargo.available.Count, seeded)];
 		return go;
 	}
 
+	static ResourceObject[] mutantSpawners = {
+		ResourceObject.spawner_mutant_small, ResourceObject.spawner_mutant_fast, ResourceObject.spawner_mutant_normal, ResourceObject.spawner_mutant_improved,
+		ResourceObject.spawner_mutant_explosive, ResourceObject.spawner_mutant_big, ResourceObject.spawner_mutant_tank
+	};
+
 	static ResourceObject Resolve(ResourceObject ro, bool seeded) {
+		// A spawner_mutant_*_rnd member stands for its spawner, in the same order.
+		if (ro >= ResourceObject.spawner_mutant_small_rnd && ro <= ResourceObject.spawner_mutant_tank_rnd) return mutantSpawners[ro - ResourceObject.spawner_mutant_small_rnd];
 		ResourceObject[] choices = null;
 		switch (ro) {
 		case ResourceObject.weapon_random:

@@ -22,16 +22,120 @@ public static class Game
 	}
 
 	/// <summary>
-	/// Boots, clicks the main menu's start button and waits for the start animation.
+	/// Boots and starts a game as a user does.
 	/// </summary>
 	public static Player Start(Platform platform = Platform.login, GameMode mode = GameMode.arcade, string world = "")
 	{
 		Boot(platform);
-		Global.gameMode = mode;
-		Global.worldName = world;
+		return NewGame(mode, world);
+	}
+
+	/// <summary>
+	/// From the main menu: New game, the world's name, the mode's button, and the start animation.
+	/// </summary>
+	public static Player NewGame(GameMode mode = GameMode.arcade, string world = "")
+	{
 		Engine.Click(Text.Get("MENUMAIN_START"));
+		Engine.Frame();
+		Engine.Type(world);
+		Engine.Frame();
+		Engine.Click(Text.Get("MENUWORLDS_" + mode.ToString().ToUpper()));
 		Engine.Frames(80);
 		return Global.player;
+	}
+
+	/// <summary>
+	/// Moves the mouse until the HUD's aim target sits on w.
+	/// </summary>
+	public static void AimAt(Vector3 w)
+	{
+		Vector3 m = w;
+		for (int i = 0; i < 20; i++)
+		{
+			Vector3 s = Global.camera.WorldToScreenPoint(m);
+			Engine.MoveMouse(s.x, s.y);
+			Engine.Frame();
+			m += w - Global.hud.aimTarget;
+		}
+	}
+
+	public static void Use(int frames = 2)
+	{
+		Engine.PressKey("e");
+		Engine.Frames(frames);
+	}
+
+	public static string Prompt { get { return Global.hud.contextAction != null ? Global.hud.contextAction.message : null; } }
+
+	/// <summary>
+	/// Holds the walk key towards x until the player gets there or something stops it.
+	/// </summary>
+	public static void WalkTo(float x)
+	{
+		Transform t = Global.player.transform;
+		float dir = Mathf.Sign(x - t.position.x), last = float.NaN;
+		string key = dir > 0 ? "d" : "a";
+		Engine.HoldKey(key);
+		while ((x - t.position.x) * dir > 0.05f && t.position.x != last)
+		{
+			last = t.position.x;
+			Engine.Frame();
+		}
+		Engine.ReleaseKey(key);
+		Engine.Frame();
+	}
+
+	/// <summary>
+	/// Walks to the object on tile x of container c.
+	/// </summary>
+	public static void WalkTo(Container c, float x)
+	{
+		WalkTo(c.transform.TransformPoint(new Vector3(x * c.tileWidth, 0f, 0f)).x);
+	}
+
+	/// <summary>
+	/// Drills through the wall the player faces, low down, with the tool held.
+	/// </summary>
+	public static void DrillAhead()
+	{
+		AimAt(Global.player.transform.position + new Vector3(Global.player.character.turned ? -0.7f : 0.7f, -0.2f, 0f));
+		Engine.HoldMouse(1);
+		Engine.Frames(130);
+		Engine.ReleaseMouse(1);
+	}
+
+	/// <summary>
+	/// Pulls the home's lever, waits for the first container to dock and walks into it through both
+	/// walls.
+	/// </summary>
+	public static Container PullLeverAndEnter()
+	{
+		WalkTo(Container.GetStartContainer(), 9);
+		Use();
+		Engine.Frames(200);
+		return Enter(Container.containers.Find(o => o.docked));
+	}
+
+	/// <summary>
+	/// Walks from the home into the docked container c through both walls.
+	/// </summary>
+	public static Container Enter(Container c)
+	{
+		WalkTo(c, 1);
+		DrillAhead();
+		WalkTo(c, 1);
+		DrillAhead();
+		WalkTo(c, 1);
+		return c;
+	}
+
+	/// <summary>
+	/// The tile x of the first object named name in container c.
+	/// </summary>
+	public static float Tile(Container c, string name)
+	{
+		foreach (Transform t in c.content.transform) if (t.name == name) return c.transform.InverseTransformPoint(t.position).x / c.tileWidth;
+		throw new Exception("no " + name + " in " + c.name);
 	}
 
 	static Dictionary<FieldInfo, object> initial;

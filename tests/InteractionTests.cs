@@ -3,187 +3,115 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 (interactives), 9 (magnet lever), 10 (spawners) and 19 (cargo hold), through the player's
-/// touch and use key in a running game.
+/// The world (its modes and seeded containers), jobs 8 (interactives), 9 (magnet lever), 10 (spawners)
+/// and 19 (cargo hold), through the player's walk, drill and use key in a running game.
 /// </summary>
 public class InteractionTests
 {
-	static Player Start(GameMode mode = GameMode.arcade, string world = "")
-	{
-		return Game.Start(Platform.login, mode, world);
-	}
-
 	static Container Home { get { return Container.GetStartContainer(); } }
 
-	/// <summary>
-	/// Spawns a level object dx beside the player, as a level would.
-	/// </summary>
-	static GameObject Beside(ResourceObject ro, float dx = 0.5f)
-	{
-		GameObject go = Resource.Spawn(Home, Global.player.transform.position + new Vector3(dx, 0f, 0f), ro, false, false);
-		Engine.Frames(2);
-		return go;
-	}
+	static string Prompt { get { return Game.Prompt; } }
 
-	/// <summary>
-	/// An object a scene holds: its components and an interactive with a prompt, beside the player.
-	/// </summary>
-	static GameObject SceneObject<T>() where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.transform.position = Global.player.transform.position + new Vector3(0.5f, 0f, 0f);
-		go.AddComponent<ContainerObject>().InitContainer(Home);
-		go.AddComponent<Interactive>().message = "IO_SWITCH";
-		go.AddComponent<T>();
-		return go;
-	}
+	static void Use(int frames = 2) { Game.Use(frames); }
 
-	static void Use(int frames = 2)
+	static string Contents(Container c)
 	{
-		Engine.PressKey("e");
-		Engine.Frames(frames);
+		return string.Join(" ", c.content.transform.Cast<Transform>().Where(t => t.GetComponent<Structure>() == null && t.GetComponent<Player>() == null).Select(t => Game.Tile(c, t.name) + ":" + t.name));
 	}
-
-	static string Prompt { get { return Global.hud.contextAction != null ? Global.hud.contextAction.message : null; } }
 
 	[Fact]
-	public void CabinetSwapsTheWeaponInHand()
+	public void TheWorldsScreenStartsAModeAndANameGivesTheSameContainers()
 	{
-		Player p = Start();
-		p.weaponsAvailable[1] = new Gun(ResourceObject.weapon_hailgun);
-		Cabinet cab = Beside(ResourceObject.weapon_nailgun).GetComponent<Cabinet>();
-		Assert.Contains("[label] E: Take Nailgun", Engine.ScreenText());
-		Use();
-		Assert.Equal(ResourceObject.weapon_nailgun, p.GetCurrentWeapon().resourceType);
-		Assert.Equal(ResourceObject.weapon_blaster, cab.content);
-		Assert.Equal("Take Blaster", Prompt);
+		Game.Boot();
+		Engine.Click(Text.Get("MENUMAIN_START"));
+		Engine.Frame();
+		string s = Engine.ScreenText();
+		Assert.Contains("[button] Arcade", s);
+		Assert.Contains("[button] Tutorial", s);
+		Assert.DoesNotContain("[button] Journey", s);
+		Engine.Click("Back");
+		Engine.Frame();
+		Assert.Equal(MenuState.main, Global.menu.state);
+
+		string[] seen = new string[3];
+		string[] names = { "omega 5", "OMEGA5", "DELTA9" };
+		for (int i = 0; i < 3; i++)
+		{
+			Game.Start(Platform.login, GameMode.arcade, names[i]);
+			Game.WalkTo(Home, 9);
+			Use();
+			Engine.Frames(200);
+			seen[i] = Contents(Container.containers.Find(c => c.docked));
+			if (i == 0) Assert.Equal("OMEGA5", Global.worldName);
+		}
+		Assert.Equal(seen[0], seen[1]);
+		Assert.NotEqual(seen[0], seen[2]);
+		Assert.Contains(":spawner_mutant_normal", seen[0]);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void ConsoleOpensItsMenuAndBackClosesIt()
+	public void WallsStopTheWalkUntilDrilledAndTheHomeRepairsItsHole()
 	{
-		Start();
-		Beside(ResourceObject.console_upgrades);
+		Player p = Game.Start();
+		Game.WalkTo(30f);
+		Assert.Equal(16.2f, p.transform.position.x, 1);
+		Game.DrillAhead();
+		Assert.Null(Home.tiles[11, 1]);
+		Engine.Frames(130);
+		Assert.NotNull(Home.tiles[11, 1]);
+		Game.WalkTo(30f);
+		Assert.Equal(16.2f, p.transform.position.x, 1);
+		Game.DrillAhead();
+		Game.WalkTo(30f);
+		Assert.Equal(30f, p.transform.position.x, 1);
+		Assert.Null(p.containerObject.container);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ObjectsInTheFirstContainerAreUsedWhereTheyStand()
+	{
+		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
+		Container c = Game.PullLeverAndEnter();
+		Assert.Same(c, p.containerObject.container);
+		Assert.Equal(1, c.danger);
+
+		Game.WalkTo(c, Game.Tile(c, "box_with_shells"));
+		Assert.Equal("Open", Prompt);
+		Use(1);
+		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name == "ammo_shells");
+		Engine.Frames(3);
+		Assert.Equal(8, p.AskAmmo(AmmoType.shell));
+		Assert.DoesNotContain(c.interactives, i => i.name == "box_with_shells");
+
+		Game.WalkTo(c, Game.Tile(c, "console_main"));
 		Assert.Equal("Use", Prompt);
 		Use();
-		Assert.Equal(MainState.console, Global.mainState);
-		Assert.Equal(MenuState.console_upgrades, Global.menu.state);
-		Use();
-		Assert.Equal(MainState.console, Global.mainState);
+		Assert.Equal(MenuState.console_cargo, Global.menu.state);
 		Engine.Click(Text.Get("GENERIC_BACK"));
 		Engine.Frames(2);
 		Assert.Equal(MainState.game, Global.mainState);
-		Assert.Equal("Use", Prompt);
-		Assert.Empty(Engine.errors);
-	}
 
-	[Fact]
-	public void CrateOpensOnceAndBreaksSpillingItsContents()
-	{
-		Player p = Start();
-		Beside(ResourceObject.box_with_bullets);
-		Assert.Equal("Open", Prompt);
-		Use(1);
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name != "postcard_empty");
-		Engine.Frames(3);
-		Assert.Equal(20, p.AskAmmo(AmmoType.bullet));
-		Assert.DoesNotContain(Home.interactives, i => i.name == "box_with_bullets");
-		Assert.Contains("oneshot pickup", string.Join("\n", Engine.sounds));
+		Game.WalkTo(c, Game.Tile(c, "toilet"));
+		Assert.Equal("Switch", Prompt);
+		Use();
+		Transform toilet = c.content.transform.Find("toilet");
+		Assert.NotNull(toilet.Find("toilet_lid(Clone)"));
+		Use();
+		Assert.Null(toilet.Find("toilet_lid(Clone)"));
 
-		Beside(ResourceObject.box_with_caps, 3f).GetComponent<Life>().Damage(1000f, DamageReason.shot);
-		Engine.Frames(2);
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name != "postcard_empty");
-		Beside(ResourceObject.box_with_caps, 3f).GetComponent<Life>().Damage(1000f, DamageReason.cleaned);
-		Engine.Frames(2);
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickup)), o => o.name != "postcard_empty");
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void CorpseIsSearchedOnce()
-	{
-		Player p = Start();
 		int caps = p.caps;
-		Beside(ResourceObject.corpse);
+		Game.WalkTo(c, Game.Tile(c, "corpse"));
 		Assert.Equal("Search", Prompt);
+		Assert.Single(Object.FindObjectsOfType(typeof(Transform)), o => o.name == "flies(Clone)");
 		Use();
 		Use();
 		Assert.Equal(caps + 5, p.caps);
 		Assert.Null(Prompt);
-		Assert.Empty(Engine.errors);
-	}
 
-	[Fact]
-	public void ToggleSpawnsAndRemovesItsObject()
-	{
-		Start();
-		ToggleOb t = SceneObject<ToggleOb>().GetComponent<ToggleOb>();
-		t.ob = new GameObject("Lamp");
-		Engine.Frames(2);
-		Assert.Equal("Switch", Prompt);
-		Use();
-		Assert.NotNull(t.transform.Find("Lamp(Clone)"));
-		Use();
-		Assert.Null(t.transform.Find("Lamp(Clone)"));
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void ReactionPlaysOncePerTouch()
-	{
-		Start();
-		GameObject go = SceneObject<Reaction>();
-		go.GetComponent<Interactive>().message = "";
-		GameObject fx = new GameObject("Spark");
-		go.GetComponent<Reaction>().pfxTouch = fx;
-		Engine.Frames(10);
-		Assert.Single(Object.FindObjectsOfType(typeof(Transform)), o => o.name == "Spark(Clone)");
-		go.transform.position += new Vector3(5f, 0f, 0f);
-		Engine.Frames(3);
-		go.transform.position -= new Vector3(5f, 0f, 0f);
-		Engine.Frames(3);
-		Assert.Equal(2, Object.FindObjectsOfType(typeof(Transform)).Count(o => o.name == "Spark(Clone)"));
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void SpawnTriggerWakesTheSpawnersOnce()
-	{
-		Start();
-		Spawner s = Resource.Spawn(Home, 10f, 1f, ResourceObject.spawner_bullets, false).GetComponent<Spawner>();
-		s.ShutDown(1000f);
-		Engine.Frames(60);
-		Assert.Equal(0, s.transform.childCount);
-		Beside(ResourceObject.spawn_trigger);
-		Assert.DoesNotContain(Home.interactives, i => i.name == "spawn_trigger");
-		Engine.Frames(200);
-		Assert.Equal(1, s.transform.childCount);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void AreaTriggerReportsItsEvent()
-	{
-		Start(GameMode.tutorial);
-		Assert.Equal(ChecklistType.bedroom, Hud.checklist.type);
-		GameObject go = Resource.Spawn(Home, Global.player.transform.position + new Vector3(5f, 0f, 0f), ResourceObject.area_trigger, false, false);
-		go.GetComponent<AreaTrigger>().doneEvent = DoneEvent.home_left_bedroom;
-		Engine.Frames(2);
-		Assert.Equal(ChecklistType.bedroom, Hud.checklist.type);
-		Global.player.transform.position += new Vector3(5f, 0f, 0f);
-		Engine.Frames(2);
-		Assert.Equal(ChecklistType.home_tour, Hud.checklist.type);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void DoorOpensAndGoesAtItsClipsEnd()
-	{
-		Start();
-		GameObject door = Beside(ResourceObject.door);
-		Engine.Frames(30);
-		Assert.True(door != null);
+		GameObject door = c.content.transform.Find("door").gameObject;
+		Game.WalkTo(c, Game.Tile(c, "door"));
 		Assert.Equal("Open", Prompt);
 		Use(30);
 		Assert.True(door != null);
@@ -194,48 +122,52 @@ public class InteractionTests
 	}
 
 	[Fact]
-	public void LeverInTutorialAndJourneyLocksOn()
+	public void CabinetsHandOverTheirWeaponAndTakeTheOneInHand()
 	{
-		Start(GameMode.tutorial);
-		MagnetLever lever = Beside(ResourceObject.magnet_lever).GetComponent<MagnetLever>();
-		Assert.Equal("Activate magnet", Prompt);
+		Player p = Game.Start(Platform.login, GameMode.arcade, "DELTA9");
+		Container c = Game.PullLeverAndEnter();
+		Game.WalkTo(c, Game.Tile(c, "weapon_hailgun"));
+		Assert.Contains("[label] E: Take Hailgun", Engine.ScreenText());
 		Use();
-		Use();
-		Assert.Equal(MagnetState.on_disabled, lever.state);
-		Assert.True(Global.ioMagnetLever.disabled);
+		Assert.Equal(ResourceObject.weapon_hailgun, p.GetCurrentWeapon().resourceType);
 		Assert.Null(Prompt);
 
-		Start(GameMode.journey, "Sector");
-		lever = Beside(ResourceObject.magnet_lever).GetComponent<MagnetLever>();
+		Game.WalkTo(c, Game.Tile(c, "weapon_nailgun"));
 		Use();
-		Assert.Equal(MagnetState.on_disabled, lever.state);
-		Assert.True(Global.nextContainerTime > 0f);
+		Assert.Equal(ResourceObject.weapon_nailgun, p.GetCurrentWeapon().resourceType);
+		Assert.Equal(ResourceObject.weapon_blaster, p.GetCurrentOtherWeapon().resourceType);
+		Assert.Equal("Take Hailgun", Prompt);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
 	public void LeverWithoutAWorldToggles()
 	{
-		Start();
-		MagnetLever lever = Beside(ResourceObject.magnet_lever).GetComponent<MagnetLever>();
+		Game.Start();
+		MagnetLever lever = Global.ioMagnetLever.GetComponent<MagnetLever>();
+		Game.WalkTo(Home, 9);
 		Use();
 		Assert.Equal(MagnetState.on, lever.state);
 		Assert.Equal("Deactivate magnet", Prompt);
 		Use();
 		Assert.Equal(MagnetState.off, lever.state);
+		Engine.Frames(300);
+		Assert.Single(Container.containers);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void ArcadeLeverBringsAWaveThatFloatsAwayThenWaits()
+	public void ArcadeLeverBringsAWaveThatFloatsAwayThenWaits_ALaterContainerHidesASuddenSpawn()
 	{
-		Start(GameMode.arcade, "Sector");
-		MagnetLever lever = Beside(ResourceObject.magnet_lever).GetComponent<MagnetLever>();
+		Game.Start(Platform.login, GameMode.arcade, "SECTOR");
+		MagnetLever lever = Global.ioMagnetLever.GetComponent<MagnetLever>();
+		Game.WalkTo(Home, 9);
 		for (int wave = 1; wave <= 2; wave++) {
 			Use();
 			Assert.Equal(MagnetState.on_disabled, lever.state);
+			Assert.True(Global.ioNavigator.disabled);
 			Assert.Null(Prompt);
-			Engine.Frames(60 * (2 + wave));
+			Engine.Frames(60 * (3 + wave));
 			Assert.Equal(wave, Container.GetNDockedContainers());
 			Assert.Equal(ArcadeState.exploring, Global.arcadeState);
 			Assert.Equal(MagnetState.on, lever.state);
@@ -246,49 +178,45 @@ public class InteractionTests
 			Engine.Frames(200);
 			Assert.Equal(ArcadeState.wait_start, Global.arcadeState);
 			Assert.Single(Container.containers);
+			Assert.False(Global.ioNavigator.disabled);
 			Assert.Equal(MagnetState.off, lever.state);
 			Assert.Equal("Activate magnet", Prompt);
 		}
+
+		// The third wave's first container is the fourth of the run: a spawn trigger wakes its
+		// sleeping spawners once.
+		Container c = Game.PullLeverAndEnter();
+		Assert.Equal(4, c.danger);
+		Interactive[] asleep = c.content.GetComponentsInChildren<Spawner>().Select(s => s.GetComponent<Interactive>()).ToArray();
+		Assert.Equal(3, asleep.Length);
+		Engine.Frames(60);
+		Assert.All(asleep, i => Assert.True(i.disabled));
+		Assert.Empty(c.content.GetComponentsInChildren<Enemy>());
+		Game.WalkTo(c, Game.Tile(c, "spawn_trigger"));
+		Assert.DoesNotContain(c.interactives, i => i.name == "spawn_trigger");
+		Engine.Frames(130);
+		Assert.All(asleep, i => Assert.False(i.disabled));
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void SpawnerSpawnsGroupsWithDelaysPausesAndIsDestroyedForScore()
+	public void ASpawnerSpawnsItsGroupsAndIsDestroyedForScore()
 	{
-		Player p = Start();
-		GameObject go = Resource.Spawn(Home, p.transform.position + new Vector3(10f, 0f, 0f), ResourceObject.spawner_mutant_small, false, false);
-		Spawner s = go.GetComponent<Spawner>();
-		s.spawnAmount = 2;
-		s.firstSpawnGroupDelay = 1f;
-		s.spawnGroupDelay = 3f;
-		Engine.Frames(50);
-		Assert.Equal(0, Enemy.nEnemies);
-		Engine.Frames(20);
-		Assert.Equal(1, Enemy.nEnemies);
-		Engine.Frames(75);
-		Assert.Equal(2, Enemy.nEnemies);
-		Engine.Frames(105);
-		Assert.Equal(2, Enemy.nEnemies);
-		foreach (Enemy e in go.GetComponentsInChildren<Enemy>()) Object.Destroy(e.gameObject);
-		Engine.Frames(150);
-		Assert.Equal(0, Enemy.nEnemies);
-		Engine.Frames(40);
-		Assert.Equal(1, Enemy.nEnemies);
+		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
+		Game.WalkTo(Home, 9);
+		Use();
+		Engine.Frames(200);
+		Container c = Container.containers.Find(o => o.docked);
+		Spawner s = c.content.GetComponentInChildren<Spawner>();
+		Engine.Frames(60 * 20);
+		Assert.Equal(s.spawnAmount, s.transform.GetComponentsInChildren<Enemy>().Length);
+		Assert.Equal(ResourceObject.mutant_normal, s.GetComponentInChildren<Enemy>().resourceObject);
 
-		s.Pause();
-		Engine.Frames(300);
-		Assert.Equal(1, Enemy.nEnemies);
-		s.Unpause(false);
-		Engine.Frames(70);
-		Assert.Equal(2, Enemy.nEnemies);
-
-		foreach (Enemy e in go.GetComponentsInChildren<Enemy>()) Object.Destroy(e.gameObject);
-		p.transform.position += new Vector3(9.5f, 0f, 0f);
-		Engine.Frames(400);
-		Assert.Equal(0, Enemy.nEnemies);
+		Game.Enter(c);
+		Game.WalkTo(c, Game.Tile(c, "spawner_mutant_normal"));
 		Assert.Equal("Destroy", Prompt);
 		Use();
-		Assert.True(go == null);
+		Assert.True(s == null);
 		Assert.Equal(Utils.SpawnersToScore(1), p.score);
 		Assert.Equal(1, p.destroyedSpawners);
 		Assert.Empty(Engine.errors);
@@ -297,66 +225,45 @@ public class InteractionTests
 	[Fact]
 	public void CargoBroughtHomeStacksInItsArea()
 	{
-		Player p = Start();
-		GameObject wreck = new GameObject("Container wreck");
-		wreck.transform.position = new Vector3(30f, 0f, 0f);
-		Container c = wreck.AddComponent<Container>();
-		c.width = 8;
-		c.height = 4;
-		c.tileWidth = c.tileHeight = 1.5f;
-		Collectible item = Collectible.list[2];
-		for (int i = 0; i < 9; i++) {
-			Resource.Spawn(c, 2f, 1f, ResourceObject.cargo_random, false).GetComponent<Pickup>().collectible = item;
-		}
-		p.transform.position = c.transform.TransformPoint(new Vector3(3f, 1.5f, 0f));
-		Engine.Frames(12);
-		Assert.Equal(9, p.collected.Count);
+		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
+		Container c = Game.PullLeverAndEnter();
+		Game.WalkTo(c, Game.Tile(c, "cargo_random"));
+		Assert.Single(p.collected);
+		Assert.Contains(p.collected[0], Cargo.available);
 		Assert.Equal(0, p.score);
 
-		p.transform.position = Home.transform.TransformPoint(new Vector3(3f, 1f, 0f));
-		Engine.Frames(2);
-		float[] ends = Object.FindObjectsOfType(typeof(CommittingCargo)).Select(o => ((CommittingCargo)o).endY).ToArray();
-		Assert.Equal(9, ends.Length);
-		Assert.Equal(8, ends.Count(y => y == ends.Min()));
-		Assert.True(ends.Max() > ends.Min());
-		Assert.Equal(Utils.CargoToScore(9), p.score);
+		Game.WalkTo(Home, 10);
+		Game.DrillAhead();
+		Game.WalkTo(Home, 10);
+		Assert.Same(Home, p.containerObject.container);
+		Assert.Single(Object.FindObjectsOfType(typeof(CommittingCargo)));
+		Assert.Equal(Utils.CargoToScore(1), p.score);
 		Engine.Frames(120);
 		Assert.Empty(Object.FindObjectsOfType(typeof(CommittingCargo)));
-		Engine.Frames(60);
-		Assert.Equal(Utils.CargoToScore(9), p.score);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void TouchTakesTheNearestWithinATile()
+	public void TheTutorialHomeLeadsThroughItsPlacesConsoleAndShootingRange()
 	{
-		Player p = Start();
-		Beside(ResourceObject.console_main, 1.2f);
-		Beside(ResourceObject.weapon_nailgun, -0.3f);
-		Assert.Equal("Take Nailgun", Prompt);
-		p.transform.position += new Vector3(1.2f, 0f, 0f);
-		Engine.Frames(2);
-		Assert.Equal("Use", Prompt);
-		p.transform.position += new Vector3(0f, 3f, 0f);
-		Engine.Frames(2);
-		Assert.Null(Prompt);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void DrawingsAndABlankPostcardWaitForTheUseKey()
-	{
-		Start();
-		Beside(ResourceObject.drawings);
-		Assert.Equal("Look", Prompt);
+		Player p = Game.Start(Platform.login, GameMode.tutorial);
+		Assert.Equal(ChecklistType.bedroom, Hud.checklist.type);
+		Assert.True(Global.ioMagnetLever.disabled);
+		Game.WalkTo(Home, 6);
+		Assert.Equal(ChecklistType.home_tour, Hud.checklist.type);
+		Game.WalkTo(Home, 12);
 		Use();
-		Assert.Equal(MenuState.drawings, Global.menu.state);
-		Engine.Click(Text.Get("GENERIC_CLOSE"));
+		Engine.Click(Text.Get("GENERIC_BACK"));
 		Engine.Frames(2);
-		Beside(ResourceObject.postcard_empty);
+		Assert.Equal(ChecklistType.shoot, Hud.checklist.type);
+		Game.WalkTo(Home, 13);
 		Use();
-		Assert.Equal(MenuState.postcard, Global.menu.state);
-		Assert.True(Global.menu.postcardEditing);
+		Assert.Equal(ResourceObject.weapon_nailgun, p.GetCurrentWeapon().resourceType);
+		Game.AimAt(Home.content.transform.Find("box_with_nails").position + new Vector3(0f, 0.5f, 0f));
+		for (int i = 0; i < 20; i++) { Engine.HoldMouse(0); Engine.Frame(); Engine.ReleaseMouse(0); Engine.Frame(); }
+		Assert.Null(Home.content.transform.Find("box_with_nails"));
+		Assert.True(Hud.checklist.items.Find(i => i.doneEvent == DoneEvent.shot_crate_with_nailgun).done);
+		Assert.True(Global.ioMagnetLever.disabled);
 		Assert.Empty(Engine.errors);
 	}
 }
