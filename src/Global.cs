@@ -90,6 +90,11 @@ public class Global : MonoBehaviour
 	void Update()
 	{
 		Steam.Update();
+		if (mainState == MainState.game && Controls.WasPressed(Key.menu_open))
+		{
+			mainState = MainState.backmenu;
+			menu.state = MenuState.backMenu;
+		}
 	}
 
 	void OnApplicationQuit()
@@ -196,6 +201,26 @@ public class Global : MonoBehaviour
 	IEnumerator CEndRun(float delay)
 	{
 		yield return new WaitForSeconds(delay);
+		EndRun();
+	}
+
+	/// <summary>
+	/// Going home for good: the home turns and flies off, the ending music plays, then the results.
+	/// </summary>
+	public IEnumerator CGoHome()
+	{
+		mainState = MainState.home;
+		Home.traveling = true;
+		Home.finished = false;
+		Music.UpdateMusic();
+		hud.Outit();
+		cam.EndingEffect();
+		yield return cam.StartCoroutine(cam.CFlyAway());
+		Home.traveling = false;
+		Music.UpdateMusic();
+		while (music.audioSourceMusic.isPlaying) yield return 0;
+		Home.finished = true;
+		Music.UpdateMusic();
 		EndRun();
 	}
 

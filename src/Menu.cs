@@ -827,6 +827,21 @@ public partial class Menu : MonoBehaviour
 		case MenuState.console_upgrades:
 			WindowUpgrades ();
 			break;
+		case MenuState.console_navigator:
+			if (LayoutButton (Text.Get ("MENUNAVIGATOR_HOME"), UISize.medium)) {
+				Console.currentConsole.Close ();
+				state = MenuState.none;
+				Global.global0.StartCoroutine (Global.global0.CGoHome ());
+			}
+			goto default;
+		case MenuState.backMenu:
+			if (LayoutButton (Text.Get ("GENERIC_CONTINUE"), UISize.medium)) {
+				Back ();
+			}
+			if (LayoutButton (Text.Get ("MENUBACK_LEAVE"), UISize.medium)) {
+				Global.global0.EndRun ();
+			}
+			break;
 		default:
 			if (LayoutButton (Text.Get ("GENERIC_BACK"), UISize.medium)) {
 				Back ();

@@ -145,6 +145,24 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheBackMenuGoesOnWithTheRunOrLeavesIt()
+	{
+		Start();
+		Engine.PressKey("escape");
+		Engine.Frame();
+		Assert.Equal(MainState.backmenu, Global.mainState);
+		Click(Text.Get("GENERIC_CONTINUE"));
+		Assert.Equal(MainState.game, Global.mainState);
+		Assert.Equal(MenuState.none, Global.menu.state);
+		Engine.PressKey("escape");
+		Engine.Frame();
+		Click(Text.Get("MENUBACK_LEAVE"));
+		Assert.Equal(MainState.postgame, Global.mainState);
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void APassFoundShowsItselfAmongTheResults()
 	{
 		Player p = Start();

@@ -61,6 +61,32 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheNavigatorFliesTheHomeHomeForGoodAndEndsTheRun()
+	{
+		Game.Start();
+		Engine.HoldKey("d");
+		Engine.Frames(90);
+		Engine.ReleaseKey("d");
+		Engine.PressKey("e");
+		Engine.Frames(2);
+		Engine.Click(Text.Get("MENUNAVIGATOR_HOME"));
+		Engine.Frames(60);
+		Assert.Equal(MainState.home, Global.mainState);
+		Assert.True(Home.traveling);
+		Assert.Null(Global.cam.target);
+		Assert.Equal(0.2f, Global.cam.effectVignetting.chromaticAberration);
+		Engine.Frames(240);
+		Assert.False(Home.traveling);
+		Assert.True(Container.GetStartContainer().transform.position.z > 1000f);
+		Assert.Equal("musicEnding", Global.music.audioSourceMusic.clip.name);
+		Engine.Frames(120);
+		Assert.True(Home.finished);
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.NotNull(Highscore.lastResult);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void TextLoadsFillsPluralsAndFallsBack()
 	{
 		Game.Boot();
