@@ -171,10 +171,10 @@ public class Global : MonoBehaviour
 		// The start container's content and the run's six pieces of cargo are drawn from the world's seed.
 		Rnd.SetBaseSeed(worldName);
 		Rnd.SetSeeded(0);
-		UpgradesMeta.AddToStartContainer(c);
-		Postcard.AddToStartContainer(c);
 		List<Collectible> available = new List<Collectible>(Collectible.list);
 		while (available.Count > 6) available.RemoveAt(Rnd.SRange(0, available.Count));
+		UpgradesMeta.AddToStartContainer(c);
+		Postcard.AddToStartContainer(c);
 		Rnd.SetUnseeded();
 		Cargo.Init(available);
 		if (Email.emails.Exists(e => e.type == EmailType.gift)) Resource.Spawn(c, 10, 1, ResourceObject.drawings, false);

@@ -25,7 +25,8 @@ public partial class Menu : MonoBehaviour
 	public float cargoCol1Width, cargoScreenLeft = 0.12f, cargoScreenTop = 0.3f;
 	public int cargoListHeight = 10;
 	public int shadowPass;
-	public int controlActive = -1, controlIndex;
+	// The cargo grid's 90 cells are the first controls, so the next one is number 90; -1 is none.
+	public int controlActive = -1, controlIndex = 90;
 	public string tooltipOverride = string.Empty;
 	public MenuSoundType currentSound;
 	string lastHover = string.Empty;

@@ -138,6 +138,91 @@ public static class Game
 		throw new Exception("no " + name + " in " + c.name);
 	}
 
+	/// <summary>
+	/// The online service keeps an account whose earlier runs found this cargo (a number once for
+	/// each piece).
+	/// </summary>
+	public static void Account(params int[] found)
+	{
+		List<ObjectIntPair> list = new List<ObjectIntPair>();
+		foreach (Collectible c in Collectible.list)
+		{
+			int n = Array.FindAll(found, nr => nr == c.nr).Length;
+			list.Add(new ObjectIntPair(c, n > 0 ? n : -1));
+		}
+		Database.SetCargoList(list);
+	}
+
+	public static int[] Range(int from, int to)
+	{
+		List<int> l = new List<int>();
+		for (int i = from; i < to; i++) l.Add(i);
+		return l.ToArray();
+	}
+
+	/// <summary>
+	/// Leaves the run from the back menu; the result screens follow.
+	/// </summary>
+	public static string Leave()
+	{
+		Engine.PressKey("escape");
+		Engine.Frame();
+		Engine.Click(Text.Get("MENUBACK_LEAVE"));
+		Engine.Frame();
+		return Engine.ScreenText();
+	}
+
+	/// <summary>
+	/// Clicks Continue through the result screens back to the main menu, where the promotions that
+	/// the cargo reached apply.
+	/// </summary>
+	public static void ContinueToMainMenu()
+	{
+		while (Global.menu.state != MenuState.main)
+		{
+			Engine.Click(Text.Get("GENERIC_CONTINUE"));
+			Engine.Frame();
+		}
+	}
+
+	/// <summary>
+	/// An account that has found this cargo leaves a first run at once, back to the main menu; the
+	/// promotions it reached apply to the next game.
+	/// </summary>
+	public static void Promote(Platform platform, params int[] found)
+	{
+		Boot(platform);
+		Account(found);
+		NewGame();
+		Leave();
+		ContinueToMainMenu();
+	}
+
+	/// <summary>
+	/// Drills out through the home's right wall into space and stays there until the air runs out.
+	/// </summary>
+	public static void Choke()
+	{
+		WalkTo(30f);
+		DrillAhead();
+		WalkTo(30f);
+		for (int i = 0; i < 60 * 60 && Global.mainState == MainState.game; i++) Engine.Frame();
+	}
+
+	/// <summary>
+	/// Fetches world OMEGA5's first cargo (nr 34) from its first container and brings it home.
+	/// </summary>
+	public static Player BringCargoHome()
+	{
+		Container c = PullLeverAndEnter();
+		WalkTo(c, Tile(c, "cargo_random"));
+		Container home = Container.GetStartContainer();
+		WalkTo(home, 10);
+		DrillAhead();
+		WalkTo(home, 10);
+		return Global.player;
+	}
+
 	static Dictionary<FieldInfo, object> initial;
 
 	public static void Fresh()

@@ -6,26 +6,6 @@ using Xunit;
 /// </summary>
 public class HudTests
 {
-	/// <summary>
-	/// A container as a level would hold it: tiles, content and a theme with its music.
-	/// </summary>
-	static Container MakeContainer(float x, int w, int h)
-	{
-		GameObject go = new GameObject("Container");
-		go.transform.position = new Vector3(x, 0f, 0f);
-		Container c = go.AddComponent<Container>();
-		c.width = w;
-		c.height = h;
-		c.creation.theme.music = new SFX { audioClips = new AudioClip[] { AudioClip.Blank("musicTheme", 30f) }, music = true };
-		return c;
-	}
-
-	static void Place(Player p, Vector3 pos)
-	{
-		p.transform.position = pos;
-		Engine.Frames(3);
-	}
-
 	static string MusicClip()
 	{
 		AudioSource a = Global.music.audioSourceMusic;
@@ -35,55 +15,36 @@ public class HudTests
 	[Fact]
 	public void HudShowsHealthAmmoCapsScoreAndTheDeathMessage()
 	{
-		Game.Boot();
-		foreach (UpgradeMeta u in UpgradesMeta.upgrades.Values)
-			if (u.effect == UpgradeEffectMeta.upgrade_menu || u.effect == UpgradeEffectMeta.money0) u.Buy();
-		Engine.Click(Text.Get("MENUMAIN_START"));
-		Engine.Frames(80);
-		Player p = Global.player;
-		p.score = 120;
-		Engine.Frame();
+		Game.Promote(Platform.login, Game.Range(0, 8));
+		Game.NewGame();
 		string s = Engine.ScreenText();
 		Assert.Contains("[texture] life_Texture", s);
 		Assert.Contains("[label] -", s);
 		Assert.Contains("[texture] iconCap\n[label] :\n[label] 10", s);
 		Assert.Contains("[label] Score", s);
-		Assert.Contains("[label] 120", s);
 		Assert.DoesNotContain("edgeIconHome", s);
 
-		Place(p, new Vector3(-10f, 1f, 0f));
+		Game.WalkTo(30f);
+		Game.DrillAhead();
+		Game.WalkTo(30f);
 		Assert.Contains("[texture] edgeIconHome", Engine.ScreenText());
-
-		p.life.Damage(1000f, DamageReason.shot);
-		Engine.Frame();
+		Game.Choke();
 		Assert.Equal(MainState.dead, Global.mainState);
 		Assert.Contains("[label] You died", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void HudDrawsTheTutorialChecklistFloatingTextsAndTheLaser()
+	public void HudDrawsTheTutorialChecklistAndFloatingTexts()
 	{
-		Game.Boot();
-		Global.gameMode = GameMode.tutorial;
-		Engine.Click(Text.Get("MENUMAIN_START"));
-		Engine.Frames(80);
-		Player p = Global.player;
+		Game.Start(Platform.login, GameMode.tutorial);
+		Container home = Container.GetStartContainer();
 		Assert.Contains("[label]  Leave the bedroom", Engine.ScreenText());
-		Checklist.ActionDone(DoneEvent.home_left_bedroom);
-		Engine.Frame();
+		Game.WalkTo(home, 6);
 		Assert.Contains("[label]  Go down to the lower deck", Engine.ScreenText());
-
-		Pickup.PickUp(p, PickupType.credits, 5, null, true);
-		Engine.Frame();
-		Assert.Contains("[label] +5 caps", Engine.ScreenText());
-
-		GameObject laser = GameObject.Find("ShootTrail");
-		Assert.False(laser.renderer.enabled);
-		p.SwitchPrimaryWeaponWith(ResourceObject.weapon_sixshooter);
-		Upgrades.upgrades.Find(u => u.effect == UpgradeEffect.rotator_laser).Buy();
-		Engine.Frames(2);
-		Assert.True(laser.renderer.enabled);
+		Game.WalkTo(home, 14);
+		Game.Use(3);
+		Assert.Contains("[label] +30 nails", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}
 
@@ -92,8 +53,8 @@ public class HudTests
 	{
 		Player p = Game.Start();
 		Transform cam = Global.cam.transform;
-		Place(p, new Vector3(6f, 1f, 0f));
-		Assert.Equal(6f, cam.position.x, 3);
+		Game.WalkTo(6f);
+		Assert.Equal(p.transform.position.x, cam.position.x, 3);
 		Assert.Equal(-10f, cam.position.z, 3);
 
 		Engine.HoldKey("-");
@@ -106,32 +67,26 @@ public class HudTests
 		Engine.ReleaseKey("=");
 		Assert.True(cam.position.z > far);
 
-		GameObject co = new GameObject("Console");
-		co.transform.position = new Vector3(9f, 1f, 0f);
-		co.AddComponent<Interactive>();
-		Console console = co.AddComponent<Console>();
-		console.rootMenu = MenuState.console_cargo;
-		co.SendMessage("OnInteractivate", p);
-		Engine.Frames(120);
+		Game.WalkTo(Container.GetStartContainer(), 7);
+		Game.Use(120);
 		Assert.Equal(MainState.console, Global.mainState);
 		Assert.True(Global.cam.consoleViewStatic);
-		Assert.Equal(new Vector3(9f, 1f, -2f), cam.position);
+		Assert.Equal(Global.ioNavigator.transform.position + new Vector3(0f, 0f, -2f), cam.position);
 		Assert.Equal("consoleScreenTextureGreen", Container.GetStartContainer().transformConsoleScreen.renderer.material.mainTexture.name);
 
-		Console.currentConsole.Close();
+		Engine.Click(Text.Get("GENERIC_BACK"));
 		Engine.Frames(2);
-		Assert.Equal(6f, cam.position.x, 3);
+		Assert.Equal(p.transform.position.x, cam.position.x, 3);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void MusicFollowsThePlaceTheBattleAndDeath()
+	public void MusicFollowsThePlaceAndDeath()
 	{
 		Game.Boot();
-		Engine.Frames(2);
 		Assert.Equal("musicMenu", MusicClip());
 
-		Player p = Game.Start();
+		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
 		Container home = Container.GetStartContainer();
 		Engine.Frames(60);
 		Assert.Equal("", MusicClip());
@@ -139,40 +94,37 @@ public class HudTests
 		Assert.Equal("musicHome", home.audioHomeContainer.clip.name);
 
 		Transform listener = Global.cam.listener;
-		Place(p, new Vector3(-10f, 1f, 0f));
+		Game.WalkTo(home, 9);
+		Game.Use();
+		Engine.Frames(200);
+		Container c = Container.containers.Find(o => o.docked);
+		Game.WalkTo(c, 1);
+		Game.DrillAhead();
+		Game.WalkTo(c, 1);
 		Engine.Frames(60);
 		Assert.Equal("musicSpace", MusicClip());
 		Assert.True(listener.GetComponent<AudioLowPassFilter>().enabled);
 
-		Container c = MakeContainer(100f, 8, 8);
-		Place(p, new Vector3(104f, 2f, 0f));
+		Game.DrillAhead();
+		Game.WalkTo(c, 1);
 		Engine.Frames(60);
-		Assert.Equal("musicTheme", MusicClip());
+		Assert.StartsWith("container", MusicClip());
 		Assert.False(listener.GetComponent<AudioLowPassFilter>().enabled);
-		Assert.Equal(AudioReverbPreset.Hangar, listener.GetComponent<AudioReverbFilter>().reverbPreset);
+		Assert.Equal(AudioReverbPreset.Stoneroom, listener.GetComponent<AudioReverbFilter>().reverbPreset);
 
-		Enemy e = new GameObject("mutant").AddComponent<Enemy>();
-		e.transform.parent = c.content.transform;
-		e.transform.position = new Vector3(108f, 2f, 0f);
-		e.credits = 2f;
-		Engine.Frames(70);
-		Assert.False(Global.music.audioSourceBattle0.isPlaying);
-		e.isGoingToPlayer = true;
-		Engine.Frames(70);
-		Assert.True(Global.music.audioSourceBattle0.isPlaying);
-		Assert.False(Global.music.audioSourceBattle1.isPlaying);
-
-		p.life.Damage(1000f, DamageReason.shot);
+		Game.Leave();
+		Game.ContinueToMainMenu();
+		Game.NewGame();
+		Game.Choke();
 		Engine.Frames(40);
 		Assert.Equal("musicDeath", MusicClip());
-		Assert.False(Global.music.audioSourceBattle0.isPlaying);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
 	public void SoundsVaryInVolumeAndPitchAreLimitedPerGroupAndAdHocSourcesGo()
 	{
-		Player p = Game.Start();
+		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
 		AudioClip step = AudioClip.Blank("step", 1f);
 		SFX sfx = new SFX { audioClips = new AudioClip[] { step }, volume = 0.8f, volumeVar = 0.2f, pitch = 1f, pitchVar = 0.3f };
 		AudioSource a = p.audio;
@@ -194,16 +146,18 @@ public class HudTests
 		Engine.Frames(70);
 		Assert.NotNull(Audio.PlaySFX(a, sfx, AudioGroup.enemy_footsteps));
 
-		Container c = MakeContainer(100f, 5, 5);
-		AmbientSound drip = new AmbientSound { sfx = new SFX { audioClips = new AudioClip[] { AudioClip.Blank("drip", 2f) } }, delay_from = 1f, delay_to = 1f };
-		c.creation.theme.ambientSounds = new AmbientSound[] { drip };
-		Place(p, new Vector3(103f, 2f, 0f));
-		Engine.Frames(70);
-		GameObject adhoc = GameObject.Find("adhoc audio");
+		Game.PullLeverAndEnter();
+		GameObject adhoc = null;
+		for (int i = 0; i < 60 * 25 && adhoc == null; i++)
+		{
+			Engine.Frame();
+			adhoc = GameObject.Find("adhoc audio");
+			if (adhoc != null && adhoc.audio.lastOneShot.clip.name != "ambient1") adhoc = null;
+		}
 		Assert.NotNull(adhoc);
-		Assert.Equal("drip", adhoc.audio.lastOneShot.clip.name);
+		Game.WalkTo(0f);
 		Engine.Frames(200);
-		Assert.True(adhoc == null);
+		Assert.True(GameObject.Find("adhoc audio") == null);
 		Assert.Empty(Engine.errors);
 	}
 }

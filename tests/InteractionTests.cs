@@ -122,6 +122,26 @@ public class InteractionTests
 	}
 
 	[Fact]
+	public void JourneyOnceUnlockedBringsAContainerAtOnceThenOneAfterAnother()
+	{
+		Game.Promote(Platform.login, Game.Range(0, 22));
+		Game.NewGame(GameMode.journey, "SECTOR");
+		Assert.Equal(GameMode.journey, Global.gameMode);
+		MagnetLever lever = Global.ioMagnetLever.GetComponent<MagnetLever>();
+		Game.WalkTo(Home, 9);
+		Use();
+		Assert.Equal(MagnetState.on_disabled, lever.state);
+		Assert.Null(Prompt);
+		Engine.Frames(2);
+		Assert.Equal(1, Container.GetNDockedContainers());
+		Engine.Frames(60 * 89);
+		Assert.Equal(1, Container.GetNDockedContainers());
+		Engine.Frames(60 * 2);
+		Assert.Equal(2, Container.GetNDockedContainers());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void CabinetsHandOverTheirWeaponAndTakeTheOneInHand()
 	{
 		Player p = Game.Start(Platform.login, GameMode.arcade, "DELTA9");

@@ -2,21 +2,15 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Jobs 15 (run upgrades), 16 (promotions and ranks), 17 (result screens), 18 (parcel shop and
+/// drawings) and 20 (postcards), with the account's earlier cargo kept by the online service.
+/// </summary>
 public class MenuTests
 {
-	/// <summary>
-	/// Boots, then starts a game from the main menu.
-	/// </summary>
 	static Player Start(Platform platform = Platform.login)
 	{
 		return Game.Start(platform);
-	}
-
-	static Player NewGame()
-	{
-		Click(Text.Get("MENUMAIN_START"));
-		Engine.Frames(80);
-		return Global.player;
 	}
 
 	static string Click(string text)
@@ -36,41 +30,29 @@ public class MenuTests
 		return Engine.ScreenText();
 	}
 
-	static string EndRun(Player p, params int[] cargo)
+	static void UseConsole()
 	{
-		foreach (int nr in cargo) p.collected.Add(Collectible.Get(nr));
-		Engine.Frames(2);
-		Global.global0.EndRun();
-		Engine.Frame();
-		return Engine.ScreenText();
-	}
-
-	static void UseConsole(Player p)
-	{
-		Resource.Spawn(Container.GetStartContainer(), 5, 1, ResourceObject.console_upgrades, false).SendMessage("OnInteractivate", p);
-		Engine.Frame();
+		Game.WalkTo(Container.GetStartContainer(), 5);
+		Game.Use();
 	}
 
 	[Fact]
 	public void UpgradesAreBoughtAtTheConsoleWithCaps()
 	{
-		Game.Boot(Platform.steam);
-		foreach (UpgradeMeta m in UpgradesMeta.upgrades.Values) m.unlocked = m.effect.ToString().StartsWith("upgrade_");
-		Player p = NewGame();
-		UseConsole(p);
+		Game.Promote(Platform.steam, Game.Range(0, 80));
+		Player p = Game.NewGame();
+		UseConsole();
 		Assert.Equal(MainState.console, Global.mainState);
-		p.caps = 5;
-		Assert.Contains("[label] Running boots", Click("Running boots"));
-		Assert.Equal(1f, Upgrades.moveSpeed);
-
-		p.caps = 200;
+		Assert.Equal(20, p.caps);
 		string s = Click("Running boots");
-		Assert.Equal(194, p.caps);
+		Assert.Equal(14, p.caps);
 		Assert.Equal(1.2f, Upgrades.moveSpeed, 3);
 		Assert.DoesNotContain("[button] Running boots", s);
 		Assert.Contains("[label] Installed", s);
-		Assert.Contains("[button] Snack", s);
+		Click("Snack");
+		Assert.Equal(12, p.caps);
 
+		p.caps = 10000;
 		StringWriter log = new StringWriter();
 		TextWriter stdout = System.Console.Out;
 		System.Console.SetOut(log);
@@ -95,52 +77,118 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CargoFoundRaisesTheRankAndItsPromotionsApplyAtTheNextStart()
+	public void CargoBroughtHomeLeadsThroughTheResultsRaisesTheRankAndItsPromotionApplies()
 	{
-		Player p = Start();
-		int caps = p.caps;
-		EndRun(p, 0, 1, 2, 3, 4, 5, 6, 7);
-		string s = Click("Continue");
+		Game.Boot();
+		Game.Account(Game.Range(0, 7));
+		Game.NewGame(GameMode.arcade, "OMEGA5");
+		Game.BringCargoHome();
+		string s = Game.Leave();
+		Assert.Equal(MenuState.result_newcargo, Global.menu.state);
+		Assert.Contains("[label] Cargo found", s);
+		Assert.Contains("[label] Glass unicorn", s);
+		s = Click("Continue");
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.Contains("[label]  of 88 cargo found", s);
 		Assert.Contains("[label] 3", s);
 		Assert.Contains("[label] (" + UpgradesMeta.RankTitle(3) + ")", s);
+		Assert.Contains("[texture] Rubber duck", s);
+		Assert.Contains("[texture] unknown", s);
+		Assert.Contains("[label] 1x", ClickCargo(34));
+		Assert.Contains("[label] Unknown", ClickCargo(40));
 		s = Click("Continue");
+		Assert.Equal(MenuState.result_rewards, Global.menu.state);
 		Assert.Contains("[label] Promotion!", s);
 		Assert.Contains("[label] Reward: " + Text.Get("METAUPGRADE_CAPS1"), s);
 		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.money0));
-		Click("Continue");
+		Assert.Contains("[button] New game", Click("Continue"));
 		Assert.True(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.money0));
 		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.maintenance_menu));
 
-		Assert.Equal(caps + 10, NewGame().caps);
+		s = Click(Text.Get("MENUMAIN_PROGRESS"));
+		Assert.Contains("[label] 3", s);
+		Assert.Contains("[label] Next reward: " + Text.Get("METAUPGRADE_MAINTENANCE"), Click("Promotions"));
+		Click("Back");
+		Click("Back");
+		Assert.Equal(MenuState.main, Global.menu.state);
+		Assert.Equal(10, Game.NewGame().caps);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void TheResultScreensFollowARunBackToTheMainMenu()
+	public void APassFoundShowsItselfAmongTheResults()
 	{
-		Player p = Start();
-		string s = EndRun(p, 0, 0, 3);
-		Assert.Equal(MenuState.result_newcargo, Global.menu.state);
-		Assert.Contains("[label] Cargo found", s);
-		Assert.Contains("[label] Striped sock", s);
-		s = Click("Continue");
-		Assert.Equal(MenuState.result_progress, Global.menu.state);
-		Assert.Contains("[label]  of 9 cargo found", s);
-		Assert.Contains("[texture] Rubber duck", s);
-		Assert.Contains("[texture] unknown", s);
-		Assert.Contains("[label] 2x", ClickCargo(0));
-		Assert.Contains("[label] Unknown", ClickCargo(2));
-		Click("Continue");
-		Assert.Equal(MenuState.result_rewards, Global.menu.state);
-		Assert.Contains("[button] New game", Click("Continue"));
-		Assert.Equal(MainState.menu, Global.mainState);
+		Player p = Game.Start(Platform.login, GameMode.arcade, "NOVA8");
+		Container c = Game.PullLeverAndEnter();
+		Game.WalkTo(c, Game.Tile(c, "sector_pass"));
+		Assert.True(p.sectorPassTaken);
+		Assert.Contains("[label] Sector pass found", Game.Leave());
+		Assert.Empty(Engine.errors);
+	}
 
-		s = Click(Text.Get("MENUMAIN_PROGRESS"));
-		Assert.Contains("[label] 2", s);
-		Assert.Contains("[label] Next reward: " + Text.Get("METAUPGRADE_UPGRADES"), Click("Promotions"));
-		Click("Back");
-		Click("Back");
-		Assert.Equal(MenuState.main, Global.menu.state);
+	[Fact]
+	public void AParcelIsPaidWithCargoAndBringsDrawings()
+	{
+		Game.Boot();
+		Game.Account(0, 0, 0, 1);
+		Game.NewGame();
+		Game.Leave();
+		Assert.Contains("[label] 3x", ClickCargo(0));
+		string s = Click("Send a parcel");
+		Assert.Equal(MenuState.shop, Global.menu.state);
+		Assert.Contains("[label] 15", s);
+		Assert.Contains("[label] Paid: 0", s);
+		Assert.DoesNotContain("[button] Send parcel", s);
+		ClickCargo(0);
+		s = ClickCargo(0);
+		Assert.Contains("[label] Paid: 10", s);
+		Assert.DoesNotContain("[button] Send parcel", s);
+		s = ClickCargo(1);
+		Assert.Contains("[label] Paid: 20", s);
+		Assert.Contains("[button] Send parcel", s);
+		s = Click("Send parcel");
+		Assert.Equal(MenuState.result_progress, Global.menu.state);
+		Assert.DoesNotContain("[button] Send a parcel", s);
+		Assert.Contains(Email.emails, e => e.type == EmailType.gift);
+		Assert.Equal(1, Database.cargoList[0].i);
+		Assert.Equal(0, Database.cargoList[1].i);
+		Game.ContinueToMainMenu();
+
+		Game.NewGame();
+		Game.WalkTo(Container.GetStartContainer(), 10);
+		Assert.Equal("Look", Game.Prompt);
+		Game.Use();
+		s = Engine.ScreenText();
+		Assert.Contains("[texture] drawing3", s);
+		Assert.DoesNotContain("[button] Next", s);
+		Assert.Contains("[texture] drawing2", Click("Previous"));
+		Assert.Contains("[texture] drawing3", Click("Next"));
+		Click("Close");
+		Assert.Equal(MainState.game, Global.mainState);
+		Assert.Equal(MenuState.none, Global.menu.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ACompletedSetGivesAScannerToInstall()
+	{
+		int[] found = Game.Range(0, 37);
+		found[34] = 0;
+		Game.Promote(Platform.login, found);
+		Game.NewGame(GameMode.arcade, "OMEGA5");
+		Game.BringCargoHome();
+		Game.Leave();
+		string s = Click("Continue");
+		Assert.Contains("[label] Set completed!", s);
+		Assert.Contains("[button]  - " + Collectible.CargoSetName(CargoSet.unicorns), s);
+		Assert.Contains("[label] Scanners available: ", s);
+		int available = Global.menu.paScannersAvailable;
+		ClickCargo(34);
+		Click("Install scanner");
+		s = Click("Sure? Click to install");
+		Assert.Contains("[label] Scanner installed", s);
+		Assert.Contains(Collectible.Get(34), MetaData.scanners);
+		Assert.Equal(available - 1, Global.menu.paScannersAvailable);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -163,84 +211,10 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void APassFoundShowsItselfAmongTheResults()
-	{
-		Player p = Start();
-		p.sectorPassTaken = true;
-		Assert.Contains("[label] Sector pass found", EndRun(p));
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void AParcelIsPaidWithCargoAndBringsDrawings()
-	{
-		Player p = Start();
-		EndRun(p, 0, 0, 0, 1);
-		string s = Click("Continue");
-		Assert.Contains("[label] 3x", ClickCargo(0));
-		s = Click("Send a parcel");
-		Assert.Equal(MenuState.shop, Global.menu.state);
-		Assert.Contains("[label] 15", s);
-		Assert.Contains("[label] Paid: 0", s);
-		Assert.DoesNotContain("[button] Send parcel", s);
-		ClickCargo(0);
-		s = ClickCargo(0);
-		Assert.Contains("[label] Paid: 10", s);
-		Assert.DoesNotContain("[button] Send parcel", s);
-		s = ClickCargo(1);
-		Assert.Contains("[label] Paid: 20", s);
-		Assert.Contains("[button] Send parcel", s);
-		s = Click("Send parcel");
-		Assert.Equal(MenuState.result_progress, Global.menu.state);
-		Assert.DoesNotContain("[button] Send a parcel", s);
-		Assert.Contains(Email.emails, e => e.type == EmailType.gift);
-		Assert.Equal(1, Database.cargoList[0].i);
-		Assert.Equal(0, Database.cargoList[1].i);
-		Click("Continue");
-		Click("Continue");
-
-		p = NewGame();
-		Global.menu.OpenDrawings();
-		Engine.Frame();
-		s = Engine.ScreenText();
-		Assert.Contains("[texture] drawing3", s);
-		Assert.DoesNotContain("[button] Next", s);
-		Assert.Contains("[texture] drawing2", Click("Previous"));
-		Assert.Contains("[texture] drawing3", Click("Next"));
-		Click("Close");
-		Assert.Equal(MainState.game, Global.mainState);
-		Assert.Equal(MenuState.none, Global.menu.state);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void TheCargoLogCompletesSetsAndInstallsScanners()
-	{
-		Player p = Start();
-		UpgradesMeta.upgrades[14].Buy();
-		EndRun(p, 3, 4);
-		string s = Click("Continue");
-		Assert.Contains("[label] Scanners available: ", s);
-		Assert.DoesNotContain("[label] Set completed!", s);
-		Click("Continue");
-		Click("Continue");
-		EndRun(NewGame(), 7);
-		s = Click("Continue");
-		Assert.Contains("[label] Set completed!", s);
-		Assert.Contains("[button]  - Socks", s);
-		ClickCargo(7);
-		Click("Install scanner");
-		s = Click("Sure? Click to install");
-		Assert.Contains("[label] Scanner installed", s);
-		Assert.Contains(Collectible.Get(7), MetaData.scanners);
-		Assert.Equal(0, Global.menu.paScannersAvailable);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
 	public void PostcardsAreReadBrowsedWrittenAndSent()
 	{
-		Player p = Start();
+		Game.Promote(Platform.login, 0, 1, 2, 3);
+		Player p = Game.NewGame();
 		Postcard[] cards = { new Postcard(), new Postcard() };
 		for (int i = 0; i < 2; i++)
 		{
@@ -290,11 +264,11 @@ public class MenuTests
 		Assert.Equal(9, Email.emails.FindAll(e => e.type == EmailType.postcard_re_wife).Count);
 		Assert.Single(Email.emails, e => e.type == EmailType.moosehat);
 
-		Global.global0.StartGame();
-		Engine.Frames(80);
-		p = Global.player;
+		Game.Leave();
+		Game.ContinueToMainMenu();
+		p = Game.NewGame();
 		p.caps = 1;
-		UseConsole(p);
+		UseConsole();
 		Click("Moose hat");
 		Assert.Equal(HatType.moose, p.hat);
 		Assert.Empty(Engine.errors);

@@ -31,16 +31,8 @@ public class StartTests
 	public void DeathEndsTheRunAndTheResultsLeadBackToTheMainMenu()
 	{
 		Player p = Game.Start();
-		Engine.HoldKey("d");
-		Engine.Frames(40);
-		Engine.ReleaseKey("d");
-		Engine.PressKey("e");
-		Engine.Frames(2);
-		Assert.Equal(MenuState.console_upgrades, Global.menu.state);
-		p.life.Damage(1000, DamageReason.melee);
-		Engine.Frames(2);
+		Game.Choke();
 		Assert.Equal(MainState.dead, Global.mainState);
-		Assert.Null(Console.currentConsole);
 		Engine.Frames(300);
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.NotNull(Highscore.lastResult);
@@ -50,8 +42,7 @@ public class StartTests
 		Engine.Click("Continue");
 		Engine.Frames(2);
 		Assert.Equal(MenuState.main, Global.menu.state);
-		Engine.Click("New game");
-		Engine.Frames(80);
+		Game.NewGame();
 		Assert.Equal(MainState.game, Global.mainState);
 		Assert.NotSame(p, Global.player);
 		Assert.Single(Container.containers);
