@@ -100,8 +100,8 @@ public class Creation {
 			}
 		}
 		foreach (KeyValuePair<ContentType, float> kv in dictSectorChances) {
-			bool isEnemy = kv.Key == ContentType.enemy_spawner_normal || kv.Key == ContentType.enemy_spawner_crowd || kv.Key == ContentType.enemy_spawner_heavy;
-			if (kv.Key == ContentType.none || (isEnemy && !enemies) || Rnd.sValue >= kv.Value) continue;
+			// The three enemy spawner types come first, after none.
+			if (kv.Key == ContentType.none || (kv.Key <= ContentType.enemy_spawner_heavy && !enemies) || Rnd.sValue >= kv.Value) continue;
 			int n = Rnd.sValue < Difficulty.GetChance(number, 0.1f, 0.3f, 0.5f) ? 2 : 1;
 			for (int i = 0; i < n; i++) Place(GetResource(kv.Key, number));
 		}
