@@ -7,8 +7,14 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	public static void Main()
+	/// <summary>
+	/// The scene's platform: steam when the program is given "steam", as a steam build's scene sets it.
+	/// </summary>
+	public static Platform platform = Platform.login;
+
+	public static void Main(string[] args)
 	{
+		if (Array.IndexOf(args, "steam") >= 0) platform = Platform.steam;
 		Boot();
 		bool any = false;
 		string line;
@@ -25,7 +31,7 @@ public static class Program
 	public static void Boot()
 	{
 		Engine.Reset();
-		Scene.Build();
+		Scene.Build(platform);
 		Engine.Frames(2);
 	}
 

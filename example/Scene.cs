@@ -15,7 +15,7 @@ public static class Scene
 		PostEffect_Gamma gamma = camOb.AddComponent<PostEffect_Gamma>();
 		gamma.simpleColorCorrectionCurvesShader = Shader.Find("ColorCorrectionCurvesSimple");
 		camOb.AddComponent<Vignetting>();
-		camOb.AddComponent<PostEffect_Bloom>();
+		camOb.AddComponent<PostEffect_Bloom>().enabled = false;
 		GameObject listener = new GameObject("Listener");
 		listener.transform.parent = camOb.transform;
 		listener.AddComponent<AudioListener>();
@@ -60,7 +60,8 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Gives every unset public field a blank placeholder: a clip, texture, style or audio source.
+	/// Gives every unset public field a blank placeholder: a clip (one for each battle layer in a battle
+	/// music), texture, style or audio source.
 	/// </summary>
 	public static void Fill(Component c)
 	{
@@ -73,7 +74,8 @@ public static class Scene
 			if (t == typeof(SFX))
 			{
 				SFX sfx = new SFX();
-				sfx.audioClips = new AudioClip[] { AudioClip.Create(f.Name, 44100 * 2, 1, 44100, false) };
+				sfx.audioClips = new AudioClip[f.Name.StartsWith("musicBattle") ? 3 : 1];
+				for (int i = 0; i < sfx.audioClips.Length; i++) sfx.audioClips[i] = AudioClip.Create(i == 0 ? f.Name : f.Name + i, 44100 * 2, 1, 44100, false);
 				sfx.music = f.Name.StartsWith("music");
 				f.SetValue(c, sfx);
 			}

@@ -78,11 +78,21 @@ public class Global : MonoBehaviour
 		SoundManager.Init();
 		UpgradesMeta.Init();
 		music.Init();
-		if (platform == Platform.steam && !Steam.Init())
+		if (platform == Platform.steam)
 		{
-			mainState = MainState.menu;
-			menu.state = MenuState.steam_failure;
-			return;
+			// A steam build goes no further without Steam (a missing library fails too); after a failed
+			// init the game no longer counts as on Steam, so the library hears nothing more.
+			bool steamOk = false;
+			try { steamOk = Steam.Init(); } catch (System.DllNotFoundException) { }
+			if (!steamOk)
+			{
+				platform = Platform.login;
+				mainState = MainState.menu;
+				menu.state = MenuState.steam_failure;
+				return;
+			}
+			userId = (int)Steam.GetUserID();
+			Steam.SynchFriends();
 		}
 		ShowMainMenu();
 	}
@@ -137,6 +147,8 @@ public class Global : MonoBehaviour
 		c.height = 4;
 		c.tileWidth = c.tileHeight = 1.5f;
 		c.audioHomeContainer = co.AddComponent<AudioSource>();
+		c.audioMagnet = co.AddComponent<AudioSource>();
+		c.audioMagnet.clip = Resources.Load("Sounds/magnet") as AudioClip;
 		GameObject screen = new GameObject("ConsoleScreen");
 		screen.transform.parent = co.transform;
 		screen.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));

@@ -805,6 +805,18 @@ public partial class Menu : MonoBehaviour
 				resultProgressFrom = MenuState.main;
 				state = MenuState.result_progress;
 			}
+			if (LayoutButton (Text.Get ("MENUMAIN_OPTIONS"), UISize.medium)) {
+				state = MenuState.options;
+			}
+			break;
+		case MenuState.options:
+			WindowOptions ();
+			break;
+		case MenuState.steam_failure:
+			LayoutLabel (Text.Get ("MENUSTEAM_FAILURE"), UISize.medium, UIStyle.error);
+			if (LayoutButton (Text.Get ("GENERIC_QUIT"), UISize.medium)) {
+				Application.Quit ();
+			}
 			break;
 		case MenuState.worlds:
 			WindowWorlds ();
@@ -840,6 +852,9 @@ public partial class Menu : MonoBehaviour
 		case MenuState.backMenu:
 			if (LayoutButton (Text.Get ("GENERIC_CONTINUE"), UISize.medium)) {
 				Back ();
+			}
+			if (LayoutButton (Text.Get ("MENUMAIN_OPTIONS"), UISize.medium)) {
+				state = MenuState.options;
 			}
 			if (LayoutButton (Text.Get ("MENUBACK_LEAVE"), UISize.medium)) {
 				Global.global0.EndRun ();
@@ -1032,6 +1047,7 @@ public partial class Menu : MonoBehaviour
 	{
 		postcard = new Postcard ();
 		postcard.writable = true;
+		postcard.senderName = Steam.GetUserName ();
 		postcard.Show ();
 		postcardEditing = true;
 	}
@@ -1066,6 +1082,12 @@ public partial class Menu : MonoBehaviour
 			if (card.receiverType == ReceiverType.player_id) {
 				GUI.SetNextControlName ("Receiver");
 				int.TryParse (LayoutTextField (card.receiverId > 0 ? card.receiverId.ToString () : string.Empty, 9, UISize.small), out card.receiverId);
+				// The friends Steam knows, to pick from.
+				foreach (string friend in Database.friends) {
+					if (LayoutButton (friend, UISize.small)) {
+						int.TryParse (friend, out card.receiverId);
+					}
+				}
 			}
 			GUILayout.EndArea ();
 		} else {

@@ -24,7 +24,8 @@ public static class Resource {
 
 	/// <summary>
 	/// pos is in world space. A *_random member becomes one concrete member, and cargo_random a
-	/// piece of the run's cargo, drawn seeded when seeded is set. The flag (doomed) marks the spawned object's interactives to go after the
+	/// piece of the run's cargo, drawn seeded when seeded is set; postcard_filled_rnd holds a card another
+	/// player filled, when the online service has one. The flag (doomed) marks the spawned object's interactives to go after the
 	/// player's first touch or use.
 	/// Returns null, with a warning, when the prefab is missing.
 	/// </summary>
@@ -43,6 +44,7 @@ public static class Resource {
 		cob.InitContainer(c);
 		foreach (Interactive io in go.GetComponentsInChildren<Interactive>()) io.doomed = doomed;
 		if (ro == ResourceObject.cargo_random) go.GetComponent<Pickup>().collectible = Cargo.available[Rnd.Range(0, Cargo.available.Count, seeded)];
+		if (ro == ResourceObject.postcard_filled_rnd && !Global.local) go.GetComponent<Pickup>().postcard = Postcard.GetRandomFilled();
 		return go;
 	}
 

@@ -174,4 +174,32 @@ public static class Game
 		if (v is IEnumerable && v.GetType().Namespace == "System.Collections.Generic") return Activator.CreateInstance(v.GetType(), v);
 		return v;
 	}
+
+	[System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+	[System.Runtime.InteropServices.DllImport("libc")] static extern int unsetenv(string name);
+
+	/// <summary>
+	/// Who is logged in to Steam on this machine (id null: nobody), and their friends, as the Steam
+	/// client library reads them.
+	/// </summary>
+	public static void SteamUser(string id, string name = null, string friends = null)
+	{
+		string[] names = { "STEAM_USER_ID", "STEAM_USER_NAME", "STEAM_FRIENDS" }, values = { id, name, friends };
+		for (int i = 0; i < 3; i++) if (values[i] == null) unsetenv(names[i]); else setenv(names[i], values[i], 1);
+	}
+
+	/// <summary>
+	/// The program started again, by whoever is logged in now, on the same online service: all but the
+	/// service starts fresh.
+	/// </summary>
+	public static Global BootOnTheSameService(Platform platform)
+	{
+		Dictionary<FieldInfo, object> service = new Dictionary<FieldInfo, object>();
+		foreach (FieldInfo f in typeof(Database).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) service[f] = f.GetValue(null);
+		Fresh();
+		foreach (KeyValuePair<FieldInfo, object> kv in service) kv.Key.SetValue(null, kv.Value);
+		Global g = Scene.Build(platform);
+		Engine.Frames(2);
+		return g;
+	}
 }

@@ -158,6 +158,7 @@ public class StartTests
 	[Fact]
 	public void SteamHearsAchievementsAndStatsOnlyOnTheSteamPlatform()
 	{
+		Game.SteamUser("7");
 		string onSteam = SteamOutput(() => ToiletInSpaceAndCorpse(Platform.steam));
 		Assert.Contains("steam: achievement " + (int)Achievement.toilet_in_space, onSteam);
 		Assert.Contains("steam: stat " + (int)SteamStat.corpses_looted, onSteam);

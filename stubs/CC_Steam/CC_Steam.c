@@ -1,21 +1,23 @@
 /*
  * Stand-in for the native Steam client library (libCC_Steam), with the entry points src/Steam.cs
- * imports. No Steam client is involved: init succeeds, the user id and name come from the
- * environment (STEAM_USER_ID, STEAM_USER_NAME), there are no friends, and achievements, stats and
- * saves are written to stdout.
+ * imports. No Steam client is involved: the logged-in user's id and name come from the environment
+ * (STEAM_USER_ID, STEAM_USER_NAME; init fails when no user id is set), the friends' ids from
+ * STEAM_FRIENDS (separated by commas), and achievements, stats and saves are written to stdout.
  */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <string.h>
 #include <time.h>
 
 static int inited = 0;
 
-/* 2 is the only result Steam.Init counts as success. */
+/* 2 is the only result Steam.Init counts as success; with no user logged in it gives 0. */
 int Steam_Init(void)
 {
-	inited = 1;
-	return 2;
+	const char *s = getenv("STEAM_USER_ID");
+	inited = s && *s;
+	return inited ? 2 : 0;
 }
 
 void Steam_Outit(void)
@@ -45,13 +47,17 @@ const char *Steam_GetUserName(void)
 
 int Steam_GetNFriends(void)
 {
-	return 0;
+	const char *s = getenv("STEAM_FRIENDS");
+	int n = (s && *s) ? 1 : 0;
+	for (; s && *s; s++) n += *s == ',';
+	return n;
 }
 
 uint64_t Steam_GetFriend(int i)
 {
-	(void)i;
-	return 0;
+	const char *s = getenv("STEAM_FRIENDS");
+	while (s && i-- > 0 && (s = strchr(s, ','))) s++;
+	return s ? strtoull(s, NULL, 10) : 0;
 }
 
 void Steam_SetAchievement(int achievement_nr)

@@ -42,9 +42,14 @@ public static class Database
 		Debug.Log("Database: sent " + p);
 	}
 
+	/// <summary>
+	/// randomFilled gets the cards other players wrote to a character, in random order (this service
+	/// keeps no special event cards, so nSpecial adds none); receivedOut the cards sent to this user,
+	/// with their read flags.
+	/// </summary>
 	public static void GetPostcards(List<Postcard> randomFilled, int nSpecial, List<Postcard> receivedOut, out int nSent) {
-		List<Postcard> others = sent.FindAll(p => p.senderId != Global.userId);
-		for (int i = 0; i < nSpecial && others.Count > 0; i++) {
+		List<Postcard> others = sent.FindAll(p => p.senderId != Global.userId && p.receiverType >= ReceiverType.char_wife);
+		while (others.Count > 0) {
 			int k = mRandom.Next(others.Count);
 			randomFilled.Add(others[k]);
 			others.RemoveAt(k);
@@ -52,7 +57,8 @@ public static class Database
 		List<Postcard> mine;
 		if (received.TryGetValue(Global.userId, out mine)) {
 			foreach (Postcard p in mine) {
-				if (!readIds.Contains(p.id) && !receivedOut.Contains(p)) receivedOut.Add(p);
+				p.isRead = readIds.Contains(p.id);
+				if (!receivedOut.Contains(p)) receivedOut.Add(p);
 			}
 		}
 		nSentByUser.TryGetValue(Global.userId, out nSent);

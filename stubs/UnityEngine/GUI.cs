@@ -225,7 +225,7 @@ namespace UnityEngine
         {
             if (Event.current.type != EventType.MouseUp || !enabled) return false;
             if (text != null && clicks.Contains(text)) return true;
-            return clickAt && new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height).Contains(Event.current.mousePosition);
+            return clickAt && new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height).Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
         }
 
         internal static string Field(string kind, string value, int maxLength, Rect r, char mask)
@@ -320,8 +320,9 @@ namespace UnityEngine
         {
             groups.Push(offset);
             offset += new Vector2(r.x, r.y);
+            Event.current.mousePosition -= new Vector2(r.x, r.y);
         }
-        public static void EndGroup() { if (groups.Count > 0) offset = groups.Pop(); }
+        public static void EndGroup() { if (groups.Count > 0) { Event.current.mousePosition += offset - groups.Peek(); offset = groups.Pop(); } }
 
         public static Rect Window(int id, Rect r, WindowFunction func, string text) { return Window(id, r, func, C(text), skin.window); }
         public static Rect Window(int id, Rect r, WindowFunction func, string text, GUIStyle style) { return Window(id, r, func, C(text), style); }
@@ -332,8 +333,11 @@ namespace UnityEngine
             var savedOffset = offset;
             offset += new Vector2(r.x, r.y);
             GUILayout.PushWindow(new Rect(0, 0, r.width, r.height), style, !string.IsNullOrEmpty(content.text));
+            // The window's function sees the mouse in the window's own coordinates, as its layout rects are
+            // (and so do a group's and an area's controls).
+            Event.current.mousePosition -= new Vector2(r.x, r.y);
             try { func(id); }
-            finally { GUILayout.PopWindow(); offset = savedOffset; }
+            finally { GUILayout.PopWindow(); offset = savedOffset; Event.current.mousePosition += new Vector2(r.x, r.y); }
             return r;
         }
     }
@@ -519,13 +523,14 @@ namespace UnityEngine
         {
             areaOffsets.Push(GUI.offset);
             GUI.offset += new Vector2(r.x, r.y);
+            Event.current.mousePosition -= new Vector2(r.x, r.y);
             saved.Push(stack);
             stack = new Stack<Group>();
             stack.Push(new Group { rect = new Rect(0, 0, r.width, r.height) });
         }
         public static void EndArea()
         {
-            if (areaOffsets.Count > 0) GUI.offset = areaOffsets.Pop();
+            if (areaOffsets.Count > 0) { Event.current.mousePosition += GUI.offset - areaOffsets.Peek(); GUI.offset = areaOffsets.Pop(); }
             PopWindow();
         }
 

@@ -7,7 +7,7 @@
 //            ("Sticker", "Body/Head"; missing parents are made). Types are component class names looked up in
 //            every loaded assembly (game classes and engine ones such as MeshRenderer, BoxCollider, Rigidbody,
 //            AudioSource, Animation). A line  PATH: layer N  sets the layer. A line  PATH: Type.member[.member] = VALUE
-//            sets a serialized value: an enum name, a number, true/false, text, a child path ("." the root) for an
+//            sets a serialized value: an enum name, a number, true/false, a vector "X Y Z", text, a child path ("." the root) for an
 //            object or component reference, or an asset path for another asset (an array gets one element). As in
 //            Unity, the game's components hold "" for unset strings, empty arrays and lists, and an instance of
 //            each [Serializable] class. Blank lines and # comments are skipped.
@@ -183,6 +183,7 @@ namespace UnityEngine
         {
             if (t.IsEnum) return Enum.Parse(t, s);
             if (t == typeof(string)) return s;
+            if (t == typeof(Vector3)) { var w = s.Split(' '); return new Vector3(F(w[0]), F(w[1]), F(w[2])); }
             if (t.IsArray)
             {
                 var a = Array.CreateInstance(t.GetElementType(), 1);

@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The options screen, the player on Steam, the postcards that reach this player, and the sounds and
+/// effects of the menus and the home, through the running game.
+/// </summary>
+public class OnlineTests
+{
+	static Container Home { get { return Container.GetStartContainer(); } }
+
+	static string Click(string text)
+	{
+		Engine.Click(text);
+		Engine.Frame();
+		return Engine.ScreenText();
+	}
+
+	/// <summary>
+	/// Writes the home's blank postcard: its text, the clicks that choose its receiver, then Send.
+	/// </summary>
+	static void WriteCard(string text, params string[] receiver)
+	{
+		Game.WalkTo(Home, 1);
+		Game.Use();
+		Engine.Type(text);
+		Engine.Frame();
+		foreach (string r in receiver) Click(r);
+		Click("Send");
+	}
+
+	[DllImport("libc")] static extern int dup(int fd);
+	[DllImport("libc")] static extern int dup2(int fd, int fd2);
+	[DllImport("libc")] static extern int fflush(IntPtr stream);
+
+	/// <summary>
+	/// What native code prints while the action runs.
+	/// </summary>
+	static string NativeOutput(Action action)
+	{
+		string path = Path.GetTempFileName();
+		int saved = dup(1);
+		using (FileStream f = File.OpenWrite(path)) dup2((int)f.SafeFileHandle.DangerousGetHandle(), 1);
+		try { action(); }
+		finally { fflush(IntPtr.Zero); dup2(saved, 1); }
+		string text = File.ReadAllText(path);
+		File.Delete(path);
+		return text;
+	}
+
+	[Fact]
+	public void OptionsFromTheMainMenuAndTheBackMenuTakeEffectAtOnce()
+	{
+		Game.Boot();
+		Click("Options");
+		Assert.True(Global.cam.effectVignetting.enabled);
+		Click("Fast");
+		Assert.False(Global.cam.effectVignetting.enabled);
+		Click("Music volume: 100%");
+		Assert.Equal(0.75f, Global.music.audioSourceMusic.volume, 3);
+		Assert.Contains("[button] Gamma: 1.5", Click("Gamma: 1.0"));
+		Assert.Equal(1.5f, Global.cam.effectGamma.gammaCorrection);
+		Assert.Contains("[button] New game", Click("Back"));
+
+		Game.NewGame();
+		Game.WalkTo(30f);
+		Game.DrillAhead();
+		Game.WalkTo(30f);
+		Assert.Equal(1f, AudioListener.volume);
+		Engine.PressKey("escape");
+		Engine.Frame();
+		Click("Options");
+		Click("Silent space");
+		Assert.Equal(0f, AudioListener.volume);
+		Click("Aim with the cursor keys");
+		Assert.Equal(AimType.cursor_keys, Controls.aimType);
+		Assert.Contains("[button] Leave the run", Click("Back"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void OnSteamTheUserSignsCardsToFriends_WithNobodyLoggedInTheGameGoesNoFurther()
+	{
+		Game.SteamUser(null);
+		Game.Boot(Platform.steam);
+		string s = Engine.ScreenText();
+		Assert.Contains("[label] " + Text.Get("MENUSTEAM_FAILURE"), s);
+		Assert.DoesNotContain("New game", s);
+		Assert.DoesNotContain("steam:", NativeOutput(() => { Click("Quit"); Engine.Quit(); }));
+		Assert.True(Engine.quitRequested);
+
+		Game.SteamUser("4242", "Bo", "5151,6161");
+		Game.Start(Platform.steam);
+		WriteCard("Hello", "Another player", "6161");
+		Postcard card = Database.sent[0];
+		Assert.Equal(4242, card.senderId);
+		Assert.Equal("bo", card.senderName);
+		Assert.Equal(6161, card.receiverId);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ACardSentToThisUserArrivesAndTheGarlandShowsIt_ACrateHoldsACardAnotherPlayerWrote()
+	{
+		Game.SteamUser("5151", "Ann", "4242");
+		Game.Start(Platform.steam);
+		WriteCard("Hi Bo", "Another player", "4242");
+		Engine.PressKey("escape");
+		Engine.Frame();
+		Click("Leave the run");
+		Click("Continue");
+		Click("Continue");
+		Game.NewGame();
+		WriteCard("Dear wife", "Wife");
+
+		Game.SteamUser("4242", "Bo");
+		Game.BootOnTheSameService(Platform.steam);
+		Game.NewGame(GameMode.arcade, "D2");
+		Game.WalkTo(Home, 2);
+		Game.Use();
+		string s = Engine.ScreenText();
+		Assert.Contains("[label] Hi Bo", s);
+		Assert.Contains("[label] From: ann", s);
+		Click("Back");
+		Game.WalkTo(Home, 4);
+		Game.Use();
+		Assert.Contains("[label] Hi Bo", Engine.ScreenText());
+		Click("Back");
+
+		Container c = Game.PullLeverAndEnter();
+		Game.WalkTo(c, Game.Tile(c, "box_with_postcard"));
+		Game.Use();
+		Game.Use();
+		s = Engine.ScreenText();
+		Assert.Contains("[label] Dear wife", s);
+		Assert.Contains("[label] From: ann", s);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AHoveredButtonSounds_TheLeverClicksAndHums_ABattleLayerPlays_BloomStartsOff()
+	{
+		Game.Boot();
+		Assert.False(Global.cam.effectBloom.enabled);
+		Rect r = Engine.LastGui.Find(e => e.text == "New game").rect;
+		Engine.MoveMouse(r.center.x, Screen.height - r.center.y);
+		Engine.Frame();
+		Assert.Contains(Engine.sounds, x => x.StartsWith("oneshot sfxButtonOver"));
+
+		Player p = Game.NewGame(GameMode.arcade, "M8");
+		Game.WalkTo(Home, 9);
+		Game.Use();
+		Assert.Contains(Engine.sounds, x => x.StartsWith("oneshot lever_on"));
+		Assert.True(Home.audioMagnet.isPlaying);
+		Engine.Frames(200);
+		// Burnt low by the flamethrower at the door, the player is stressed enough for battle layer 1.
+		Container c = Game.Enter(Container.containers.Find(o => o.docked));
+		while (p.life.hp > 14f) Engine.Frame();
+		Game.WalkTo(c, 3);
+		Engine.Frames(120);
+		Assert.True(Global.music.audioSourceBattle1.isPlaying);
+		Assert.EndsWith("1", Global.music.audioSourceBattle1.clip.name);
+		Assert.Empty(Engine.errors);
+	}
+}
