@@ -24,9 +24,9 @@ public static class Resource {
 
 	/// <summary>
 	/// pos is in world space. A *_random member becomes one concrete member, and cargo_random a
-	/// piece of the run's cargo, drawn seeded when seeded is set; postcard_filled_rnd holds a card another
-	/// player filled, when the online service has one. The flag (doomed) marks the spawned object's interactives to go after the
-	/// player's first touch or use.
+	/// piece of the run's cargo, drawn seeded when seeded is set; postcard_filled_rnd holds a card
+	/// another player filled, when the online service has one. The flag (doomed) marks the spawned
+	/// object's interactives to go after the player's first touch or use.
 	/// Returns null, with a warning, when the prefab is missing.
 	/// </summary>
 	public static GameObject Spawn(Container c, Vector3 pos, ResourceObject ro, bool seeded, bool doomed) {
