@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class Bullet : MonoBehaviour {
 	public GameObject shooter;
+	public float damage = 10f;
 	private Vector3 prevPos;
 	
 	void Awake() {
@@ -30,16 +31,17 @@ public class Bullet : MonoBehaviour {
 			GameObject go = hit.collider.gameObject;
 			if (go != this.shooter) {
 				// Every collider crossed, except the shooter, must carry a Life component.
-				go.GetComponent<Life>().Damage(10f, DamageReason.shot, hit.point);
+				go.GetComponent<Life>().Damage(damage, DamageReason.shot, hit.point);
 			}
 			
 			// The next cast starts 0.1 units past the hit, so the same surface is not hit again
-			// and everything further along the path is also checked.
+			// and everything further along the path is also checked; a hit within 0.1 of the end
+			// ends the path (a start past the end would cast back onto the same surface).
 			Vector3 dir = pos2 - pos1;
 			dir.Normalize();
 			dir *= 0.1f;
 			
-			this.CheckHit(hit.point + dir, pos2);
+			if ((pos2 - hit.point).magnitude > 0.1f) this.CheckHit(hit.point + dir, pos2);
 		}
 	}
 }

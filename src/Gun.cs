@@ -55,7 +55,11 @@ public class Gun {
 		if (mine) {
 			go.GetComponent<ContainerObject>().InitContainer(p.containerObject.container);
 			stickies.Add(go.GetComponent<Clickable>());
+			go.GetComponent<Countdown>().damage *= Upgrades.stickyStrength;
 		} else {
+			// The rotator's and the hailgun's rounds hit harder with their upgrades.
+			if (resourceType == ResourceObject.weapon_sixshooter) go.GetComponent<Bullet>().damage *= Upgrades.rotatorDamage;
+			if (resourceType == ResourceObject.weapon_hailgun) go.GetComponent<Bullet>().damage *= Upgrades.hailgunDamage;
 			go.rigidbody.velocity = (to - from).normalized * 30f;
 			go.SendMessage("OnShot", p.gameObject);
 			Object.Destroy(go, 2f);

@@ -4,7 +4,8 @@ using UnityEngine;
 /// Something lying around to be picked up: ammo, health, caps, cargo, the sector pass, mail or a
 /// postcard. Touching one without a prompt, or using one with a prompt, applies it to the player
 /// with the pickup sound and removes it. PickUp also serves loot that has no object of its own (a
-/// corpse passes null for the pickup).
+/// corpse passes null for the pickup). A drink (a snack) is drunk instead: its health comes as the
+/// player drinks.
 /// </summary>
 public class Pickup : MonoBehaviour {
 	public PickupType type;
@@ -12,6 +13,7 @@ public class Pickup : MonoBehaviour {
 	public Collectible collectible;
 	public Postcard postcard;
 	public SFX sfxPickup;
+	public bool drink;
 	bool taken;
 
 	public void OnTouch(Player p) {
@@ -22,7 +24,8 @@ public class Pickup : MonoBehaviour {
 		if (taken) return;
 		taken = true;
 		Audio.PlaySFX(p.audio, sfxPickup);
-		PickUp(p, type, amount, this, true);
+		if (drink) p.Drink(amount);
+		else PickUp(p, type, amount, this, true);
 		Destroy(gameObject);
 	}
 
@@ -43,6 +46,7 @@ public class Pickup : MonoBehaviour {
 				break;
 			case PickupType.credits:
 				p.caps += amount;
+				Steam.Check(Achievement.caps_hoarded, p.caps, p.caps - amount);
 				msg = Text.Get("PICKUP_CAPS", amount.ToString());
 				break;
 			case PickupType.sector_pass:

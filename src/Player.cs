@@ -31,7 +31,7 @@ public class Player : MonoBehaviour {
 	public bool rotatorLaser;
 	public bool nailgunAuto;
 	public bool sectorPassTaken;
-	public SFX sfxBuy;
+	public SFX sfxBuy, sfxStep = new SFX();
 
 	public Life life;
 	public Character character;
@@ -41,6 +41,11 @@ public class Player : MonoBehaviour {
 	void Awake() {
 		FindParts();
 		if (weaponsAvailable[0] == null) weaponsAvailable[0] = new Gun(ResourceObject.weapon_blaster);
+		// The figure's clips send FootStep while walking, and Drink then Throw for a snack.
+		gameObject.AddComponent<AnimationEvents>();
+		gameObject.AddComponent<Animation>();
+		foreach (string clip in new string[] { "walk", "drink" }) animation.AddClip(Resources.Load("Player/" + clip) as AnimationClip, clip);
+		sfxStep.audioClips = new AudioClip[] { Resources.Load("Sounds/step") as AudioClip };
 	}
 
 	void Start() {
@@ -68,12 +73,74 @@ public class Player : MonoBehaviour {
 			// Walls and floors stop the walk; a drilled hole lets it through.
 			Vector3 step = containerObject.rotationQuat * new Vector3(walk * walkSpeed * Upgrades.moveSpeed * Time.deltaTime, 0f, 0f);
 			if (walk != 0f && !Physics.Raycast(transform.position, step, step.magnitude + 0.3f, Layer.Mask(LC.platform, LC.hull))) transform.position += step;
+			if (walk != 0f) animation.Blend("walk");
+			else animation.Stop("walk");
+			UpdateJump();
 			float zoom = (Controls.IsDown(Key.zoom_out) ? 1f : 0f) - (Controls.IsDown(Key.zoom_in) ? 1f : 0f);
 			if (zoom != 0f) Global.cam.SetZoom(Global.cam.GetZoom() * (1f + zoom * Time.deltaTime));
 		}
 	}
 
 	public float walkSpeed = 4f;
+	public float jumpHeight = 1.2f;
+	float vertSpeed;
+
+	/// <summary>
+	/// The jump key leaves the floor for jumpHeight (raised by its upgrade); in a container its
+	/// gravity brings the player down onto the floor row again, and the ceiling row stops the rise.
+	/// Out in space the player keeps its height.
+	/// </summary>
+	void UpdateJump() {
+		Container c = containerObject.container;
+		if (c == null) {
+			vertSpeed = 0f;
+			return;
+		}
+		Vector3 local = c.transform.InverseTransformPoint(transform.position);
+		float floor = c.tileHeight + 0.5f, top = (c.height - 1) * c.tileHeight - 0.9f;
+		vertSpeed -= 10f * containerObject.gravityStrength * Time.deltaTime;
+		local.y += vertSpeed * Time.deltaTime;
+		if (local.y > top) {
+			local.y = top;
+			vertSpeed = 0f;
+		}
+		if (local.y <= floor) {
+			local.y = floor;
+			vertSpeed = 0f;
+			if (Controls.WasPressed(Key.jump)) {
+				vertSpeed = Mathf.Sqrt(20f * jumpHeight * Upgrades.jumpHeight);
+				Checklist.ActionDone(DoneEvent.jumped);
+			}
+		}
+		transform.position = c.transform.TransformPoint(local);
+	}
+
+	void AnimEvent_FootStep() {
+		Audio.PlaySFX(audio, sfxStep);
+	}
+
+	int drinkChunks;
+
+	/// <summary>
+	/// A snack is drunk: its health comes at the clip's Drink event, and the empty can is thrown
+	/// towards the aim at its Throw event.
+	/// </summary>
+	public void Drink(int chunks) {
+		drinkChunks += chunks;
+		animation.Blend("drink");
+	}
+
+	void AnimEvent_Drink() {
+		life.AddChunks(drinkChunks);
+		drinkChunks = 0;
+	}
+
+	void AnimEvent_Throw() {
+		Vector3 from = transform.position + GetAimSourceOffset();
+		GameObject can = Instantiate(Resource.Load("Weapons/can"), from, Quaternion.identity) as GameObject;
+		can.rigidbody.velocity = (Global.hud.aimTarget - from).normalized * 10f;
+		Destroy(can, 5f);
+	}
 
 	/// <summary>
 	/// In a game the player touches the nearest enabled interactive of its container within a tile
@@ -103,8 +170,9 @@ public class Player : MonoBehaviour {
 	/// <summary>
 	/// In a game the player aims at the HUD's aim target: a Clickable under it is hovered and
 	/// clicked by the shoot key, else the shoot key fires the gun in hand (the nailgun with autofire
-	/// while held); the switch and reload keys act on the guns, and the tool drills the wall or
-	/// floor within reach of the aim.
+	/// while held); the switch key changes guns, and the reload key refills the clip after a time
+	/// that its upgrade shortens. The tool strikes a crate or enemy within reach of the aim with the
+	/// fist, else it drills the wall or floor there.
 	/// </summary>
 	void UpdateWeapons() {
 		isAiming = Global.mainState == MainState.game;
@@ -118,17 +186,31 @@ public class Player : MonoBehaviour {
 			clickableUnderCursor = hover;
 		}
 		Gun w = GetCurrentWeapon();
-		if (Controls.WasPressed(Key.weapon_switch) && GetCurrentOtherWeapon() != null) mCurrentSlot = 1 - GetCurrentPrimarySlot();
-		else if (Controls.WasPressed(Key.reload)) w.Reload(this);
+		if (Controls.WasPressed(Key.weapon_switch) && GetCurrentOtherWeapon() != null) {
+			mCurrentSlot = 1 - GetCurrentPrimarySlot();
+			reloadEnd = 0f;
+		}
+		else if (Controls.WasPressed(Key.reload) && reloadEnd == 0f && w.ammoInClip < w.clipSize) reloadEnd = Time.time + reloadDuration / Upgrades.reloadSpeed;
+		else if (reloadEnd > 0f) {
+			if (Time.time >= reloadEnd) {
+				reloadEnd = 0f;
+				w.Reload(this);
+			}
+		}
 		else if (Controls.WasPressed(Key.shoot) && hover != null) hover.Click();
 		else if (Controls.WasPressed(Key.shoot) || (nailgunAuto && w.resourceType == ResourceObject.weapon_nailgun && Controls.IsDown(Key.shoot) && Time.time >= nextShot)) {
 			w.Fire(this, from, to);
 			nextShot = Time.time + 0.1f;
 		}
 		RaycastHit hit;
-		if (Controls.IsDown(Key.tool) && Physics.Raycast(from, to - from, out hit, 2f, Layer.Mask(LC.platform, LC.hull)) && hit.collider.GetComponent<Life>() != null)
+		if (Controls.WasPressed(Key.tool) && Physics.Raycast(from, to - from, out hit, 2f, Layer.Mask(LC.box, LC.enemy, LC.enemy_hit)))
+			hit.collider.GetComponent<Life>().Damage(strikeDamage * Upgrades.meleeStrength, DamageReason.melee, gameObject);
+		else if (Controls.IsDown(Key.tool) && Physics.Raycast(from, to - from, out hit, 2f, Layer.Mask(LC.platform, LC.hull)) && hit.collider.GetComponent<Life>() != null)
 			hit.collider.GetComponent<Life>().Damage(50f * Upgrades.drillSpeed * Time.deltaTime, DamageReason.drilled, gameObject);
 	}
+
+	public float reloadDuration = 1f, strikeDamage = 25f;
+	float reloadEnd;
 
 	void OnDamage(DamageInfo info) {
 		if (life != null && life.regenChunk > 0) pain = Mathf.Clamp01(pain + 0.5f * info.damage / life.regenChunk);

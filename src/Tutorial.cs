@@ -16,7 +16,8 @@ public static class Tutorial
 
 	/// <summary>
 	/// The home holds area triggers for the checklist's places, the main console, a shooting range
-	/// (the nailgun and two crates), and a lever that waits for its step.
+	/// (the nailgun and a crate), a crate for the fist out of its line of fire, and a lever that waits
+	/// for its step.
 	/// </summary>
 	public static void AddToStartContainer(Container c) {
 		Global.ioMagnetLever.GetComponent<MagnetLever>().SetState(MagnetState.off_disabled);
@@ -25,7 +26,7 @@ public static class Tutorial
 		Resource.Spawn(c, 12, 1, ResourceObject.console_main, false);
 		Resource.Spawn(c, 13, 1, ResourceObject.weapon_nailgun, false);
 		Resource.Spawn(c, 14, 1, ResourceObject.box_with_nails, false);
-		Resource.Spawn(c, 15, 1, ResourceObject.box_empties, false);
+		Resource.Spawn(c, 10, 1, ResourceObject.box_empties, false);
 		AreaTrigger(c, c.width - 2, DoneEvent.entered_home);
 	}
 

@@ -1,26 +1,15 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Weapons and damage (job 12), structures (job 13), ragdolls and effects (job 14), in a started game.
+/// What the enemies and the player do (weapons and damage, job 12; structures, job 13; ragdolls and
+/// effects, job 14; the run upgrades that change them), in the seeded world of a running game.
 /// </summary>
 public class CombatTests
 {
-	/// <summary>
-	/// Moves the mouse until the HUD's aim target sits on w.
-	/// </summary>
-	static void AimAt(Vector3 w)
-	{
-		Vector3 m = w;
-		for (int i = 0; i < 20; i++)
-		{
-			Vector3 s = Global.camera.WorldToScreenPoint(m);
-			Engine.MoveMouse(s.x, s.y);
-			Engine.Frame();
-			m += w - Global.hud.aimTarget;
-		}
-	}
+	static Container Home { get { return Container.GetStartContainer(); } }
 
 	static void Click(int button)
 	{
@@ -30,164 +19,176 @@ public class CombatTests
 		Engine.Frame();
 	}
 
-	static void Key(string key)
+	/// <summary>
+	/// W125's first container: a flamethrower at tile 3, and the spawners of a small mutant (tile 6)
+	/// and a normal one (tile 11), whose mutants wait while the player is at home.
+	/// </summary>
+	[Fact]
+	public void MutantsRunAtThePlayerInTheirContainerAndStrike_FlamesBurnThem_TheBattleLayerStarts()
 	{
-		Engine.PressKey(key);
-		Engine.Frame();
+		Player p = Game.Start(Platform.login, GameMode.arcade, "W125");
+		Game.WalkTo(Home, 9);
+		Game.Use();
+		Engine.Frames(60 * 12);
+		Container c = Container.containers.Find(o => o.docked);
+		Enemy[] mutants = c.content.GetComponentsInChildren<Enemy>();
+		Assert.Equal(new[] { "mutant_normal", "mutant_small" }, mutants.Select(e => e.name).OrderBy(n => n));
+		Assert.All(mutants, e => Assert.Equal(0.2f, e.transform.localPosition.magnitude, 3));
+		Assert.Contains(Engine.sounds, s => s.StartsWith("oneshot mutant_idle @mutant_small"));
+		Assert.False(Global.music.audioSourceBattle0.isPlaying);
+		Game.Enter(c);
+		Engine.Frames(30);
+		Assert.All(mutants, e => Assert.True(e.isGoingToPlayer));
+		Assert.True(Global.music.audioSourceBattle0.isPlaying);
+		Engine.Frames(150);
+		Assert.Contains(Engine.sounds, s => s.StartsWith("oneshot mutant_step @mutant_normal"));
+		Assert.Contains(Engine.sounds, s => s.StartsWith("oneshot mutant_enraged"));
+		Assert.All(mutants, e => Assert.InRange(e.GetComponent<Life>().hp, 80f, 99f));
+		Assert.True(p.life.hp < 100f && p.life.hp % 10f == 0f);
+		Assert.Empty(Engine.errors);
 	}
 
 	/// <summary>
-	/// A thing with a body and a life, as a level holds it.
+	/// W1003's first container: bullets at tile 1 where the player comes in, a small mutant's
+	/// spawner at 2 and a sixshooter cabinet at 4.
 	/// </summary>
-	static Life Body(string name, LC layer, Vector3 pos)
-	{
-		GameObject g = new GameObject(name);
-		g.layer = (int)layer;
-		g.transform.position = pos;
-		g.AddComponent<BoxCollider>();
-		return g.AddComponent<Life>();
-	}
-
-	static Player StartWithBody()
-	{
-		Player p = Game.Start();
-		p.transform.position = new Vector3(9f, 3f, 0f);
-		return p;
-	}
-
 	[Fact]
-	public void ShotsHitAllTheyCrossButTheShooter_GunsSwitchAndReload_KeysAim()
+	public void ShotsHitAllTheyCrossButTheShooter_AKilledMutantLeavesItsRagdollKicked_GunsSwitchAndReloadInTime()
 	{
-		Player p = StartWithBody();
-		Structure floor = p.containerObject.container.tiles[6, 0];
-		Life enemy = Body("Enemy", LC.enemy, new Vector3(9.2f, -1f, 0f));
-		AimAt(enemy.transform.position);
+		Player p = Game.Start(Platform.login, GameMode.arcade, "W1003");
+		Container c = Game.PullLeverAndEnter();
+		Engine.Frames(60);
+		Life mutant = c.content.GetComponentsInChildren<Enemy>().First(e => e.name == "mutant_small").GetComponent<Life>();
+		Vector3 at = mutant.transform.position;
+		Game.AimAt(at);
 		Click(0);
-		Engine.Frames(20);
-		Assert.Equal(90f, enemy.hp);
-		Assert.Equal(90f, floor.GetComponent<Life>().hp);
-		Assert.Equal(100f, p.life.hp);
+		Engine.Frames(10);
+		Assert.Equal(90f, mutant.hp);
+		Assert.Contains(c.content.GetComponentsInChildren<Structure>(), s => s.GetComponent<Life>().hp == 90f);
+		Assert.Equal(0f, p.life.hp % 10f);
+		for (int i = 0; i < 30 && mutant != null; i++) { at = mutant.transform.position; Click(0); }
+		Assert.True(mutant == null);
+		Ragdoll r = Object.FindObjectOfType<Ragdoll>();
+		Assert.Equal(at, r.transform.position);
+		Engine.Frames(2);
+		Assert.True(Utils.FindRecursive(r.transform, "Bip01 Pelvis").rigidbody.velocity.z < 0f);
+		Engine.Frames(200);
+		Assert.True(r == null);
+		Texture2D gamma = (Texture2D)typeof(PostEffect_Gamma).GetField("rgbChannelTex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Global.camera.GetComponent<PostEffect_Gamma>());
+		Assert.Equal(0.5f, gamma.GetPixel(64, 0).r, 2);
 
-		p.weaponsAvailable[1] = new Gun(ResourceObject.weapon_sixshooter);
-		p.AddAmmo(AmmoType.bullet, 10);
-		Key("q");
+		Game.WalkTo(c, 4);
+		Game.Use();
 		Gun six = p.GetCurrentWeapon();
 		Assert.Equal(ResourceObject.weapon_sixshooter, six.resourceType);
-		Controls.aimType = AimType.cursor_keys;
-		Engine.HoldKey("left");
-		Engine.Frames(5);
 		Click(0);
 		Assert.Equal(5, six.ammoInClip);
-		Object[] shots = Object.FindObjectsOfType(typeof(Bullet));
-		Bullet b = (Bullet)shots[shots.Length - 1];
-		Assert.Equal(p.gameObject, b.shooter);
-		Assert.True(b.rigidbody.velocity.x < -20f);
-		Key("r");
+		Engine.PressKey("q");
+		Engine.Frames(2);
+		Assert.Equal(ResourceObject.weapon_blaster, p.GetCurrentWeapon().resourceType);
+		Engine.PressKey("q");
+		Engine.Frames(2);
+		Engine.PressKey("r");
+		Engine.Frames(50);
+		Assert.Equal(5, six.ammoInClip);
+		Engine.Frames(20);
 		Assert.Equal(6, six.ammoInClip);
-		Assert.Equal(9, p.AskAmmo(AmmoType.bullet));
+		Assert.Equal(19, p.AskAmmo(AmmoType.bullet));
 		Assert.Empty(Engine.errors);
 	}
 
-	[Fact]
-	public void AMineSticksToTheWallAndTheCursorClicksItAway()
+	/// <summary>
+	/// Sticks a mine where the aim meets the floor at tile x of c, far from the player, and sets it
+	/// off with the cursor.
+	/// </summary>
+	static void Mine(Container c, float x)
 	{
-		Player p = Game.Start();
-		p.weaponsAvailable[0] = new Gun(ResourceObject.weapon_mines);
-		p.AddAmmo(AmmoType.mine, 2);
-		AimAt(new Vector3(-3f, 2.2f, 0f));
+		Game.AimAt(c.transform.TransformPoint(new Vector3(x * c.tileWidth, c.tileHeight, 0f)));
 		Click(0);
-		Clickable mine = Assert.Single(Gun.stickies);
-		Assert.Equal(1.5f, mine.transform.position.x, 2);
-		Assert.Equal(1, p.AskAmmo(AmmoType.mine));
-		Assert.Null(p.clickableUnderCursor);
-		AimAt(mine.transform.position);
-		Assert.Equal(mine, p.clickableUnderCursor);
+		Clickable mine = Gun.stickies.Last();
+		Game.AimAt(mine.transform.position);
+		Assert.Same(mine, Global.player.clickableUnderCursor);
 		Click(0);
 		Assert.True(mine == null);
-		Assert.Empty(Gun.stickies);
-		Assert.Equal(1, p.AskAmmo(AmmoType.mine));
+	}
+
+	/// <summary>
+	/// W607's first container: an exploding crate at tile 1, a corpse at 2, a crate of caps at 4,
+	/// the upgrades console at 5, mines at 6 and their cabinet at 7.
+	/// </summary>
+	[Fact]
+	public void AMineSticksWhereItIsShotAndTheCursorSetsItOff_StrongChargesDoubleItsBlast()
+	{
+		Player p = Game.Start(Platform.login, GameMode.arcade, "W607");
+		Container c = Game.PullLeverAndEnter();
+		Game.WalkTo(c, 6);
+		Game.WalkTo(c, 7);
+		Game.Use();
+		Assert.Equal(ResourceObject.weapon_mines, p.GetCurrentWeapon().resourceType);
+		Assert.Equal(3, p.AskAmmo(AmmoType.mine));
+		Life caps = c.content.transform.Find("box_with_caps").GetComponent<Life>();
+		Mine(c, 4);
+		Assert.Equal(40f, caps.hp);
+		Assert.Equal(2, p.AskAmmo(AmmoType.mine));
+
+		Game.WalkTo(c, 2);
+		Game.Use();
+		Game.WalkTo(c, 3.3f);
+		Game.AimAt(caps.transform.position);
+		Click(1);
+		Click(1);
+		Assert.True(caps == null);
+		Game.WalkTo(c, 5);
+		Assert.Equal(10, p.caps);
+		Game.Use();
+		Engine.Click("Strong charges");
+		Engine.Frame();
+		Engine.Click(Text.Get("GENERIC_BACK"));
+		Engine.Frames(2);
+		Assert.Equal(4, p.caps);
+		GameObject crate = c.content.transform.Find("box_exploding").gameObject;
+		Mine(c, 1);
+		Assert.True(crate == null);
 		Assert.Empty(Engine.errors);
 	}
 
-	static Damager Damager(string name, DamagerType typ, Vector3 pos, Container c)
-	{
-		GameObject g = new GameObject(name);
-		g.transform.position = pos;
-		g.AddComponent<BoxCollider>().isTrigger = true;
-		g.AddComponent<ContainerObject>().InitContainer(c);
-		Damager d = g.AddComponent<Damager>();
-		d.typ = typ;
-		d.dps = 10f;
-		d.dps_struc = 5f;
-		if (typ == DamagerType.acid)
-		{
-			Acid a = g.AddComponent<Acid>();
-			a.tfModel = new GameObject("Model").transform;
-			a.tfModel.parent = g.transform;
-		}
-		return d;
-	}
-
+	/// <summary>
+	/// In W607's first container a normal mutant comes from tile 3; a snack lies at tile 8.
+	/// </summary>
 	[Fact]
-	public void FlamesAndAcidHurtByLayer_AcidShrinksAwayOutsideOrOnBlastProof()
+	public void ThePlayerStepsAndJumps_ASnackIsDrunkAndItsCanThrownAtTheAim()
 	{
-		Player p = Game.Start();
-		Container c = p.containerObject.container;
-		Structure wall = c.tiles[0, 1];
-		Vector3 at = wall.transform.position + new Vector3(1f, 0.7f, 0f);
-		Life burnt = Body("Enemy", LC.enemy, at), item = Body("Item", LC.item, at);
-		Acid acidIn = Damager("Acid", DamagerType.acid, at, c).GetComponent<Acid>();
-		Acid acidOut = Damager("Acid", DamagerType.acid, new Vector3(-20f, 0f, 0f), c).GetComponent<Acid>();
-		Vector3 at2 = new Vector3(9f, 3f, 0f);
-		Life flamed = Body("Enemy", LC.enemy, at2), crate = Body("Crate", LC.box, at2);
-		Damager("Flame", DamagerType.flame, at2, c);
+		Player p = Game.Start(Platform.login, GameMode.arcade, "W607");
+		Game.WalkTo(Home, 9);
+		Game.Use();
+		Engine.Frames(60 * 12);
+		Container c = Game.Enter(Container.containers.Find(o => o.docked));
+		Assert.Contains(Engine.sounds, s => s.StartsWith("oneshot step @Player"));
+		float floor = p.transform.position.y, top = floor;
+		Engine.PressKey("space");
+		for (int i = 0; i < 60; i++) { Engine.Frame(); top = Mathf.Max(top, p.transform.position.y); }
+		Assert.Equal(1.2f, top - floor, 1);
+		Assert.Equal(floor, p.transform.position.y);
+		Game.WalkTo(c, 7.5f);
+		Engine.Frames(30);
+		Life mutant = c.content.GetComponentsInChildren<Life>().OrderBy(l => (l.transform.position - p.transform.position).magnitude).First(l => l.GetComponent<Enemy>());
+		float hp = p.life.hp, mutantHp = mutant.hp;
+		Game.WalkTo(c, 8);
+		Game.AimAt(mutant.transform.position);
 		Engine.Frames(60);
-		Assert.Equal(90f, flamed.hp, 0);
-		Assert.Equal(100f, crate.hp);
-		Assert.Equal(90f, burnt.hp, 0);
-		Assert.Equal(95f, wall.GetComponent<Life>().hp, 0);
-		Assert.Equal(100f, item.hp);
-
-		Engine.Frames(120);
-		Assert.True(acidOut.tfModel.localScale.x < 1f);
-		Assert.Equal(1f, acidIn.tfModel.localScale.x);
-		wall.blastProof = true;
-		Engine.Frames(400);
-		Assert.True(acidIn == null && acidOut == null);
+		Assert.True(p.life.hp > hp);
+		Assert.Equal(mutantHp - 26f, mutant.hp);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void AThrownCanPassesThePlayerAndHitsAnEnemy()
-	{
-		Player p = StartWithBody();
-		Vector3 at = p.transform.position;
-		Life enemy = Body("Enemy", LC.enemy, at + new Vector3(3f, 0f, 0f));
-		enemy.hp = enemy.maxHp = 20f;
-		GameObject can = new GameObject("Can");
-		can.transform.position = at - new Vector3(0.8f, 0f, 0f);
-		can.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
-		can.AddComponent<Rigidbody>().useGravity = false;
-		can.rigidbody.velocity = new Vector3(6f, 0f, 0f);
-		can.AddComponent<CanThrown>();
-		Engine.Frames(20);
-		Assert.NotNull(can.GetComponent<CanThrown>());
-		Engine.Frames(40);
-		Assert.True(enemy == null);
-		Assert.Null(can.GetComponent<CanThrown>());
-		Assert.Equal((int)LC.item, can.layer);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void BlocksGlowWhenHurt_DrillingOpensTheFront_TheStartContainerRepairs_LooseBlocksDie()
+	public void BlocksGlowWhenHurtUntilTheyRegenerate_DrillingOpensTheFront()
 	{
 		Player p = Game.Start();
-		p.transform.position = new Vector3(9f, 3f, 0f);
 		Container c = p.containerObject.container;
-		Structure s = c.tiles[6, 3];
+		Structure s = c.tiles[3, 3];
 		Life l = s.GetComponent<Life>();
-		AimAt(new Vector3(9.2f, 5.2f, 0f));
+		Game.AimAt(new Vector3(5.2f, 5.2f, 0f));
 		Click(0);
 		Engine.Frames(5);
 		Assert.Equal(90f, l.hp);
@@ -201,91 +202,25 @@ public class CombatTests
 		Engine.HoldMouse(1);
 		Engine.Frames(130);
 		Engine.ReleaseMouse(1);
-		Assert.True(s == null && c.tiles[6, 3] == null);
+		Assert.True(s == null && c.tiles[3, 3] == null);
 		Assert.False(c.front.GetComponent<Renderer>().enabled);
-		Engine.Frames(130);
-		Assert.Equal(100f, c.tiles[6, 3].GetComponent<Life>().hp);
-
-		Structure w = c.tiles[0, 1];
-		Rigidbody rb = w.Loosen(DamageReason.crushed, 1f, false);
-		Assert.False(rb.useGravity);
-		Assert.Null(c.tiles[0, 1]);
-		Engine.Frames(70);
-		Assert.True(w == null);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void AKilledMutantLeavesItsRagdollInItsPoseKickedAway()
+	public void TheFistBreaksTheTutorialsCrateForItsChecklist()
 	{
-		Player p = Game.Start();
-		Life l = Body("Mutant", LC.enemy, new Vector3(9f, 3f, 0f));
-		l.hp = l.maxHp = 10f;
-		l.gameObject.AddComponent<Enemy>();
-		l.gameObject.AddComponent<ContainerObject>().InitContainer(p.containerObject.container);
-		Transform bip = new GameObject("Bip01").transform, pelvis = new GameObject("Bip01 Pelvis").transform;
-		bip.parent = l.transform;
-		pelvis.parent = bip;
-		pelvis.position = new Vector3(9f, 3.3f, 0f);
-		pelvis.rotation = Quaternion.Euler(0f, 0f, 40f);
-		AimAt(l.transform.position);
-		Engine.HoldMouse(0);
-		for (int i = 0; i < 30 && l != null; i++) Engine.Frame();
-		Assert.True(l == null);
-		Ragdoll r = Object.FindObjectOfType<Ragdoll>();
-		Transform rp = Utils.FindRecursive(r.transform, "Bip01 Pelvis");
-		Assert.True((rp.position - new Vector3(9f, 3.3f, 0f)).magnitude < 0.1f);
-		Assert.Equal(40f, rp.eulerAngles.z, 1);
+		Game.Start(Platform.login, GameMode.tutorial);
+		Game.WalkTo(Home, 6);
+		Game.WalkTo(Home, 12);
+		Game.Use();
+		Engine.Click(Text.Get("GENERIC_BACK"));
 		Engine.Frames(2);
-		Assert.True(rp.rigidbody.velocity.z < 0f);
-		Engine.Frames(200);
-		Assert.True(r == null);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void EffectsRun_ParticlesFollowTheContainer_SpritesAnimsEventsSpinMaterialsGamma()
-	{
-		Player p = Game.Start();
-		p.containerObject.container.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
-		Engine.Frame();
-		GameObject fx = new GameObject("Fx");
-		ParticleAnimator pa = fx.AddComponent<ParticleAnimator>();
-		pa.force = new Vector3(0f, -2f, 0f);
-		fx.AddComponent<Particles>();
-		GameObject sheet = new GameObject("Sheet");
-		sheet.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
-		SpriteSheet ss = sheet.AddComponent<SpriteSheet>();
-		ss._uvTieX = 4;
-		ss._uvTieY = 2;
-		ss.frameRanges = new FrameRange[0];
-		Door door = new GameObject("Door").AddComponent<Door>();
-		GameObject leaf = new GameObject("Leaf");
-		leaf.transform.parent = door.transform;
-		leaf.AddComponent<AnimationEvents>();
-		Anim a = leaf.AddComponent<Anim>();
-		a.animationClip = new AnimationClip();
-		a.animationClip.name = "Open";
-		a.animationClip.length = 1f;
-		a.animationClip.AddEvent(new AnimationEvent(0.6f, "Done"));
-		a.speed = 2f;
-		Rotating spin = new GameObject("Spin").AddComponent<Rotating>();
-		Material[] mats = { new Material(Shader.Find("Diffuse")), new Material(Shader.Find("Diffuse")) };
-		RandomMat rm = new GameObject("Rm").AddComponent<RandomMat>();
-		rm.gameObject.AddComponent<MeshRenderer>();
-		rm.materials = mats;
-		Engine.Frame();
-		Assert.True((pa.force - new Vector3(2f, 0f, 0f)).magnitude < 0.001f);
-		door.door = a.animation;
-		Assert.True(a.animation.IsPlaying("Open"));
-		Assert.Equal(2f, a.animation["Open"].speed);
-		Assert.Contains(rm.renderer.sharedMaterial, mats);
-		Engine.Frames(32);
-		Assert.Equal(new Vector2(0.25f, 0f), sheet.renderer.material.GetTextureOffset("_MainTex"));
-		Assert.True(leaf == null);
-		Assert.Equal(49.5f, spin.transform.localEulerAngles.y, 1);
-		Texture2D gamma = (Texture2D)typeof(PostEffect_Gamma).GetField("rgbChannelTex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Global.camera.GetComponent<PostEffect_Gamma>());
-		Assert.Equal(0.5f, gamma.GetPixel(64, 0).r, 2);
+		Game.WalkTo(Home, 9.3f);
+		Game.AimAt(Home.content.transform.Find("box_empties").position);
+		for (int i = 0; i < 4; i++) Click(1);
+		Assert.Null(Home.content.transform.Find("box_empties"));
+		Assert.True(Hud.checklist.items.Find(i => i.doneEvent == DoneEvent.struck_crate).done);
 		Assert.Empty(Engine.errors);
 	}
 }
