@@ -72,8 +72,8 @@ public class Creation {
 		theme.music.music = true;
 		AmbientSound a = new AmbientSound();
 		a.sfx = Sound("Sounds/ambient", 1);
-		a.delay_from = 5f;
-		a.delay_to = 20f;
+		a.delay_from = 2f;
+		a.delay_to = 6f;
 		theme.ambientSounds = new AmbientSound[] { a };
 		c.musicValue = Rnd.sValue;
 

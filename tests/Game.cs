@@ -178,7 +178,7 @@ public static class Game
 	/// </summary>
 	public static void ContinueToMainMenu()
 	{
-		while (Global.menu.state != MenuState.main)
+		for (int i = 0; i < 10 && Global.menu.state != MenuState.main; i++)
 		{
 			Engine.Click(Text.Get("GENERIC_CONTINUE"));
 			Engine.Frame();

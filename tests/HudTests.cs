@@ -148,7 +148,7 @@ public class HudTests
 
 		Game.PullLeverAndEnter();
 		GameObject adhoc = null;
-		for (int i = 0; i < 60 * 25 && adhoc == null; i++)
+		for (int i = 0; i < 60 * 6 && adhoc == null; i++)
 		{
 			Engine.Frame();
 			adhoc = GameObject.Find("adhoc audio");

@@ -39,6 +39,7 @@ public class MenuTests
 	[Fact]
 	public void UpgradesAreBoughtAtTheConsoleWithCaps()
 	{
+		Game.SteamUser("7");
 		Game.Promote(Platform.steam, Game.Range(0, 80));
 		Player p = Game.NewGame();
 		UseConsole();

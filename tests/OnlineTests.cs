@@ -156,13 +156,17 @@ public class OnlineTests
 		Assert.Contains(Engine.sounds, x => x.StartsWith("oneshot lever_on"));
 		Assert.True(Home.audioMagnet.isPlaying);
 		Engine.Frames(200);
-		// Burnt low by the flamethrower at the door, the player is stressed enough for battle layer 1.
+		// Burnt by the flamethrower at the door and beset by the mutants, the player is stressed enough
+		// for battle layer 1.
 		Container c = Game.Enter(Container.containers.Find(o => o.docked));
-		while (p.life.hp > 14f) Engine.Frame();
 		Game.WalkTo(c, 3);
-		Engine.Frames(120);
-		Assert.True(Global.music.audioSourceBattle1.isPlaying);
-		Assert.EndsWith("1", Global.music.audioSourceBattle1.clip.name);
+		string layer1 = null;
+		for (int i = 0; i < 900 && layer1 == null; i++)
+		{
+			Engine.Frame();
+			if (Global.music.audioSourceBattle1.isPlaying) layer1 = Global.music.audioSourceBattle1.clip.name;
+		}
+		Assert.EndsWith("1", layer1);
 		Assert.Empty(Engine.errors);
 	}
 }
