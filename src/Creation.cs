@@ -35,6 +35,7 @@ public class Creation {
 		{ ResourceObject.area_trigger, 0.2f },
 		{ ResourceObject.sector_pass, 0.1f },
 		{ ResourceObject.cap, 0.5f },
+		{ ResourceObject.acid, 0.2f },
 	};
 
 	static ResourceObject[] crates = {

@@ -223,4 +223,31 @@ public class CombatTests
 		Assert.True(Hud.checklist.items.Find(i => i.doneEvent == DoneEvent.struck_crate).done);
 		Assert.Empty(Engine.errors);
 	}
+
+	/// <summary>
+	/// A210's first container: a flamethrower's flame, an unlocker's blinking clip, an exploding crate's
+	/// material, a gravity switch's arrow and a pool of acid that eats the floor under it.
+	/// </summary>
+	[Fact]
+	public void TheFirstContainersEffectsRun_AcidEatsTheFloor()
+	{
+		Game.Start(Platform.login, GameMode.arcade, "A210");
+		Game.WalkTo(Home, 9);
+		Game.Use();
+		Engine.Frames(200);
+		Container c = Container.containers.Find(o => o.docked);
+		Transform content = c.content.transform;
+		Material flame = content.Find("flamethrower_right/Flame").renderer.material;
+		Vector2 frame = flame.GetTextureOffset("_MainTex");
+		Transform arrow = content.Find("gravityswitch/Arrow");
+		float angle = arrow.localEulerAngles.y;
+		Life floor = c.tiles[4, 0].GetComponent<Life>();
+		Engine.Frames(30);
+		Assert.NotEqual(frame, flame.GetTextureOffset("_MainTex"));
+		Assert.Equal(angle + 45f, arrow.localEulerAngles.y, 1);
+		Assert.True(content.Find("unlocker").animation.IsPlaying("blink"));
+		Assert.StartsWith("crate", content.Find("box_exploding").renderer.material.name);
+		Assert.True(floor.hp < floor.maxHp);
+		Assert.Empty(Engine.errors);
+	}
 }

@@ -134,7 +134,8 @@ namespace UnityEngine
                 if (!s.enabled || destroyed) continue;
                 float prev = s.time, len = s.length;
                 s.time += dt * s.speed;
-                var mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+                // A state left at Default follows its clip's wrap mode as it is now, then the component's.
+                var mode = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
                 bool loop = mode == WrapMode.Loop || mode == WrapMode.PingPong;
                 if (loop && len > 0)
                 {
