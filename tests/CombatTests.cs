@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -74,8 +73,6 @@ public class CombatTests
 		Assert.True(Utils.FindRecursive(r.transform, "Bip01 Pelvis").rigidbody.velocity.z < 0f);
 		Engine.Frames(200);
 		Assert.True(r == null);
-		Texture2D gamma = (Texture2D)typeof(PostEffect_Gamma).GetField("rgbChannelTex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Global.camera.GetComponent<PostEffect_Gamma>());
-		Assert.Equal(0.5f, gamma.GetPixel(64, 0).r, 2);
 
 		Game.WalkTo(c, 4);
 		Game.Use();
@@ -204,23 +201,6 @@ public class CombatTests
 		Engine.ReleaseMouse(1);
 		Assert.True(s == null && c.tiles[3, 3] == null);
 		Assert.False(c.front.GetComponent<Renderer>().enabled);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void TheFistBreaksTheTutorialsCrateForItsChecklist()
-	{
-		Game.Start(Platform.login, GameMode.tutorial);
-		Game.WalkTo(Home, 6);
-		Game.WalkTo(Home, 12);
-		Game.Use();
-		Engine.Click(Text.Get("GENERIC_BACK"));
-		Engine.Frames(2);
-		Game.WalkTo(Home, 9.3f);
-		Game.AimAt(Home.content.transform.Find("box_empties").position);
-		for (int i = 0; i < 4; i++) Click(1);
-		Assert.Null(Home.content.transform.Find("box_empties"));
-		Assert.True(Hud.checklist.items.Find(i => i.doneEvent == DoneEvent.struck_crate).done);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -13,7 +13,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void HudShowsHealthAmmoCapsScoreAndTheDeathMessage()
+	public void HudShowsHealthAmmoCapsScoreAndTheWayHome()
 	{
 		Game.Promote(Platform.login, Game.Range(0, 8));
 		Game.NewGame();
@@ -28,23 +28,6 @@ public class HudTests
 		Game.DrillAhead();
 		Game.WalkTo(30f);
 		Assert.Contains("[texture] edgeIconHome", Engine.ScreenText());
-		Game.Choke();
-		Assert.Equal(MainState.dead, Global.mainState);
-		Assert.Contains("[label] You died", Engine.ScreenText());
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void HudDrawsTheTutorialChecklistAndFloatingTexts()
-	{
-		Game.Start(Platform.login, GameMode.tutorial);
-		Container home = Container.GetStartContainer();
-		Assert.Contains("[label]  Leave the bedroom", Engine.ScreenText());
-		Game.WalkTo(home, 6);
-		Assert.Contains("[label]  Go down to the lower deck", Engine.ScreenText());
-		Game.WalkTo(home, 14);
-		Game.Use(3);
-		Assert.Contains("[label] +30 nails", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}
 
@@ -81,7 +64,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void MusicFollowsThePlaceAndDeath()
+	public void MusicFollowsThePlace()
 	{
 		Game.Boot();
 		Assert.Equal("musicMenu", MusicClip());
@@ -111,13 +94,6 @@ public class HudTests
 		Assert.StartsWith("container", MusicClip());
 		Assert.False(listener.GetComponent<AudioLowPassFilter>().enabled);
 		Assert.Equal(AudioReverbPreset.Stoneroom, listener.GetComponent<AudioReverbFilter>().reverbPreset);
-
-		Game.Leave();
-		Game.ContinueToMainMenu();
-		Game.NewGame();
-		Game.Choke();
-		Engine.Frames(40);
-		Assert.Equal("musicDeath", MusicClip());
 		Assert.Empty(Engine.errors);
 	}
 

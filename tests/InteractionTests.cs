@@ -264,13 +264,13 @@ public class InteractionTests
 	}
 
 	[Fact]
-	public void TheTutorialHomeLeadsThroughItsPlacesConsoleAndShootingRange()
+	public void TheTutorialsHomeLeadsThroughItsChecklistToTheFirstContainer()
 	{
 		Player p = Game.Start(Platform.login, GameMode.tutorial);
-		Assert.Equal(ChecklistType.bedroom, Hud.checklist.type);
+		Assert.Contains("[label]  Leave the bedroom", Engine.ScreenText());
 		Assert.True(Global.ioMagnetLever.disabled);
 		Game.WalkTo(Home, 6);
-		Assert.Equal(ChecklistType.home_tour, Hud.checklist.type);
+		Assert.Contains("[label]  Go down to the lower deck", Engine.ScreenText());
 		Game.WalkTo(Home, 12);
 		Use();
 		Engine.Click(Text.Get("GENERIC_BACK"));
@@ -282,8 +282,18 @@ public class InteractionTests
 		Game.AimAt(Home.content.transform.Find("box_with_nails").position + new Vector3(0f, 0.5f, 0f));
 		for (int i = 0; i < 20; i++) { Engine.HoldMouse(0); Engine.Frame(); Engine.ReleaseMouse(0); Engine.Frame(); }
 		Assert.Null(Home.content.transform.Find("box_with_nails"));
-		Assert.True(Hud.checklist.items.Find(i => i.doneEvent == DoneEvent.shot_crate_with_nailgun).done);
+		Game.WalkTo(Home, 14);
+		Assert.Contains("[label] +30 nails", Engine.ScreenText());
 		Assert.True(Global.ioMagnetLever.disabled);
+
+		Game.WalkTo(Home, 9.3f);
+		Game.AimAt(Home.content.transform.Find("box_empties").position);
+		for (int i = 0; i < 4; i++) { Engine.HoldMouse(1); Engine.Frame(); Engine.ReleaseMouse(1); Engine.Frame(); }
+		Assert.Equal(ChecklistType.container1, Hud.checklist.type);
+		Game.WalkTo(Home, 9);
+		Use();
+		Engine.Frames(200);
+		Assert.Equal(1, Container.GetNDockedContainers());
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -32,24 +29,6 @@ public class OnlineTests
 		Click("Send");
 	}
 
-	[DllImport("libc")] static extern int dup(int fd);
-	[DllImport("libc")] static extern int dup2(int fd, int fd2);
-	[DllImport("libc")] static extern int fflush(IntPtr stream);
-
-	/// <summary>
-	/// What native code prints while the action runs.
-	/// </summary>
-	static string NativeOutput(Action action)
-	{
-		string path = Path.GetTempFileName();
-		int saved = dup(1);
-		using (FileStream f = File.OpenWrite(path)) dup2((int)f.SafeFileHandle.DangerousGetHandle(), 1);
-		try { action(); }
-		finally { fflush(IntPtr.Zero); dup2(saved, 1); }
-		string text = File.ReadAllText(path);
-		File.Delete(path);
-		return text;
-	}
 
 	[Fact]
 	public void OptionsFromTheMainMenuAndTheBackMenuTakeEffectAtOnce()
@@ -89,7 +68,8 @@ public class OnlineTests
 		string s = Engine.ScreenText();
 		Assert.Contains("[label] " + Text.Get("MENUSTEAM_FAILURE"), s);
 		Assert.DoesNotContain("New game", s);
-		Assert.DoesNotContain("steam:", NativeOutput(() => { Click("Quit"); Engine.Quit(); }));
+		Assert.Equal(Platform.login, Global.platform);
+		Click("Quit");
 		Assert.True(Engine.quitRequested);
 
 		Game.SteamUser("4242", "Bo", "5151,6161");

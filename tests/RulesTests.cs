@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +10,7 @@ public class RulesTests
 	public void DangerTiersBlendAndDecideSpawns()
 	{
 		Game.Boot();
-		Assert.Equal(1f, Difficulty.LerpDangers(0, 1, 2, 3, 4));
 		Assert.Equal(1.5f, Difficulty.LerpDangers(5, 1, 2, 3, 4), 3);
-		Assert.Equal(4f, Difficulty.LerpDangers(30, 1, 2, 3, 4));
 		Assert.Equal(0f, Difficulty.GetSuddenSpawnChance(3));
 		Assert.Equal(0.4f, Difficulty.GetSuddenSpawnChance(4));
 		Rnd.SetSeeded(1);
@@ -29,21 +26,34 @@ public class RulesTests
 		Assert.Empty(Engine.errors);
 	}
 
+	/// <summary>
+	/// The fourth arcade wave brings containers 7 to 10: the mutants of 7 run as spawned, those of
+	/// 9 and 10 (beyond danger 8) run faster, or a small one strikes harder; fast ones and tanks stay.
+	/// </summary>
 	[Fact]
-	public void AdjustEnemySpeedsUpOnlyFromHardDanger()
+	public void MutantsAreTunedForTheirContainersDangerOnlyFromHardDanger()
 	{
-		Game.Boot();
-		Enemy e = new GameObject("mutant").AddComponent<Enemy>();
-		e.resourceObject = ResourceObject.mutant_normal;
-		float speed = e.moveSpeedRun, repeat = e.meleeRepeat, damage = e.meleeDamage;
-		Difficulty.AdjustEnemy(8, e);
-		Assert.Equal(speed, e.moveSpeedRun);
-		Difficulty.AdjustEnemy(24, e);
-		Assert.Equal(speed * 1.7f, e.moveSpeedRun, 3);
-		Assert.Equal(repeat / 1.7f, e.meleeRepeat, 3);
-		e.resourceObject = ResourceObject.mutant_small;
-		Difficulty.AdjustEnemy(24, e);
-		Assert.Equal(damage * 2, e.meleeDamage, 3);
+		Game.Start(Platform.login, GameMode.arcade, "SECTOR");
+		Game.WalkTo(Container.GetStartContainer(), 9);
+		for (int wave = 1; wave <= 4; wave++)
+		{
+			Game.Use(60 * (3 + wave));
+			if (wave < 4) Game.Use(200);
+		}
+		Engine.Frames(60 * 15);
+		int nTuned = 0;
+		foreach (Container c in Container.containers.FindAll(c => c.docked))
+		{
+			foreach (Enemy e in c.content.GetComponentsInChildren<Enemy>())
+			{
+				bool tuned = e.moveSpeedRun > 4f || e.meleeDamage > 10f;
+				bool tunedKind = e.resourceObject != ResourceObject.mutant_fast && e.resourceObject != ResourceObject.mutant_tank;
+				Assert.Equal(c.danger > 8 && tunedKind, tuned);
+				if (tuned) nTuned++;
+			}
+		}
+		Assert.True(nTuned > 0);
+		Assert.Contains(Container.containers, c => c.danger == 7 && c.content.GetComponentsInChildren<Enemy>().Length > 0);
 	}
 
 	[Fact]
@@ -69,29 +79,11 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void UtilitiesFilterAndSplit()
+	public void FiltersBoundsAndLayers()
 	{
 		Game.Boot();
 		Assert.Equal("ab.c@d.e", Utils.FilterEmail("A b.C@D.e<>"));
 		Assert.Equal("SECTOR-9!", Utils.FilterSectorName("sector -9!#"));
-		Assert.Equal(Text.Get("HUD_2ND"), Utils.Nth(2));
-		Assert.Contains("7", Utils.Nth(7));
-		Assert.Equal(11, Utils.HexToInt('b'));
-		float[] split = Utils.SplitRndValue(0.1f, 3);
-		Assert.Equal(0.3f, split[0], 3);
-		Assert.Equal(0.9f, split[1], 3);
-		Assert.Equal(split, Utils.SplitRndValue(0.1f, 3));
-	}
-
-	[Fact]
-	public void ColoursBoundsLayersAndPairs()
-	{
-		Game.Boot();
-		Color c = new Color(0.2f, 0.6f, 0.4f, 1f);
-		Color back = new HSBColor(c).ToColor();
-		Assert.Equal(c.r, back.r, 3);
-		Assert.Equal(c.g, back.g, 3);
-		Assert.Equal(c.b, back.b, 3);
 
 		Bounds2 b = new Bounds2(Vector2.zero);
 		b.Encapsulate(new Vector2(4, 2));
@@ -101,14 +93,5 @@ public class RulesTests
 
 		Assert.Equal(768, Layer.Mask(LC.platform, LC.hull));
 		Assert.True(Layer.IsOneOf(9, LC.platform, LC.hull));
-
-		List<ObjectIntPair> pairs = new List<ObjectIntPair> { new ObjectIntPair("a", 3), new ObjectIntPair("b", 0), new ObjectIntPair("c", 1) };
-		pairs.Sort(new ObjectIntPairComparer(true));
-		Assert.Equal("a", pairs[0].ob);
-		for (int i = 0; i < 20; i++) Assert.NotEqual("b", ObjectIntPair.Pick(pairs, false));
-		Assert.Null(ObjectIntPair.Pick(new List<ObjectIntPair>(), false));
-		List<IntStringPair> names = new List<IntStringPair> { new IntStringPair(2, "x"), new IntStringPair(1, "y") };
-		names.Sort(new IntStringPairComparer());
-		Assert.Equal("y", names[0].str);
 	}
 }

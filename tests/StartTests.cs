@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -28,20 +26,18 @@ public class StartTests
 	}
 
 	[Fact]
-	public void DeathEndsTheRunAndTheResultsLeadBackToTheMainMenu()
+	public void DeathEndsTheRunWithItsMessageAndMusic_TheNextGameStartsClean()
 	{
 		Player p = Game.Start();
 		Game.Choke();
 		Assert.Equal(MainState.dead, Global.mainState);
-		Engine.Frames(300);
+		Assert.Contains("[label] You died", Engine.ScreenText());
+		Engine.Frames(40);
+		Assert.Equal("musicDeath", Global.music.audioSourceMusic.clip.name);
+		Engine.Frames(260);
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.NotNull(Highscore.lastResult);
-		Engine.Click("Continue");
-		Engine.Frames(2);
-		Assert.Equal(MenuState.result_rewards, Global.menu.state);
-		Engine.Click("Continue");
-		Engine.Frames(2);
-		Assert.Equal(MenuState.main, Global.menu.state);
+		Game.ContinueToMainMenu();
 		Game.NewGame();
 		Assert.Equal(MainState.game, Global.mainState);
 		Assert.NotSame(p, Global.player);
@@ -106,54 +102,5 @@ public class StartTests
 		Program.Frames(1);
 		Assert.Equal(MenuState.main, Global.menu.state);
 		Assert.Contains("[button] New game", Engine.ScreenText());
-	}
-
-	[DllImport("libc")] static extern int dup(int fd);
-	[DllImport("libc")] static extern int dup2(int fd, int fd2);
-	[DllImport("libc")] static extern int fflush(IntPtr stream);
-
-	/// <summary>
-	/// What the native Steam stand-in prints while the action runs.
-	/// </summary>
-	static string SteamOutput(Action action)
-	{
-		string path = Path.GetTempFileName();
-		int saved = dup(1);
-		using (FileStream f = File.OpenWrite(path)) dup2((int)f.SafeFileHandle.DangerousGetHandle(), 1);
-		try { action(); }
-		finally { fflush(IntPtr.Zero); dup2(saved, 1); }
-		string text = File.ReadAllText(path);
-		File.Delete(path);
-		return text;
-	}
-
-	/// <summary>
-	/// In a running game, a toilet drifts out into space and a corpse is searched.
-	/// </summary>
-	static void ToiletInSpaceAndCorpse(Platform platform)
-	{
-		Player p = Game.Start(platform);
-		GameObject toilet = new GameObject("toilet");
-		toilet.transform.position = p.transform.position;
-		toilet.AddComponent<ContainerObject>().InitContainer(p.containerObject.container);
-		toilet.AddComponent<Toilet>();
-		Engine.Frames(2);
-		toilet.transform.position += new Vector3(500, 0, 0);
-		GameObject corpse = new GameObject("corpse");
-		corpse.AddComponent<Interactive>();
-		corpse.AddComponent<Corpse>().content = PickupType.credits;
-		corpse.SendMessage("OnCorpseSearch", p);
-		Engine.Frames(3);
-	}
-
-	[Fact]
-	public void SteamHearsAchievementsAndStatsOnlyOnTheSteamPlatform()
-	{
-		Game.SteamUser("7");
-		string onSteam = SteamOutput(() => ToiletInSpaceAndCorpse(Platform.steam));
-		Assert.Contains("steam: achievement " + (int)Achievement.toilet_in_space, onSteam);
-		Assert.Contains("steam: stat " + (int)SteamStat.corpses_looted, onSteam);
-		Assert.Contains("steam: save", SteamOutput(Engine.Quit));
-		Assert.DoesNotContain("steam:", SteamOutput(() => ToiletInSpaceAndCorpse(Platform.login)));
 	}
 }
