@@ -9,15 +9,12 @@ namespace UnityEngine
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
     public sealed class AnimationEvent
     {
         public float time;
         public string functionName;
         public string stringParameter;
-        public float floatParameter;
-        public int intParameter;
         public Object objectReferenceParameter;
         public AnimationEvent() { }
         public AnimationEvent(float time, string functionName) { this.time = time; this.functionName = functionName; }
@@ -29,10 +26,7 @@ namespace UnityEngine
         public AnimationClip() { name = ""; }
         // Settable here so a host can make a blank clip of a given length (Unity reads it from the curves).
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode;
-        public bool legacy = true;
-        public Bounds localBounds;
         public void AddEvent(AnimationEvent e) { evs.Add(e); evs.Sort((a, b) => a.time.CompareTo(b.time)); }
         public AnimationEvent[] events { get { return evs.ToArray(); } set { evs.Clear(); foreach (var e in value) AddEvent(e); } }
     }
@@ -47,12 +41,7 @@ namespace UnityEngine
         public int layer;
         public bool enabled;
         public WrapMode wrapMode;
-        public AnimationBlendMode blendMode;
         public float length { get { return clip != null ? clip.length : 0f; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
-        public float normalizedSpeed { get { return length > 0 ? speed / length : 0f; } set { speed = value * length; } }
-        public void AddMixingTransform(Transform t) { }
-        public void AddMixingTransform(Transform t, bool recursive) { }
     }
 
     public sealed class Animation : Behaviour, IEnumerable
@@ -66,9 +55,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-        public int GetClipCount() { return states.Count; }
-        public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
-        public bool isPlaying { get { return states.Exists(s => s.enabled); } }
         public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 
         public void AddClip(AnimationClip c, string name)
@@ -78,9 +64,7 @@ namespace UnityEngine
             clips.Add(new KeyValuePair<string, AnimationClip>(name, c));
             states.Add(new AnimationState { owner = this, name = name, clip = c, wrapMode = c.wrapMode });
         }
-        public void AddClip(AnimationClip c, string name, int firstFrame, int lastFrame) { AddClip(c, name); }
         public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); clips.RemoveAll(p => p.Key == name); }
-        public void RemoveClip(AnimationClip c) { states.RemoveAll(s => s.clip == c); clips.RemoveAll(p => p.Value == c); }
 
         AnimationState StateFor(AnimationClip c)
         {
@@ -101,17 +85,8 @@ namespace UnityEngine
             s.weight = 1f;
             return true;
         }
-        public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fadeLength) { Play(name); }
-        public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
         public void Blend(string name) { var s = this[name]; if (s != null && !s.enabled) { s.enabled = true; s.time = 0; s.fresh = true; } }
-        public void Blend(string name, float targetWeight) { Blend(name); }
-        public void Blend(string name, float targetWeight, float fadeLength) { Blend(name); }
-        public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0; } }
         public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-        public void Rewind() { foreach (var s in states) s.time = 0; }
-        public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0; }
-        public void Sample() { }
 
         internal override void EngineAwake()
         {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
     public enum AudioReverbPreset
     {
         Off = 0, Generic = 1, PaddedCell = 2, Room = 3, Bathroom = 4, Livingroom = 5, Stoneroom = 6, Auditorium = 7,
@@ -20,19 +19,12 @@ namespace UnityEngine
         public int samples { get; private set; }
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
-        public bool isReadyToPlay { get { return true; } }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
         }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-        {
-            return Create(name, lengthSamples, channels, frequency, stream);
-        }
         // Not Unity's: a blank clip of the given length in seconds.
         public static AudioClip Blank(string name, float seconds) { return Create(name, (int)Math.Round(seconds * 44100), 1, 44100, false); }
-        public bool GetData(float[] data, int offset) { Array.Clear(data, 0, data.Length); return true; }
-        public bool SetData(float[] data, int offset) { return true; }
     }
 
     public struct OneShot
@@ -45,11 +37,9 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, panLevel = 1f, pan, spread, dopplerLevel = 1f, minDistance = 1f, maxDistance = 500f;
-        public bool loop, playOnAwake = true, mute, ignoreListenerVolume, ignoreListenerPause, bypassEffects;
-        public int priority = 128;
+        public float volume = 1f, pitch = 1f, panLevel = 1f, dopplerLevel = 1f, minDistance = 1f, maxDistance = 500f;
+        public bool loop, playOnAwake = true;
         public AudioRolloffMode rolloffMode;
-        public AudioVelocityUpdateMode velocityUpdateMode;
         [NoCopy] bool playing, paused;
         [NoCopy] float mTime, delay;
         [NoCopy] public List<OneShot> oneShots = new List<OneShot>();
@@ -70,22 +60,12 @@ namespace UnityEngine
             playing = true; paused = false; delay = 0;
             Engine.sounds.Add("play " + clip.name + " @" + name + " volume " + volume);
         }
-        public void Play(ulong delaySamples) { Play(); delay = delaySamples / 44100f; }
-        public void PlayDelayed(float seconds) { Play(); delay = seconds; }
         public void Stop() { playing = false; paused = false; mTime = 0; }
-        public void Pause() { if (playing) paused = true; }
-        public void UnPause() { paused = false; }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
             if (c == null) return;
             oneShots.Add(new OneShot { clip = c, volumeScale = volumeScale });
             Engine.sounds.Add("oneshot " + c.name + " @" + name + " volume " + volume * volumeScale);
-        }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume)
-        {
-            if (c != null) Engine.sounds.Add("oneshot " + c.name + " @point volume " + volume);
         }
 
         internal override void EngineAwake() { if (playOnAwake && clip != null && !playing) Play(); }
@@ -105,14 +85,11 @@ namespace UnityEngine
     {
         public static float volume = 1f;
         public static bool pause;
-        public AudioVelocityUpdateMode velocityUpdateMode;
     }
-    public sealed class AudioLowPassFilter : Behaviour { public float cutoffFrequency = 5000f, lowpassResonaceQ = 1f; }
-    public sealed class AudioHighPassFilter : Behaviour { public float cutoffFrequency = 5000f; }
-    public sealed class AudioEchoFilter : Behaviour { public float delay = 500f, decayRatio = 0.5f, wetMix = 1f, dryMix = 1f; }
+    public sealed class AudioLowPassFilter : Behaviour { }
+    public sealed class AudioEchoFilter : Behaviour { }
     public sealed class AudioReverbFilter : Behaviour
     {
         public AudioReverbPreset reverbPreset = AudioReverbPreset.User;
-        public float dryLevel, room, reverbLevel, decayTime = 1f;
     }
 }

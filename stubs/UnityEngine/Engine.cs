@@ -88,7 +88,6 @@ namespace UnityEngine
             GUI.pendingClickAt = true;
             Input.pendingMouseClicks.Add(0);
         }
-        public static void ClickAt(Vector2 screenPosFromTop) { ClickAt(screenPosFromTop.x, screenPosFromTop.y); }
         public static void Type(string text) { GUI.pendingTyped += text; }
         public static void HoldKey(string name) { Input.hostHeld.Add(Input.Norm(name)); }
         public static void ReleaseKey(string name) { Input.hostHeld.Remove(Input.Norm(name)); }
@@ -96,7 +95,6 @@ namespace UnityEngine
         public static void HoldMouse(int button) { Input.hostMouseHeld.Add(button); }
         public static void ReleaseMouse(int button) { Input.hostMouseHeld.Remove(button); }
         public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
-        public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static string ScreenText()
         {
             var sb = new System.Text.StringBuilder();

@@ -24,14 +24,8 @@ namespace UnityEngine
     {
         public static Event current = new Event();
         public EventType type = EventType.Layout;
-        public Vector2 mousePosition, delta;
+        public Vector2 mousePosition;
         public int button, clickCount;
-        public KeyCode keyCode;
-        public char character;
-        public bool shift, control, alt;
-        public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
-        public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
-        public void Use() { type = EventType.Used; }
     }
 
     public class Font : Object { public int fontSize; }
@@ -43,8 +37,6 @@ namespace UnityEngine
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
         public int horizontal { get { return left + right; } }
         public int vertical { get { return top + bottom; } }
-        public Rect Add(Rect r) { return new Rect(r.x - left, r.y - top, r.width + horizontal, r.height + vertical); }
-        public Rect Remove(Rect r) { return new Rect(r.x + left, r.y + top, r.width - horizontal, r.height - vertical); }
         internal RectOffset Copy() { return new RectOffset(left, right, top, bottom); }
     }
 
@@ -81,7 +73,6 @@ namespace UnityEngine
             border = other.border.Copy(); padding = other.padding.Copy(); margin = other.margin.Copy(); overflow = other.overflow.Copy();
         }
         public static GUIStyle none { get { return new GUIStyle(); } }
-        public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
 
         internal float FontPx { get { return fontSize > 0 ? fontSize : font != null && font.fontSize > 0 ? font.fontSize : 13; } }
         public float lineHeight { get { return (float)Math.Ceiling(FontPx * 1.3f); } }
@@ -92,48 +83,21 @@ namespace UnityEngine
             if (c != null && c.image != null) { w += c.image.width; h = Math.Max(h, c.image.height); }
             return new Vector2((float)Math.Ceiling(w) + padding.horizontal, h + padding.vertical);
         }
-        public float CalcHeight(GUIContent c, float width)
-        {
-            var s = CalcSize(c);
-            if (!wordWrap || width <= 0 || s.x <= width) return s.y;
-            return (float)Math.Ceiling(s.x / width) * lineHeight + padding.vertical;
-        }
-        public void CalcMinMaxWidth(GUIContent c, out float minWidth, out float maxWidth) { minWidth = maxWidth = CalcSize(c).x; }
         public override string ToString() { return name; }
     }
 
     public class GUISkin : Object
     {
-        public Font font;
-        public GUIStyle box = S("box"), button = S("button"), toggle = S("toggle"), label = S("label"), textField = S("textfield"),
-            textArea = S("textarea"), window = S("window"), horizontalSlider = S("horizontalslider"), horizontalSliderThumb = S("horizontalsliderthumb"),
-            verticalSlider = S("verticalslider"), verticalSliderThumb = S("verticalsliderthumb"), horizontalScrollbar = S("horizontalscrollbar"),
-            verticalScrollbar = S("verticalscrollbar"), scrollView = S("scrollview");
-        public GUIStyle[] customStyles = new GUIStyle[0];
+        public GUIStyle button = S("button"), toggle = S("toggle"), label = S("label"), textField = S("textfield");
         static GUIStyle S(string n) { return new GUIStyle { name = n, padding = new RectOffset(4, 4, 2, 2) }; }
-        public GUIStyle FindStyle(string styleName)
-        {
-            foreach (var f in typeof(GUISkin).GetFields())
-                if (f.FieldType == typeof(GUIStyle) && f.GetValue(this) is GUIStyle s && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            foreach (var s in customStyles) if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            return null;
-        }
-        public GUIStyle GetStyle(string styleName) { return FindStyle(styleName) ?? new GUIStyle { name = styleName }; }
     }
 
     public class GUIContent
     {
-        public string text = "", tooltip = "";
+        public string text = "";
         public Texture image;
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-        public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
-        public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
-        public static GUIContent none { get { return new GUIContent(); } }
         internal string Shown { get { return !string.IsNullOrEmpty(text) ? text : image != null ? image.name : ""; } }
     }
 
@@ -153,7 +117,6 @@ namespace UnityEngine
         public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
         public static bool enabled = true, changed;
         public static int depth;
-        public static string tooltip = "";
         static GUISkin mSkin;
         public static GUISkin skin { get { return mSkin ?? (mSkin = new GUISkin { name = "GameSkin" }); } set { mSkin = value; } }
 
@@ -247,86 +210,32 @@ namespace UnityEngine
         }
 
         static GUIContent C(string t) { return new GUIContent(t); }
-        static GUIContent C(Texture t) { return new GUIContent(t); }
-
-        public static void Label(Rect r, string text) { Label(r, C(text), skin.label); }
         public static void Label(Rect r, string text, GUIStyle style) { Label(r, C(text), style); }
-        public static void Label(Rect r, Texture image) { Label(r, C(image), skin.label); }
-        public static void Label(Rect r, Texture image, GUIStyle style) { Label(r, C(image), style); }
-        public static void Label(Rect r, GUIContent content) { Label(r, content, skin.label); }
         public static void Label(Rect r, GUIContent content, GUIStyle style) { Record(string.IsNullOrEmpty(content.text) && content.image != null ? "texture" : "label", content.Shown, r); }
-        public static void Box(Rect r, string text) { Box(r, C(text), skin.box); }
-        public static void Box(Rect r, string text, GUIStyle style) { Box(r, C(text), style); }
-        public static void Box(Rect r, Texture image) { Box(r, C(image), skin.box); }
-        public static void Box(Rect r, Texture image, GUIStyle style) { Box(r, C(image), style); }
-        public static void Box(Rect r, GUIContent content) { Box(r, content, skin.box); }
-        public static void Box(Rect r, GUIContent content, GUIStyle style) { Record("box", content.Shown, r); }
-        public static bool Button(Rect r, string text) { return Button(r, C(text), skin.button); }
-        public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, C(text), style); }
-        public static bool Button(Rect r, Texture image) { return Button(r, C(image), skin.button); }
-        public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, C(image), style); }
-        public static bool Button(Rect r, GUIContent content) { return Button(r, content, skin.button); }
         public static bool Button(Rect r, GUIContent content, GUIStyle style)
         {
             Record("button", content.Shown, r);
             return Clicked(content.Shown, r);
         }
-        public static bool RepeatButton(Rect r, string text) { return Button(r, text); }
-        public static bool Toggle(Rect r, bool value, string text) { return Toggle(r, value, C(text), skin.toggle); }
-        public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return Toggle(r, value, C(text), style); }
-        public static bool Toggle(Rect r, bool value, Texture image) { return Toggle(r, value, C(image), skin.toggle); }
-        public static bool Toggle(Rect r, bool value, GUIContent content) { return Toggle(r, value, content, skin.toggle); }
         public static bool Toggle(Rect r, bool value, GUIContent content, GUIStyle style)
         {
             if (Clicked(content.Shown, r)) { value = !value; changed = true; }
             Record("toggle", (value ? "[x] " : "[ ] ") + content.Shown, r);
             return value;
         }
-        public static string TextField(Rect r, string text) { return Field("textfield", text, -1, r, '\0'); }
         public static string TextField(Rect r, string text, int maxLength) { return Field("textfield", text, maxLength, r, '\0'); }
-        public static string TextField(Rect r, string text, GUIStyle style) { return Field("textfield", text, -1, r, '\0'); }
         public static string TextField(Rect r, string text, int maxLength, GUIStyle style) { return Field("textfield", text, maxLength, r, '\0'); }
-        public static string TextArea(Rect r, string text) { return Field("textfield", text, -1, r, '\0'); }
-        public static string TextArea(Rect r, string text, int maxLength) { return Field("textfield", text, maxLength, r, '\0'); }
-        public static string TextArea(Rect r, string text, GUIStyle style) { return Field("textfield", text, -1, r, '\0'); }
-        public static string TextArea(Rect r, string text, int maxLength, GUIStyle style) { return Field("textfield", text, maxLength, r, '\0'); }
-        public static string PasswordField(Rect r, string password, char maskChar) { return Field("password", password, -1, r, maskChar); }
-        public static string PasswordField(Rect r, string password, char maskChar, int maxLength) { return Field("password", password, maxLength, r, maskChar); }
-        public static string PasswordField(Rect r, string password, char maskChar, GUIStyle style) { return Field("password", password, -1, r, maskChar); }
-        public static string PasswordField(Rect r, string password, char maskChar, int maxLength, GUIStyle style) { return Field("password", password, maxLength, r, maskChar); }
-        public static float HorizontalSlider(Rect r, float value, float left, float right) { Record("slider", value.ToString(), r); return value; }
-        public static float VerticalSlider(Rect r, float value, float top, float bottom) { Record("slider", value.ToString(), r); return value; }
 
         public static void DrawTexture(Rect r, Texture image) { DrawTexture(r, image, ScaleMode.StretchToFill, true, 0f); }
         public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { DrawTexture(r, image, mode, true, 0f); }
-        public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) { DrawTexture(r, image, mode, alphaBlend, 0f); }
         public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend, float imageAspect)
         {
             if (image != null) Record("texture", image.name, r);
         }
-        public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect texCoords) { DrawTexture(r, image); }
-        public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect texCoords, bool alphaBlend) { DrawTexture(r, image); }
 
         public static void SetNextControlName(string name) { nextName = name; }
         public static void FocusControl(string name) { focusedName = name; }
-        public static string GetNameOfFocusedControl() { return focusedName ?? ""; }
-        public static void FocusWindow(int windowID) { }
-        public static void BringWindowToFront(int windowID) { }
-        public static void DragWindow() { }
-        public static void DragWindow(Rect r) { }
-
-        public static void BeginGroup(Rect r) { BeginGroup(r, GUIStyle.none); }
-        public static void BeginGroup(Rect r, GUIStyle style)
-        {
-            groups.Push(offset);
-            offset += new Vector2(r.x, r.y);
-            Event.current.mousePosition -= new Vector2(r.x, r.y);
-        }
-        public static void EndGroup() { if (groups.Count > 0) { Event.current.mousePosition += offset - groups.Peek(); offset = groups.Pop(); } }
-
-        public static Rect Window(int id, Rect r, WindowFunction func, string text) { return Window(id, r, func, C(text), skin.window); }
         public static Rect Window(int id, Rect r, WindowFunction func, string text, GUIStyle style) { return Window(id, r, func, C(text), style); }
-        public static Rect Window(int id, Rect r, WindowFunction func, GUIContent content) { return Window(id, r, func, content, skin.window); }
         public static Rect Window(int id, Rect r, WindowFunction func, GUIContent content, GUIStyle style)
         {
             if (!string.IsNullOrEmpty(content.Shown)) Record("window", content.Shown, r);
@@ -437,51 +346,22 @@ namespace UnityEngine
 
         public static GUILayoutOption Width(float w) { return new GUILayoutOption { kind = GUILayoutOption.Kind.Width, value = w }; }
         public static GUILayoutOption Height(float h) { return new GUILayoutOption { kind = GUILayoutOption.Kind.Height, value = h }; }
-        public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption { kind = GUILayoutOption.Kind.MinWidth, value = w }; }
-        public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption { kind = GUILayoutOption.Kind.MaxWidth, value = w }; }
-        public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption { kind = GUILayoutOption.Kind.MinHeight, value = h }; }
-        public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption { kind = GUILayoutOption.Kind.MaxHeight, value = h }; }
-        public static GUILayoutOption ExpandWidth(bool e) { return new GUILayoutOption { kind = GUILayoutOption.Kind.ExpandWidth, value = e ? 1 : 0 }; }
-        public static GUILayoutOption ExpandHeight(bool e) { return new GUILayoutOption { kind = GUILayoutOption.Kind.ExpandHeight, value = e ? 1 : 0 }; }
 
         static GUIContent C(string t) { return new GUIContent(t); }
         static GUIContent C(Texture t) { return new GUIContent(t); }
 
-        public static void Label(string text, params GUILayoutOption[] o) { Label(C(text), GUI.skin.label, o); }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { Label(C(text), style, o); }
         public static void Label(Texture image, params GUILayoutOption[] o) { Label(C(image), GUI.skin.label, o); }
         public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] o) { Label(C(image), style, o); }
-        public static void Label(GUIContent content, params GUILayoutOption[] o) { Label(content, GUI.skin.label, o); }
         public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] o) { GUI.Label(PlaceContent(content, style, o), content, style); }
-        public static void Box(string text, params GUILayoutOption[] o) { Box(C(text), GUI.skin.box, o); }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] o) { Box(C(text), style, o); }
-        public static void Box(Texture image, params GUILayoutOption[] o) { Box(C(image), GUI.skin.box, o); }
-        public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] o) { Box(C(image), style, o); }
-        public static void Box(GUIContent content, params GUILayoutOption[] o) { Box(content, GUI.skin.box, o); }
-        public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] o) { GUI.Box(PlaceContent(content, style, o), content, style); }
-        public static bool Button(string text, params GUILayoutOption[] o) { return Button(C(text), GUI.skin.button, o); }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return Button(C(text), style, o); }
         public static bool Button(Texture image, params GUILayoutOption[] o) { return Button(C(image), GUI.skin.button, o); }
-        public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] o) { return Button(C(image), style, o); }
-        public static bool Button(GUIContent content, params GUILayoutOption[] o) { return Button(content, GUI.skin.button, o); }
         public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] o) { return GUI.Button(PlaceContent(content, style, o), content, style); }
-        public static bool RepeatButton(string text, params GUILayoutOption[] o) { return Button(text, o); }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return Toggle(value, C(text), GUI.skin.toggle, o); }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return Toggle(value, C(text), style, o); }
-        public static bool Toggle(bool value, Texture image, params GUILayoutOption[] o) { return Toggle(value, C(image), GUI.skin.toggle, o); }
-        public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] o) { return Toggle(value, content, GUI.skin.toggle, o); }
         public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] o)
         {
             var s = (style ?? GUI.skin.toggle).CalcSize(content);
             return GUI.Toggle(Place(s.x + 16, s.y, style, o), value, content, style);
-        }
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) { return SelectionGrid(selected, texts, texts.Length, o); }
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
-        {
-            BeginHorizontal();
-            for (int i = 0; i < texts.Length; i++) if (Button(texts[i], o)) selected = i;
-            EndHorizontal();
-            return selected;
         }
 
         static string FieldL(string kind, string text, int max, GUIStyle style, GUILayoutOption[] o, char mask)
@@ -489,32 +369,17 @@ namespace UnityEngine
             var s = (style ?? GUI.skin.textField).CalcSize(C(string.IsNullOrEmpty(text) ? " " : text));
             return GUI.Field(kind, text, max, Place(s.x, s.y, style ?? GUI.skin.textField, o), mask);
         }
-        public static string TextField(string text, params GUILayoutOption[] o) { return FieldL("textfield", text, -1, null, o, '\0'); }
-        public static string TextField(string text, int maxLength, params GUILayoutOption[] o) { return FieldL("textfield", text, maxLength, null, o, '\0'); }
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] o) { return FieldL("textfield", text, -1, style, o, '\0'); }
         public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] o) { return FieldL("textfield", text, maxLength, style, o, '\0'); }
-        public static string TextArea(string text, params GUILayoutOption[] o) { return FieldL("textfield", text, -1, null, o, '\0'); }
-        public static string TextArea(string text, int maxLength, params GUILayoutOption[] o) { return FieldL("textfield", text, maxLength, null, o, '\0'); }
-        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] o) { return FieldL("textfield", text, -1, style, o, '\0'); }
-        public static string TextArea(string text, int maxLength, GUIStyle style, params GUILayoutOption[] o) { return FieldL("textfield", text, maxLength, style, o, '\0'); }
-        public static string PasswordField(string password, char maskChar, params GUILayoutOption[] o) { return FieldL("password", password, -1, null, o, maskChar); }
-        public static string PasswordField(string password, char maskChar, int maxLength, params GUILayoutOption[] o) { return FieldL("password", password, maxLength, null, o, maskChar); }
-        public static string PasswordField(string password, char maskChar, GUIStyle style, params GUILayoutOption[] o) { return FieldL("password", password, -1, style, o, maskChar); }
         public static string PasswordField(string password, char maskChar, int maxLength, GUIStyle style, params GUILayoutOption[] o) { return FieldL("password", password, maxLength, style, o, maskChar); }
-        public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] o) { return GUI.HorizontalSlider(Place(100, 12, null, o), value, left, right); }
 
         public static void Space(float pixels) { Top.cursor += pixels; }
         public static void FlexibleSpace() { }
 
         public static void BeginHorizontal(params GUILayoutOption[] o) { Begin(true, o); }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { Begin(true, o); }
         public static void EndHorizontal() { End(); }
         public static void BeginVertical(params GUILayoutOption[] o) { Begin(false, o); }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { Begin(false, o); }
         public static void EndVertical() { End(); }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] o) { Begin(false, o); return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] o) { Begin(false, o); return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] o) { Begin(false, o); return scrollPosition; }
         public static void EndScrollView() { End(); }
 
         static readonly Stack<Vector2> areaOffsets = new Stack<Vector2>();
@@ -534,27 +399,12 @@ namespace UnityEngine
             PopWindow();
         }
 
-        public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, params GUILayoutOption[] o) { return GUI.Window(id, r, func, text, GUI.skin.window); }
         public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Window(id, r, func, text, style); }
-        public static Rect Window(int id, Rect r, GUI.WindowFunction func, GUIContent content, params GUILayoutOption[] o) { return GUI.Window(id, r, func, content, GUI.skin.window); }
-        public static Rect Window(int id, Rect r, GUI.WindowFunction func, GUIContent content, GUIStyle style, params GUILayoutOption[] o) { return GUI.Window(id, r, func, content, style); }
     }
 
     public static class GUILayoutUtility
     {
         public static Rect GetRect(float width, float height) { return GUILayout.Place(width, height, null, null); }
-        public static Rect GetRect(float width, float height, GUIStyle style) { return GUILayout.Place(width, height, null, null); }
-        public static Rect GetRect(float width, float height, params GUILayoutOption[] o) { return GUILayout.Place(width, height, null, o); }
-        public static Rect GetRect(float width, float height, GUIStyle style, params GUILayoutOption[] o) { return GUILayout.Place(width, height, null, o); }
-        public static Rect GetRect(GUIContent content, GUIStyle style) { var s = style.CalcSize(content); return GUILayout.Place(s.x, s.y, style, null); }
-        public static Rect GetRect(GUIContent content, GUIStyle style, params GUILayoutOption[] o) { var s = style.CalcSize(content); return GUILayout.Place(s.x, s.y, style, o); }
         public static Rect GetLastRect() { return GUILayout.lastRect; }
-    }
-
-    public static class GUIUtility
-    {
-        public static int hotControl, keyboardControl;
-        public static Vector2 GUIToScreenPoint(Vector2 p) { return p + GUI.offset; }
-        public static Vector2 ScreenToGUIPoint(Vector2 p) { return p - GUI.offset; }
     }
 }

@@ -9,11 +9,6 @@ namespace UnityEngine
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
     // Marks engine bookkeeping fields that Instantiate must not copy.
     [AttributeUsage(AttributeTargets.Field)] internal sealed class NoCopy : Attribute { }
@@ -29,7 +24,6 @@ namespace UnityEngine
         public virtual string name { get { return mName; } set { mName = value; } }
         public HideFlags hideFlags;
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object o) { return o is Object other ? this == other : (o == null && !this); }
         public override int GetHashCode() { return id; }
@@ -46,10 +40,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj, true); }
-        public static void DontDestroyOnLoad(Object obj) { }
-
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -79,42 +69,21 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go != null ? go.transform : null; } }
         public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
         public Component GetComponent(string type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component[] GetComponents(Type t) { return go.GetComponents(t); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t, false); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
-
-        public void SendMessage(string m) { go.SendMessage(m, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string m, object v) { go.SendMessage(m, v, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string m, SendMessageOptions o) { go.SendMessage(m, null, o); }
         public void SendMessage(string m, object v, SendMessageOptions o) { go.SendMessage(m, v, o); }
-        public void SendMessageUpwards(string m) { go.SendMessageUpwards(m, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string m, object v) { go.SendMessageUpwards(m, v, SendMessageOptions.RequireReceiver); }
         public void SendMessageUpwards(string m, SendMessageOptions o) { go.SendMessageUpwards(m, null, o); }
-        public void SendMessageUpwards(string m, object v, SendMessageOptions o) { go.SendMessageUpwards(m, v, o); }
-        public void BroadcastMessage(string m) { go.BroadcastMessage(m, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string m, object v) { go.BroadcastMessage(m, v, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string m, object v, SendMessageOptions o) { go.BroadcastMessage(m, v, o); }
 
         // Engine hooks for built-in components.
         internal virtual void EngineAwake() { }
@@ -151,26 +120,7 @@ namespace UnityEngine
             var r = Engine.Invoke(this, m, value, false) as IEnumerator;
             return r == null ? null : Coroutine.Start(this, r, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName) { Coroutine.Stop(this, methodName, null); }
-        public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, null, routine); }
-        public void StopAllCoroutines() { Coroutine.Stop(this, null, null); }
-
-        public void Invoke(string methodName, float time) { StartCoroutine(CInvoke(methodName, time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(CInvoke(methodName, time, repeatRate)); }
-        IEnumerator CInvoke(string methodName, float time, float repeat)
-        {
-            if (time > 0) yield return new WaitForSeconds(time);
-            while (true)
-            {
-                var m = Engine.FindMethod(GetType(), methodName, null);
-                if (m != null) Engine.Invoke(this, m, null);
-                if (repeat < 0) yield break;
-                yield return new WaitForSeconds(repeat);
-            }
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class GameObject : Object
@@ -196,11 +146,9 @@ namespace UnityEngine
             foreach (var t in types) AddComponent(t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return mTransform; } }
         public bool activeSelf { get { return mActive; } }
         public bool activeInHierarchy { get { return mActive && !destroyed && (mTransform.parent == null || mTransform.parent.go.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool isStatic;
 
         public void SetActive(bool value)
@@ -211,17 +159,11 @@ namespace UnityEngine
             mActive = value;
             if (value && !was && activeInHierarchy) Engine.OnActivation(this, true);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
@@ -233,11 +175,6 @@ namespace UnityEngine
             components.Add(c);
             if (!isAsset && activeInHierarchy) Engine.Awaken(c);
             return c;
-        }
-        public Component AddComponent(string className)
-        {
-            var t = Engine.FindType(className);
-            return t == null ? null : AddComponent(t);
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -251,8 +188,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
             return null;
         }
-        public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
-        public Component[] GetComponents(Type t) { return components.FindAll(c => !c.destroyed && t.IsInstanceOfType(c)).ToArray(); }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
         public Component GetComponentInChildren(Type t)
@@ -265,7 +200,6 @@ namespace UnityEngine
         {
             return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
         }
-        public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
         public Component[] GetComponentsInChildren(Type t, bool includeInactive)
         {
             var list = new List<Component>();
@@ -279,7 +213,6 @@ namespace UnityEngine
             foreach (var ch in g.mTransform.children) Collect(ch.go, t, inactive, list, false);
         }
 
-        public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string m, object v) { SendMessage(m, v, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string m, SendMessageOptions o) { SendMessage(m, null, o); }
         public void SendMessage(string m, object v, SendMessageOptions o)
@@ -287,27 +220,11 @@ namespace UnityEngine
             if (!Engine.Send(this, m, v) && o == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + m + " has no receiver!");
         }
-        public void SendMessageUpwards(string m) { SendMessageUpwards(m, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string m, object v) { SendMessageUpwards(m, v, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string m, SendMessageOptions o) { SendMessageUpwards(m, null, o); }
         public void SendMessageUpwards(string m, object v, SendMessageOptions o)
         {
             bool got = false;
             for (var t = mTransform; t != null; t = t.parent) got |= Engine.Send(t.go, m, v);
             if (!got && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
-        }
-        public void BroadcastMessage(string m) { BroadcastMessage(m, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string m, object v) { BroadcastMessage(m, v, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string m, object v, SendMessageOptions o)
-        {
-            bool got = Broadcast(this, m, v);
-            if (!got && o == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + m + " has no receiver!");
-        }
-        static bool Broadcast(GameObject g, string m, object v)
-        {
-            bool got = Engine.Send(g, m, v);
-            foreach (var ch in g.mTransform.children.ToArray()) if (ch.go.mActive) got |= Broadcast(ch.go, m, v);
-            return got;
         }
 
         public static GameObject Find(string name)
@@ -325,12 +242,6 @@ namespace UnityEngine
                     if (t != null && t.go.activeInHierarchy) return t.go;
                 }
             }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var g in Engine.objects) if (!g.destroyed && g.activeInHierarchy && g.tag == tag) return g;
             return null;
         }
     }

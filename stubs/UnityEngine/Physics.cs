@@ -14,17 +14,6 @@ namespace UnityEngine
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
-
-    public struct Ray
-    {
-        Vector3 o, d;
-        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-        public Vector3 origin { get { return o; } set { o = value; } }
-        public Vector3 direction { get { return d; } set { d = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return o + d * distance; }
-    }
 
     public struct RaycastHit
     {
@@ -33,8 +22,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get { return mCollider; } }
-        public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
-        public Rigidbody rigidbody { get { return mCollider != null ? mCollider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
@@ -48,9 +35,7 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
     }
@@ -74,8 +59,6 @@ namespace UnityEngine
                 return new Bounds(transform.TransformPoint(LocalCenter), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
             }
         }
-        public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
-        public bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Physics.Cast(this, ray.origin, ray.direction, distance, out hit); }
     }
     public class BoxCollider : Collider
     {
@@ -83,49 +66,17 @@ namespace UnityEngine
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return size; } }
     }
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { return Vector3.one * (radius * 2f); } }
-    }
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f, height = 2f;
-        public int direction = 1;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize
-        {
-            get { var s = Vector3.one * (radius * 2f); s[direction] = Math.Max(height, radius * 2f); return s; }
-        }
-    }
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-        public bool convex;
-        internal override Vector3 LocalCenter { get { return sharedMesh != null ? sharedMesh.bounds.center : Vector3.zero; } }
-        internal override Vector3 LocalSize { get { return sharedMesh != null ? sharedMesh.bounds.size : Vector3.one; } }
-    }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
-        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+        public bool useGravity = true, isKinematic, freezeRotation;
+        public float mass = 1f, drag, angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         internal Vector3 force, torque;
         bool sleeping;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode)
         {
             sleeping = false;
@@ -137,23 +88,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += f; break;
             }
         }
-        public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f)); }
-        public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
-        public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
-        public void AddTorque(Vector3 t, ForceMode mode)
-        {
-            sleeping = false;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += mode == ForceMode.Force ? t : t * mass;
-            else angularVelocity += mode == ForceMode.Impulse ? t / mass : t;
-        }
-        public void AddExplosionForce(float f, Vector3 at, float radius)
-        {
-            var d = transform.position - at;
-            if (d.magnitude <= radius) AddForce(d.normalized * f * (1f - d.magnitude / Math.Max(radius, 1e-5f)), ForceMode.Impulse);
-        }
-        public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
 
         internal void Step(float dt)
         {
@@ -182,20 +116,11 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 1 << 2;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
         internal static void ResetAll() { gravity = new Vector3(0, -9.81f, 0); touching.Clear(); ignoredLayers.Clear(); }
-
-        public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
-        public static void IgnoreLayerCollision(int a, int b, bool ignore)
-        {
-            if (ignore) { ignoredLayers.Add((a, b)); ignoredLayers.Add((b, a)); }
-            else { ignoredLayers.Remove((a, b)); ignoredLayers.Remove((b, a)); }
-        }
-        public static bool GetIgnoreLayerCollision(int a, int b) { return ignoredLayers.Contains((a, b)); }
 
         static List<Collider> Colliders(int mask)
         {
@@ -230,8 +155,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {
             var hits = new List<RaycastHit>();
@@ -239,8 +162,6 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction); }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return RaycastAll(ray.origin, ray.direction, distance, layerMask); }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
         {
@@ -248,32 +169,19 @@ namespace UnityEngine
             hit = all.Length > 0 ? all[0] : new RaycastHit();
             return all.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(origin, direction, out _, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Raycast(origin, direction, out _, distance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, distance, layerMask); }
-
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out _, DefaultRaycastLayers); }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out _, layerMask); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Linecast(start, end, out hit, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask)
         {
             return Raycast(start, end - start, out hit, (end - start).magnitude, layerMask);
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             var list = new List<Collider>();
             foreach (var c in Colliders(layerMask)) if (c.bounds.SqrDistance(position) <= radius * radius) list.Add(c);
             return list.ToArray();
         }
-        public static bool CheckSphere(Vector3 position, float radius) { return OverlapSphere(position, radius).Length > 0; }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask).Length > 0; }
 
         // One fixed step: move rigidbodies, then send trigger-stay and collision-enter for overlapping colliders.
         internal static void Step(float dt)
@@ -330,14 +238,5 @@ namespace UnityEngine
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject) Engine.Send(rb.gameObject, message, arg);
         }
-    }
-
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string name) { return -1; }
-        public static string LayerToName(int layer) { return ""; }
     }
 }

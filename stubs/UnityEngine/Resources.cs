@@ -31,7 +31,6 @@ namespace UnityEngine
 
         internal static void ResetAll() { cache.Clear(); }
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
@@ -47,19 +46,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var list = new List<T>();
-            string dir = Path.Combine(Application.dataPath, "Resources", path);
-            if (!Directory.Exists(dir)) return list.ToArray();
-            foreach (var f in Directory.GetFiles(dir))
-            {
-                var a = Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'));
-                if (a != null && !list.Contains(a)) list.Add(a);
-            }
-            return list.ToArray();
-        }
-        public static void UnloadUnusedAssets() { }
 
         static Object LoadFile(string file, string ext, string name)
         {
