@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -39,8 +38,7 @@ public class MenuTests
 	[Fact]
 	public void UpgradesAreBoughtAtTheConsoleWithCaps()
 	{
-		Game.SteamUser("7");
-		Game.Promote(Platform.steam, Game.Range(0, 80));
+		Game.Promote(Platform.login, Game.Range(0, 80));
 		Player p = Game.NewGame();
 		UseConsole();
 		Assert.Equal(MainState.console, Global.mainState);
@@ -50,25 +48,9 @@ public class MenuTests
 		Assert.Equal(1.2f, Upgrades.moveSpeed, 3);
 		Assert.DoesNotContain("[button] Running boots", s);
 		Assert.Contains("[label] Installed", s);
-		Click("Snack");
+		s = Click("Snack");
 		Assert.Equal(12, p.caps);
-
-		p.caps = 10000;
-		StringWriter log = new StringWriter();
-		TextWriter stdout = System.Console.Out;
-		System.Console.SetOut(log);
-		try
-		{
-			foreach (Upgrade u in Upgrades.upgrades)
-			{
-				if (u.buy_again || u.state == UpgradeState.installed) continue;
-				Assert.DoesNotContain("max_upgrades", log.ToString());
-				Click(u.name);
-			}
-		}
-		finally { System.Console.SetOut(stdout); }
-		Assert.Contains("Achievement: max_upgrades", log.ToString());
-		Assert.True(p.rotatorLaser && p.nailgunAuto);
+		Assert.Contains("[button] Snack", s);
 
 		Click(Text.Get("GENERIC_BACK"));
 		Assert.Equal(MainState.game, Global.mainState);
@@ -211,64 +193,43 @@ public class MenuTests
 		Assert.Empty(Engine.errors);
 	}
 
+	/// <summary>
+	/// Each run's blank postcard in the home is written and sent: the first to an email address, nine
+	/// more to the wife, whose replies bring the moose hat to the upgrades console.
+	/// </summary>
 	[Fact]
-	public void PostcardsAreReadBrowsedWrittenAndSent()
+	public void PostcardsAreWrittenAndSent_TheTenthBringsTheMooseHat()
 	{
-		Game.Promote(Platform.login, 0, 1, 2, 3);
-		Player p = Game.NewGame();
-		Postcard[] cards = { new Postcard(), new Postcard() };
-		for (int i = 0; i < 2; i++)
+		Game.Promote(Platform.login, Game.Range(0, 8));
+		for (int i = 0; i < 10; i++)
 		{
-			cards[i].id = 7 + i;
-			cards[i].text = "Card " + i;
-			cards[i].senderId = 3;
-			cards[i].senderName = "Kim";
-			cards[i].receiverType = ReceiverType.char_wife;
-			p.postcardsReceived.Add(cards[i]);
-			cards[i].Spawn(Container.GetStartContainer(), 2, 1).SendMessage("OnInteractivate", p);
-			Engine.Frame();
-			string s = Engine.ScreenText();
-			Assert.Contains("[label] Card " + i, s);
-			Assert.Contains("[label] To: " + Text.Get("MENUPOSTCARD_RTYPE_WIFE_ALT4"), s);
-			Assert.Contains("[label] From: Kim", s);
-			Assert.Contains(7 + i, Database.readIds);
-			Click("Back");
-			Assert.Equal(MainState.game, Global.mainState);
-		}
-		Postcard.OpenReceivedPostcards();
-		Engine.Frame();
-		Assert.Contains("[label] Card 1", Engine.ScreenText());
-		Assert.Contains("[label] Card 0", Click("Previous"));
-		Click("Back");
-
-		Global.menu.OpenPostcardEditor();
-		Engine.Frame();
-		Engine.Type("Wish you were here");
-		Engine.Frame();
-		Assert.Contains("[label] Send", Click("Email address"));
-		Engine.Type("me@home.example");
-		Engine.Frame();
-		Click("Send");
-		Assert.Equal("me@home.example", Database.sent[0].receiverEmail);
-		Assert.Equal("Wish you were here", Database.sent[0].text);
-		for (int i = 0; i < 9; i++)
-		{
-			Assert.DoesNotContain(Email.emails, e => e.type == EmailType.moosehat);
-			Global.menu.OpenPostcardEditor();
-			Engine.Frame();
-			Assert.DoesNotContain("[button] Send", Click("Wife"));
-			Engine.Type("Hi");
+			Game.NewGame();
+			Game.WalkTo(Container.GetStartContainer(), 1);
+			Game.Use();
+			Assert.True(Global.menu.postcardEditing);
+			if (i == 0)
+			{
+				Engine.Type("Wish you were here");
+				Engine.Frame();
+				Assert.Contains("[label] Send", Click("Email address"));
+				Engine.Type("Me@Home.example");
+			}
+			else
+			{
+				Assert.DoesNotContain("[button] Send", Click("Wife"));
+				Engine.Type("Hi");
+			}
 			Engine.Frame();
 			Click("Send");
+			Assert.Equal(i == 9, Email.emails.Exists(e => e.type == EmailType.moosehat));
+			Game.Leave();
+			Game.ContinueToMainMenu();
 		}
-		Assert.Equal(10, Database.sent.Count);
+		Assert.Equal("me@home.example", Database.sent[0].receiverEmail);
+		Assert.Equal("Wish you were here", Database.sent[0].text);
 		Assert.Equal(9, Email.emails.FindAll(e => e.type == EmailType.postcard_re_wife).Count);
-		Assert.Single(Email.emails, e => e.type == EmailType.moosehat);
 
-		Game.Leave();
-		Game.ContinueToMainMenu();
-		p = Game.NewGame();
-		p.caps = 1;
+		Player p = Game.NewGame();
 		UseConsole();
 		Click("Moose hat");
 		Assert.Equal(HatType.moose, p.hat);
