@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The world (its modes and seeded containers), jobs 8 (interactives), 9 (magnet lever), 10 (spawners)
-/// and 19 (cargo hold), through the player's walk, drill and use key in a running game.
+/// The world (its modes and seeded containers), jobs 8 (interactives), 9 (magnet lever) and 10
+/// (spawners), through the player's walk, drill and use key in a running game.
 /// </summary>
 public class InteractionTests
 {
@@ -239,27 +239,6 @@ public class InteractionTests
 		Assert.True(s == null);
 		Assert.Equal(Utils.SpawnersToScore(1), p.score);
 		Assert.Equal(1, p.destroyedSpawners);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void CargoBroughtHomeStacksInItsArea()
-	{
-		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
-		Container c = Game.PullLeverAndEnter();
-		Game.WalkTo(c, Game.Tile(c, "cargo_random"));
-		Assert.Single(p.collected);
-		Assert.Contains(p.collected[0], Cargo.available);
-		Assert.Equal(0, p.score);
-
-		Game.WalkTo(Home, 10);
-		Game.DrillAhead();
-		Game.WalkTo(Home, 10);
-		Assert.Same(Home, p.containerObject.container);
-		Assert.Single(Object.FindObjectsOfType(typeof(CommittingCargo)));
-		Assert.Equal(Utils.CargoToScore(1), p.score);
-		Engine.Frames(120);
-		Assert.Empty(Object.FindObjectsOfType(typeof(CommittingCargo)));
 		Assert.Empty(Engine.errors);
 	}
 

@@ -3,15 +3,11 @@ using Xunit;
 
 /// <summary>
 /// Jobs 15 (run upgrades), 16 (promotions and ranks), 17 (result screens), 18 (parcel shop and
-/// drawings) and 20 (postcards), with the account's earlier cargo kept by the online service.
+/// drawings), 19 (cargo hold) and 20 (postcards), with the account's earlier cargo kept by the online
+/// service.
 /// </summary>
 public class MenuTests
 {
-	static Player Start(Platform platform = Platform.login)
-	{
-		return Game.Start(platform);
-	}
-
 	static string Click(string text)
 	{
 		Engine.Click(text);
@@ -65,7 +61,12 @@ public class MenuTests
 		Game.Boot();
 		Game.Account(Game.Range(0, 7));
 		Game.NewGame(GameMode.arcade, "OMEGA5");
-		Game.BringCargoHome();
+		Player p = Game.BringCargoHome();
+		Assert.Contains(p.collected[0], Cargo.available);
+		Assert.Single(Object.FindObjectsOfType(typeof(CommittingCargo)));
+		Assert.Equal(Utils.CargoToScore(1), p.score);
+		Engine.Frames(120);
+		Assert.Empty(Object.FindObjectsOfType(typeof(CommittingCargo)));
 		string s = Game.Leave();
 		Assert.Equal(MenuState.result_newcargo, Global.menu.state);
 		Assert.Contains("[label] Cargo found", s);
@@ -178,7 +179,7 @@ public class MenuTests
 	[Fact]
 	public void TheBackMenuGoesOnWithTheRunOrLeavesIt()
 	{
-		Start();
+		Game.Start();
 		Engine.PressKey("escape");
 		Engine.Frame();
 		Assert.Equal(MainState.backmenu, Global.mainState);
