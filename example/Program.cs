@@ -16,12 +16,16 @@ public static class Program
 	{
 		if (Array.IndexOf(args, "steam") >= 0) platform = Platform.steam;
 		Boot();
+		// The engine seeds Random anew at each start.
+		UnityEngine.Random.seed = Environment.TickCount;
 		bool any = false;
 		string line;
 		while ((line = System.Console.ReadLine()) != null)
 		{
 			any = true;
-			Do(line.Trim());
+			try { Do(line.Trim()); }
+			catch (FormatException) { System.Console.WriteLine("unknown: " + line.Trim()); }
+			catch (IndexOutOfRangeException) { System.Console.WriteLine("unknown: " + line.Trim()); }
 			if (Engine.quitRequested) break;
 		}
 		if (!any) System.Console.Write(Engine.ScreenText());

@@ -880,6 +880,9 @@ public partial class Menu : MonoBehaviour
 		foreach (GameMode mode in System.Enum.GetValues (typeof(GameMode))) {
 			if ((mode != GameMode.journey || UpgradesMeta.IsUnlocked (UpgradeEffectMeta.journey)) && LayoutButton (Text.Get ("MENUWORLDS_" + mode.ToString ().ToUpper ()), UISize.medium)) {
 				Global.gameMode = mode;
+				if (Global.worldName == string.Empty) {
+					Global.worldName = "W" + Rnd.Range (1, 10000);
+				}
 				Global.global0.StartGame ();
 			}
 		}

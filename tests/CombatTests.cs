@@ -12,9 +12,9 @@ public class CombatTests
 
 	static void Click(int button)
 	{
-		Engine.HoldMouse(button);
+		Engine.HoldKey("mouse " + button);
 		Engine.Frame();
-		Engine.ReleaseMouse(button);
+		Engine.ReleaseKey("mouse " + button);
 		Engine.Frame();
 	}
 
@@ -196,9 +196,9 @@ public class CombatTests
 		Assert.Equal(100f, l.hp);
 		Assert.NotEqual(Global.global0.shaderDissolve, glow.shader);
 
-		Engine.HoldMouse(1);
+		Engine.HoldKey("mouse 1");
 		Engine.Frames(130);
-		Engine.ReleaseMouse(1);
+		Engine.ReleaseKey("mouse 1");
 		Assert.True(s == null && c.tiles[3, 3] == null);
 		Assert.False(c.front.GetComponent<Renderer>().enabled);
 		Assert.Empty(Engine.errors);

@@ -31,12 +31,14 @@ public static class Game
 	}
 
 	/// <summary>
-	/// From the main menu: New game, the world's name, the mode's button, and the start animation.
+	/// From the main menu: New game, the world's name in place of the last, the mode's button, and the
+	/// start animation.
 	/// </summary>
 	public static Player NewGame(GameMode mode = GameMode.arcade, string world = "")
 	{
 		Engine.Click(Text.Get("MENUMAIN_START"));
 		Engine.Frame();
+		foreach (char ch in Global.worldName) Engine.PressKey("backspace");
 		Engine.Type(world);
 		Engine.Frame();
 		Engine.Click(Text.Get("MENUWORLDS_" + mode.ToString().ToUpper()));
@@ -99,9 +101,9 @@ public static class Game
 	public static void DrillAhead()
 	{
 		AimAt(Global.player.transform.position + new Vector3(Global.player.character.turned ? -0.7f : 0.7f, -0.2f, 0f));
-		Engine.HoldMouse(1);
+		Engine.HoldKey("mouse 1");
 		Engine.Frames(130);
-		Engine.ReleaseMouse(1);
+		Engine.ReleaseKey("mouse 1");
 	}
 
 	/// <summary>

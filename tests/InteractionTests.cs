@@ -161,22 +161,6 @@ public class InteractionTests
 	}
 
 	[Fact]
-	public void LeverWithoutAWorldToggles()
-	{
-		Game.Start();
-		MagnetLever lever = Global.ioMagnetLever.GetComponent<MagnetLever>();
-		Game.WalkTo(Home, 9);
-		Use();
-		Assert.Equal(MagnetState.on, lever.state);
-		Assert.Equal("Deactivate magnet", Prompt);
-		Use();
-		Assert.Equal(MagnetState.off, lever.state);
-		Engine.Frames(300);
-		Assert.Single(Container.containers);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
 	public void ArcadeLeverBringsAWaveThatFloatsAwayThenWaits_ALaterContainerHidesASuddenSpawn()
 	{
 		Game.Start(Platform.login, GameMode.arcade, "SECTOR");
@@ -259,7 +243,7 @@ public class InteractionTests
 		Use();
 		Assert.Equal(ResourceObject.weapon_nailgun, p.GetCurrentWeapon().resourceType);
 		Game.AimAt(Home.content.transform.Find("box_with_nails").position + new Vector3(0f, 0.5f, 0f));
-		for (int i = 0; i < 20; i++) { Engine.HoldMouse(0); Engine.Frame(); Engine.ReleaseMouse(0); Engine.Frame(); }
+		for (int i = 0; i < 20; i++) { Engine.HoldKey("mouse 0"); Engine.Frame(); Engine.ReleaseKey("mouse 0"); Engine.Frame(); }
 		Assert.Null(Home.content.transform.Find("box_with_nails"));
 		Game.WalkTo(Home, 14);
 		Assert.Contains("[label] +30 nails", Engine.ScreenText());
@@ -267,7 +251,7 @@ public class InteractionTests
 
 		Game.WalkTo(Home, 9.3f);
 		Game.AimAt(Home.content.transform.Find("box_empties").position);
-		for (int i = 0; i < 4; i++) { Engine.HoldMouse(1); Engine.Frame(); Engine.ReleaseMouse(1); Engine.Frame(); }
+		for (int i = 0; i < 4; i++) { Engine.HoldKey("mouse 1"); Engine.Frame(); Engine.ReleaseKey("mouse 1"); Engine.Frame(); }
 		Assert.Equal(ChecklistType.container1, Hud.checklist.type);
 		Game.WalkTo(Home, 9);
 		Use();

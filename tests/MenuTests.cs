@@ -17,10 +17,12 @@ public class MenuTests
 
 	static string ClickCargo(int nr)
 	{
-		Collectible c = Collectible.Get(nr);
+		Collectible c = Collectible.list[nr];
 		Menu m = Global.menu;
 		float d = 24 + (int)Menu.RelX(0.006f);
-		Engine.ClickAt(Menu.RelX(m.cargoScreenLeft) + c.x * d + 12, Menu.RelY(m.cargoScreenTop) + c.y * d + 12);
+		Engine.MoveMouse(Menu.RelX(m.cargoScreenLeft) + c.x * d + 12, Screen.height - Menu.RelY(m.cargoScreenTop) - c.y * d - 12);
+		Engine.Frame();
+		Engine.PressKey("mouse 0");
 		Engine.Frame();
 		return Engine.ScreenText();
 	}

@@ -82,18 +82,17 @@ namespace UnityEngine
         // The program ends: every behaviour hears OnApplicationQuit.
         public static void Quit() { Run("OnApplicationQuit"); }
         public static void Click(string text) { GUI.pendingClicks.Add(text); }
-        public static void ClickAt(float x, float yFromTop)
-        {
-            MoveMouse(x, Screen.height - yFromTop);
-            GUI.pendingClickAt = true;
-            Input.pendingMouseClicks.Add(0);
-        }
         public static void Type(string text) { GUI.pendingTyped += text; }
-        public static void HoldKey(string name) { Input.hostHeld.Add(Input.Norm(name)); }
+        // A press of the left button over a GUI window is also the GUI's mouse click at the mouse's position;
+        // backspace deletes a character in the focused text field.
+        public static void HoldKey(string name) { Press(name); Input.hostHeld.Add(Input.Norm(name)); }
         public static void ReleaseKey(string name) { Input.hostHeld.Remove(Input.Norm(name)); }
-        public static void PressKey(string name) { Input.hostPressed.Add(Input.Norm(name)); }
-        public static void HoldMouse(int button) { Input.hostMouseHeld.Add(button); }
-        public static void ReleaseMouse(int button) { Input.hostMouseHeld.Remove(button); }
+        public static void PressKey(string name) { Press(name); Input.hostPressed.Add(Input.Norm(name)); }
+        static void Press(string name)
+        {
+            if (Input.Norm(name) == "mouse 0" && GUI.OverWindow(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y))) GUI.pendingClickAt = true;
+            if (Input.Norm(name) == "backspace") GUI.pendingTyped += "\b";
+        }
         public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
         public static string ScreenText()
         {

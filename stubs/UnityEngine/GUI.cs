@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine: immediate-mode GUI. OnGUI runs as a Layout pass, a MouseDown/MouseUp pass
 // when the host clicked, and a Repaint pass; the Repaint pass records every control drawn (Engine.LastGui).
 // A control whose text the host clicked returns true (button) or flips (toggle) in the MouseUp pass;
-// typed text goes into the focused (or else the first) text field. GUILayout places controls top-down,
-// horizontal groups side by side, with plain estimated sizes.
+// typed text goes into the focused (or else the first) text field, a backspace deleting a character.
+// GUILayout places controls top-down, horizontal groups side by side, with plain estimated sizes.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -130,12 +130,13 @@ namespace UnityEngine
         static string typed = "", nextName, focusedName;
         static HashSet<string> fieldNames = new HashSet<string>(), fieldNamesNow = new HashSet<string>();
         static List<GuiEntry> record = new List<GuiEntry>();
+        static List<Rect> windows = new List<Rect>(), windowsNow = new List<Rect>();
         internal static Vector2 offset;
         static readonly Stack<Vector2> groups = new Stack<Vector2>();
 
         internal static void ResetAll()
         {
-            pendingClicks.Clear(); pendingClickAt = false; pendingTyped = ""; last = new List<GuiEntry>();
+            pendingClicks.Clear(); pendingClickAt = false; pendingTyped = ""; last = new List<GuiEntry>(); windows.Clear();
             clicks.Clear(); clickAt = false; typed = ""; nextName = focusedName = null; fieldNames.Clear(); fieldNamesNow.Clear();
             color = backgroundColor = contentColor = Color.white; enabled = true; depth = 0; mSkin = null;
             Event.current = new Event();
@@ -156,6 +157,7 @@ namespace UnityEngine
             foreach (var pass in passes)
             {
                 record = new List<GuiEntry>();
+                windowsNow = new List<Rect>();
                 foreach (var b in targets)
                 {
                     if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
@@ -170,13 +172,18 @@ namespace UnityEngine
                     Engine.EnsureStarted(b);
                     if (!b.destroyed && b.enabled) Engine.CallLifecycle(b, "OnGUI");
                 }
-                if (pass == EventType.Repaint) last = record;
+                if (pass == EventType.Repaint) { last = record; windows = windowsNow; }
             }
             fieldNames = fieldNamesNow;
             clicks.Clear(); clickAt = false; typed = "";
         }
 
         static bool Repainting { get { return Event.current.type == EventType.Repaint; } }
+        internal static bool OverWindow(Vector2 p)
+        {
+            foreach (var r in windows) if (r.Contains(p)) return true;
+            return false;
+        }
         internal static void Record(string kind, string text, Rect r)
         {
             if (!Repainting) return;
@@ -201,7 +208,8 @@ namespace UnityEngine
                 bool byName = focusedName != null && fieldNames.Contains(focusedName);
                 if (byName ? name == focusedName : true)
                 {
-                    value += typed; typedUsed = true; changed = true;
+                    foreach (char ch in typed) value = ch != '\b' ? value + ch : value.Length > 0 ? value.Substring(0, value.Length - 1) : value;
+                    typedUsed = true; changed = true;
                     if (maxLength > 0 && value.Length > maxLength) value = value.Substring(0, maxLength);
                 }
             }
@@ -239,6 +247,7 @@ namespace UnityEngine
         public static Rect Window(int id, Rect r, WindowFunction func, GUIContent content, GUIStyle style)
         {
             if (!string.IsNullOrEmpty(content.Shown)) Record("window", content.Shown, r);
+            if (Repainting) windowsNow.Add(new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height));
             var savedOffset = offset;
             offset += new Vector2(r.x, r.y);
             GUILayout.PushWindow(new Rect(0, 0, r.width, r.height), style, !string.IsNullOrEmpty(content.text));

@@ -58,10 +58,8 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<string> hostHeld = new HashSet<string>(), hostPressed = new HashSet<string>();
-        internal static readonly HashSet<int> hostMouseHeld = new HashSet<int>(), pendingMouseClicks = new HashSet<int>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static HashSet<string> held = new HashSet<string>(), prevHeld = new HashSet<string>();
-        static HashSet<int> mouse = new HashSet<int>(), prevMouse = new HashSet<int>();
 
         public static Vector3 mousePosition { get; internal set; }
         public static string inputString { get; internal set; } = "";
@@ -70,28 +68,24 @@ namespace UnityEngine
 
         public static bool GetKey(string name) { return held.Contains(Norm(name)); }
         public static bool GetKeyDown(string name) { var n = Norm(name); return held.Contains(n) && !prevHeld.Contains(n); }
-        public static bool GetMouseButton(int b) { return mouse.Contains(b) || held.Contains("mouse " + b); }
-        public static bool GetMouseButtonDown(int b) { return GetMouseButton(b) && !prevMouse.Contains(b) && !prevHeld.Contains("mouse " + b); }
+        public static bool GetMouseButton(int b) { return GetKey("mouse " + b); }
+        public static bool GetMouseButtonDown(int b) { return GetKeyDown("mouse " + b); }
 
         internal static void BeginFrame()
         {
             prevHeld = held;
             held = new HashSet<string>(hostHeld);
             held.UnionWith(hostPressed);
-            prevMouse = mouse;
-            mouse = new HashSet<int>(hostMouseHeld);
-            mouse.UnionWith(pendingMouseClicks);
             inputString = GUI.pendingTyped;
         }
         internal static void EndFrame()
         {
             hostPressed.Clear();
-            pendingMouseClicks.Clear();
         }
         internal static void ResetAll()
         {
-            hostHeld.Clear(); hostPressed.Clear(); hostMouseHeld.Clear(); pendingMouseClicks.Clear(); axes.Clear();
-            held.Clear(); prevHeld.Clear(); mouse.Clear(); prevMouse.Clear();
+            hostHeld.Clear(); hostPressed.Clear(); axes.Clear();
+            held.Clear(); prevHeld.Clear();
             mousePosition = Vector3.zero; inputString = "";
         }
     }
