@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Scene
 {
-	public static Global Build(Platform platform = Platform.login, Language language = Language.en)
+	public static Global Build(Platform platform = Platform.login)
 	{
 		GameObject camOb = new GameObject("Main Camera");
 		Camera camera = camOb.AddComponent<Camera>();
@@ -31,7 +31,6 @@ public static class Scene
 		global.cameraMain = camera;
 		global.camMain = cam;
 		global.platformScene = platform;
-		global.languageScene = language;
 		global.shaderDissolve = Shader.Find("Dissolve");
 		global.spaceTransform = new GameObject("Space").transform;
 		global.skiesScene = new Sky[] { new Sky() };

@@ -38,18 +38,9 @@ public class Collectible
 
 	static void Load() {
 		mList = new List<Collectible>();
-		string path = Application.dataPath + "/collectibles.txt";
-		if (!File.Exists(path)) {
-			Debug.LogError("Couldn't find " + path);
-			return;
-		}
-		foreach (string line in File.ReadAllLines(path)) {
+		foreach (string line in File.ReadAllLines(Application.dataPath + "/collectibles.txt")) {
 			if (line.Trim() == string.Empty || line.StartsWith("#")) continue;
 			string[] f = line.Split('\t');
-			if (f.Length < 7) {
-				Debug.LogWarning("collectibles: bad line '" + line + "'");
-				continue;
-			}
 			Collectible c = new Collectible();
 			c.nr = int.Parse(f[0]);
 			c.name = f[1].Trim();
@@ -60,7 +51,6 @@ public class Collectible
 			c.x = int.Parse(f[5]);
 			c.y = int.Parse(f[6]);
 			c.iconTexture = BlankTexture(c.nameNoSlashes);
-			if (c.nr != mList.Count) Debug.LogWarning("collectible " + c.nameNoSlashes + ": nr " + c.nr + " should be " + mList.Count);
 			mList.Add(c);
 		}
 	}
@@ -73,11 +63,6 @@ public class Collectible
 
 	public static int GetN() {
 		return list.Count;
-	}
-
-	public static Collectible Get(int nr) {
-		if (nr < 0 || nr >= list.Count) return null;
-		return list[nr];
 	}
 
 	public static string CargoSetName(CargoSet s) {

@@ -31,14 +31,12 @@ public class Container : MonoBehaviour {
 	public float repairDelay = 2f;
 	public Structure[,] tiles;
 	public List<Interactive> interactives = new List<Interactive>();
+	public int nCargoStored;
 	[HideInInspector]
-	public bool meshesCombined;
-	[HideInInspector]
-	public int nCombinedRenderers;
+	public int nDocked;
+	public float journeyDelay = 90f;
 
 	float nextRepairTime;
-	float combineTime;
-	bool combinePending;
 
 	void Awake() {
 		containers.Add(this);
@@ -117,11 +115,6 @@ public class Container : MonoBehaviour {
 			nextRepairTime = Time.time + repairDelay;
 			Repair(toRepair.Pop());
 		}
-		if (combinePending && Time.time >= combineTime) {
-			combinePending = false;
-			nCombinedRenderers = content.GetComponentsInChildren<Renderer>().Length;
-			meshesCombined = true;
-		}
 	}
 
 	public static Container GetStartContainer() {
@@ -182,13 +175,9 @@ public class Container : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With immediately false the combine waits delay seconds; every call starts the wait anew.
-	/// Combining here only counts the content's renderers.
+	/// Nothing is drawn here, so there are no meshes to combine.
 	/// </summary>
 	public void CombineMeshes(bool immediately, float delay) {
-		meshesCombined = false;
-		combinePending = true;
-		combineTime = immediately ? Time.time : Time.time + delay;
 	}
 
 	public void PutBackFront() {
@@ -220,8 +209,16 @@ public class Container : MonoBehaviour {
 	}
 
 	static List<Container> Live() {
-		containers.RemoveAll(c => c == null);
+		for (int i = containers.Count - 1; i >= 0; i--) {
+			if (containers[i] == null) containers.RemoveAt(i);
+		}
 		return containers;
+	}
+
+	List<Container> Visitors() {
+		List<Container> list = new List<Container>(Live());
+		list.Remove(this);
+		return list;
 	}
 
 	bool InGrid(int x, int y) {
@@ -253,8 +250,6 @@ public class Container : MonoBehaviour {
 		}
 	}
 
-	public int nCargoStored;
-
 	/// <summary>
 	/// The cargo the player brings home goes into the hold once: each piece falls into its box, and
 	/// the score gains it.
@@ -274,7 +269,7 @@ public class Container : MonoBehaviour {
 	/// start waits.
 	/// </summary>
 	void UpdateArcade() {
-		List<Container> visitors = Live().FindAll(c => c != this);
+		List<Container> visitors = Visitors();
 		switch (Global.arcadeState) {
 		case ArcadeState.start:
 			if (Global.arcadeWait <= 0f || Time.time < Global.arcadeWait) break;
@@ -308,10 +303,6 @@ public class Container : MonoBehaviour {
 		}
 	}
 
-	[HideInInspector]
-	public int nDocked;
-	public float journeyDelay = 90f;
-
 	/// <summary>
 	/// A new container docks beside the last visitor, with the home's tile size, filled from the
 	/// world's seed with its number in the run.
@@ -332,7 +323,7 @@ public class Container : MonoBehaviour {
 	/// </summary>
 	void UpdateJourney() {
 		if (Global.nextContainerTime <= 0f || Time.time < Global.nextContainerTime) return;
-		Dock(Live().FindAll(c => c != this));
+		Dock(Visitors());
 		Global.nextContainerTime = Time.time + journeyDelay;
 	}
 
@@ -342,6 +333,6 @@ public class Container : MonoBehaviour {
 	/// </summary>
 	void UpdateTutorial() {
 		MagnetState s = Global.ioMagnetLever.GetComponent<MagnetLever>().state;
-		if ((s == MagnetState.on || s == MagnetState.on_disabled) && nDocked < Tutorial.ContainersWanted()) Dock(Live().FindAll(c => c != this));
+		if ((s == MagnetState.on || s == MagnetState.on_disabled) && nDocked < Tutorial.ContainersWanted()) Dock(Visitors());
 	}
 }

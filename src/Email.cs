@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// A message that arrives on a given day; Add queues it in the inbox.
@@ -20,6 +19,5 @@ public class Email
 
 	public static void Add(Email email) {
 		emails.Add(email);
-		Debug.Log("Email " + email.type + " arrives on day " + email.day);
 	}
 }

@@ -54,10 +54,6 @@ public class Pickup : MonoBehaviour {
 				msg = Text.Get("PICKUP_PASS");
 				break;
 			case PickupType.collectible:
-				if (pickup == null || pickup.collectible == null) {
-					Debug.LogWarning("Pickup: no collectible to pick up");
-					return;
-				}
 				p.collected.Add(pickup.collectible);
 				msg = Text.Get("PICKUP_CARGO", pickup.collectible.name);
 				break;

@@ -13,10 +13,10 @@ using Xunit;
 /// </summary>
 public static class Game
 {
-	public static Global Boot(Platform platform = Platform.login, Language language = Language.en)
+	public static Global Boot(Platform platform = Platform.login)
 	{
 		Fresh();
-		Global g = Scene.Build(platform, language);
+		Global g = Scene.Build(platform);
 		Engine.Frames(2);
 		return g;
 	}

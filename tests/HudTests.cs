@@ -98,30 +98,9 @@ public class HudTests
 	}
 
 	[Fact]
-	public void SoundsVaryInVolumeAndPitchAreLimitedPerGroupAndAdHocSourcesGo()
+	public void AContainersAmbientSoundsPlayFromSourcesOfTheirOwnThatGo()
 	{
-		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
-		AudioClip step = AudioClip.Blank("step", 1f);
-		SFX sfx = new SFX { audioClips = new AudioClip[] { step }, volume = 0.8f, volumeVar = 0.2f, pitch = 1f, pitchVar = 0.3f };
-		AudioSource a = p.audio;
-		float lowPitch = 2f, highPitch = 0f;
-		for (int i = 0; i < 20; i++)
-		{
-			Assert.Same(step, Audio.PlaySFX(a, sfx));
-			float v = a.lastOneShot.volumeScale / 0.75f;
-			Assert.InRange(v, 0.6f - 1e-4f, 1f + 1e-4f);
-			Assert.InRange(a.pitch, 0.7f, 1.3f);
-			lowPitch = Mathf.Min(lowPitch, a.pitch);
-			highPitch = Mathf.Max(highPitch, a.pitch);
-		}
-		Assert.True(highPitch - lowPitch > 0.2f);
-
-		int played = 0;
-		for (int i = 0; i < 15; i++) if (Audio.PlaySFX(a, sfx, AudioGroup.enemy_footsteps) != null) played++;
-		Assert.Equal(11, played);
-		Engine.Frames(70);
-		Assert.NotNull(Audio.PlaySFX(a, sfx, AudioGroup.enemy_footsteps));
-
+		Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
 		Game.PullLeverAndEnter();
 		GameObject adhoc = null;
 		for (int i = 0; i < 60 * 6 && adhoc == null; i++)

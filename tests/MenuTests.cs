@@ -76,7 +76,7 @@ public class MenuTests
 		s = Click("Continue");
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.Contains("[label]  of 88 cargo found", s);
-		Assert.Contains("[label] 3", s);
+		Assert.Contains("[label] 3", s.Split('\n'));
 		Assert.Contains("[label] (" + UpgradesMeta.RankTitle(3) + ")", s);
 		Assert.Contains("[texture] Rubber duck", s);
 		Assert.Contains("[texture] unknown", s);
@@ -92,7 +92,7 @@ public class MenuTests
 		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.maintenance_menu));
 
 		s = Click(Text.Get("MENUMAIN_PROGRESS"));
-		Assert.Contains("[label] 3", s);
+		Assert.Contains("[label] 3", s.Split('\n'));
 		Assert.Contains("[label] Next reward: " + Text.Get("METAUPGRADE_MAINTENANCE"), Click("Promotions"));
 		Click("Back");
 		Click("Back");
@@ -173,7 +173,7 @@ public class MenuTests
 		Click("Install scanner");
 		s = Click("Sure? Click to install");
 		Assert.Contains("[label] Scanner installed", s);
-		Assert.Contains(Collectible.Get(34), MetaData.scanners);
+		Assert.Contains(Collectible.list[34], MetaData.scanners);
 		Assert.Equal(available - 1, Global.menu.paScannersAvailable);
 		Assert.Empty(Engine.errors);
 	}

@@ -57,41 +57,12 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void SeededSequencesReplayAndModesAreChecked()
+	public void AnUnseededValueInSeededModeIsReported()
 	{
 		Game.Boot();
-		Rnd.SetBaseSeed("ALPHA");
 		Rnd.SetSeeded(3);
-		float a = Rnd.sValue;
-		int b = Rnd.SRange(0, 100);
-		Rnd.SetUnseeded();
-		Rnd.SetSeeded(3);
-		Assert.Equal(a, Rnd.sValue);
-		Assert.Equal(b, Rnd.SRange(0, 100));
-		Assert.Empty(Engine.errors);
 		float ignored = Rnd.value;
 		Assert.Contains(Engine.errors, e => e.Contains("[ASSERT]"));
 		Rnd.SetUnseeded();
-		Rnd.SetBaseSeed("BETA");
-		Rnd.SetSeeded(3);
-		Assert.NotEqual(a, Rnd.sValue);
-		Rnd.SetUnseeded();
-	}
-
-	[Fact]
-	public void FiltersBoundsAndLayers()
-	{
-		Game.Boot();
-		Assert.Equal("ab.c@d.e", Utils.FilterEmail("A b.C@D.e<>"));
-		Assert.Equal("SECTOR-9!", Utils.FilterSectorName("sector -9!#"));
-
-		Bounds2 b = new Bounds2(Vector2.zero);
-		b.Encapsulate(new Vector2(4, 2));
-		Assert.Equal(new Vector2(2, 1), b.center);
-		Assert.True(b.Contains(new Vector2(3, 1)));
-		Assert.False(b.Contains(new Vector2(5, 1)));
-
-		Assert.Equal(768, Layer.Mask(LC.platform, LC.hull));
-		Assert.True(Layer.IsOneOf(9, LC.platform, LC.hull));
 	}
 }

@@ -17,11 +17,9 @@ namespace UnityEngine
 
         // ---- host API ----
         public static bool quitRequested;
-        public static readonly List<string> openedUrls = new List<string>();
         public static readonly List<int> loadedLevels = new List<int>();
         public static readonly List<string> errors = new List<string>();
         public static readonly List<string> sounds = new List<string>();
-        public static int blitCount;
         public static List<GuiEntry> LastGui { get { return GUI.last; } }
 
         public static void Reset()
@@ -41,8 +39,8 @@ namespace UnityEngine
             Screen.width = 1280; Screen.height = 720;
             QualitySettings.level = 2;
             AudioListener.volume = 1f; AudioListener.pause = false;
-            quitRequested = false; blitCount = 0;
-            openedUrls.Clear(); loadedLevels.Clear(); errors.Clear(); sounds.Clear();
+            quitRequested = false;
+            loadedLevels.Clear(); errors.Clear(); sounds.Clear();
         }
 
         public static void Frames(int n, float dt = 1f / 60f) { for (int i = 0; i < n; i++) Frame(dt); }

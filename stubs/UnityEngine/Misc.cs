@@ -39,7 +39,7 @@ namespace UnityEngine
         public static int loadedLevel { get; internal set; }
         public static void LoadLevel(int index) { loadedLevel = index; Engine.loadedLevels.Add(index); }
         public static void Quit() { Engine.quitRequested = true; }
-        public static void OpenURL(string url) { Engine.openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 
     public static class Screen

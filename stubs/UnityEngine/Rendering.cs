@@ -76,7 +76,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { Engine.blitCount++; }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     public class Mesh : Object
