@@ -94,6 +94,8 @@ public class Global : MonoBehaviour
 			userId = (int)Steam.GetUserID();
 			Steam.SynchFriends();
 		}
+		Database.Load();
+		MetaData.Init();
 		ShowMainMenu();
 	}
 
@@ -250,6 +252,7 @@ public class Global : MonoBehaviour
 		result.newCargo = player.collected.GetRange(0, Container.GetStartContainer().nCargoStored);
 		result.passFound = player.sectorPassTaken;
 		Highscore.lastResult = result;
+		Database.AddHighscore(worldName, Steam.GetUserName(), player.score);
 		hud.Outit();
 		mainState = MainState.postgame;
 		menu.ShowResults();

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Progress kept between runs: the collectibles that have a scanner installed.
+/// Progress kept between runs: the collectibles that have a scanner installed, and at the start the
+/// promotions that the cargo found in earlier starts has reached.
 /// </summary>
 public static class MetaData
 {
@@ -12,6 +13,19 @@ public static class MetaData
 		scanners = new List<Collectible>(list);
 		foreach (Collectible c in Collectible.list) {
 			c.hasScanner = scanners.Contains(c);
+		}
+	}
+
+	/// <summary>
+	/// The promotions that the service's cargo list has reached apply, as at the last result screen.
+	/// </summary>
+	public static void Init() {
+		int found = 0;
+		foreach (ObjectIntPair op in Database.cargoList) {
+			if (op.i > -1) found++;
+		}
+		foreach (UpgradeMeta m in UpgradesMeta.upgrades.Values) {
+			if (!m.unlocked && found >= m.needed) m.Buy();
 		}
 	}
 }

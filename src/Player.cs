@@ -50,6 +50,7 @@ public class Player : MonoBehaviour {
 
 	void Start() {
 		UpdateAppearance();
+		Highscore.table = Database.GetHighscores(Global.worldName);
 	}
 
 	void FindParts() {
@@ -67,6 +68,9 @@ public class Player : MonoBehaviour {
 		if (pain > 0) pain = Mathf.Max(0f, pain - painFade * Time.deltaTime);
 		UpdateWeapons();
 		UpdateInteraction();
+		// The score counts now; the cargo carried adds to it only if it makes it back home.
+		nextHighscore = Highscore.Next(score);
+		nextHighscorePossible = Highscore.Next(score + Utils.CargoToScore(collected.Count - Container.GetStartContainer().nCargoStored));
 		if (Global.mainState == MainState.game) {
 			float walk = (Controls.IsDown(Key.right) ? 1f : 0f) - (Controls.IsDown(Key.left) ? 1f : 0f);
 			if (walk != 0f) character.turned = walk < 0f;

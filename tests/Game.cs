@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -139,18 +140,26 @@ public static class Game
 	}
 
 	/// <summary>
-	/// The online service keeps an account whose earlier runs found this cargo (a number once for
+	/// The online service keeps what an earlier account left: these lines in its file, which the next
+	/// start reads.
+	/// </summary>
+	public static void Service(params string[] lines)
+	{
+		File.WriteAllLines(service, lines);
+		serviceGiven = true;
+	}
+
+	/// <summary>
+	/// The online service keeps a login account whose earlier runs found this cargo (a number once for
 	/// each piece).
 	/// </summary>
 	public static void Account(params int[] found)
 	{
-		List<ObjectIntPair> list = new List<ObjectIntPair>();
-		foreach (Collectible c in Collectible.list)
-		{
-			int n = Array.FindAll(found, nr => nr == c.nr).Length;
-			list.Add(new ObjectIntPair(c, n > 0 ? n : -1));
-		}
-		Database.SetCargoList(list);
+		Dictionary<int, int> n = new Dictionary<int, int>();
+		foreach (int nr in found) n[nr] = n.GetValueOrDefault(nr) + 1;
+		string line = "cargo\t0";
+		foreach (KeyValuePair<int, int> kv in n) line += "\t" + kv.Key + "\t" + kv.Value;
+		Service(line);
 	}
 
 	public static int[] Range(int from, int to)
@@ -186,16 +195,12 @@ public static class Game
 	}
 
 	/// <summary>
-	/// An account that has found this cargo leaves a first run at once, back to the main menu; the
-	/// promotions it reached apply to the next game.
+	/// An account that has found this cargo starts the program: the promotions it reached apply.
 	/// </summary>
 	public static void Promote(Platform platform, params int[] found)
 	{
-		Boot(platform);
 		Account(found);
-		NewGame();
-		Leave();
-		ContinueToMainMenu();
+		Boot(platform);
 	}
 
 	/// <summary>
@@ -224,11 +229,20 @@ public static class Game
 	}
 
 	static Dictionary<FieldInfo, object> initial;
+	/// <summary>
+	/// The tests' own online service file (never the one beside the program): each start begins with
+	/// it empty, unless the test gave it data or restarts on it.
+	/// </summary>
+	static string service = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "TestService")).FullName + "/online_service.txt";
+	static bool serviceGiven;
 
 	public static void Fresh()
 	{
 		Engine.Reset();
 		ResetStatics();
+		Environment.SetEnvironmentVariable("ONLINE_SERVICE_FILE", service);
+		if (!serviceGiven) File.Delete(service);
+		serviceGiven = false;
 	}
 
 	/// <summary>
@@ -274,17 +288,11 @@ public static class Game
 	}
 
 	/// <summary>
-	/// The program started again, by whoever is logged in now, on the same online service: all but the
-	/// service starts fresh.
+	/// The program started again, by whoever is logged in now, on the same online service file.
 	/// </summary>
 	public static Global BootOnTheSameService(Platform platform)
 	{
-		Dictionary<FieldInfo, object> service = new Dictionary<FieldInfo, object>();
-		foreach (FieldInfo f in typeof(Database).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) service[f] = f.GetValue(null);
-		Fresh();
-		foreach (KeyValuePair<FieldInfo, object> kv in service) kv.Key.SetValue(null, kv.Value);
-		Global g = Scene.Build(platform);
-		Engine.Frames(2);
-		return g;
+		serviceGiven = true;
+		return Boot(platform);
 	}
 }

@@ -58,8 +58,8 @@ public class MenuTests
 	[Fact]
 	public void CargoBroughtHomeLeadsThroughTheResultsRaisesTheRankAndItsPromotionApplies()
 	{
-		Game.Boot();
 		Game.Account(Game.Range(0, 7));
+		Game.Boot();
 		Game.NewGame(GameMode.arcade, "OMEGA5");
 		Player p = Game.BringCargoHome();
 		Assert.Contains(p.collected[0], Cargo.available);
@@ -113,8 +113,8 @@ public class MenuTests
 	[Fact]
 	public void AParcelIsPaidWithCargoAndBringsDrawings()
 	{
-		Game.Boot();
 		Game.Account(0, 0, 0, 1);
+		Game.Boot();
 		Game.NewGame();
 		Game.Leave();
 		Assert.Contains("[label] 3x", ClickCargo(0));

@@ -2,8 +2,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The options screen, the player on Steam, the postcards that reach this player, and the sounds and
-/// effects of the menus and the home, through the running game.
+/// The options screen, the player on Steam, the postcards that reach this player, what the online
+/// service keeps across starts, the HUD's highscore line, and the sounds and effects of the menus and
+/// the home, through the running game.
 /// </summary>
 public class OnlineTests
 {
@@ -117,6 +118,35 @@ public class OnlineTests
 		s = Engine.ScreenText();
 		Assert.Contains("[label] Dear wife", s);
 		Assert.Contains("[label] From: ann", s);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void CargoFoundInOneStartCountsInTheNext_ItsPromotionAppliesFromTheStart()
+	{
+		Game.Account(Game.Range(0, 7));
+		Game.Boot();
+		Assert.Equal(0, Game.NewGame(GameMode.arcade, "OMEGA5").caps);
+		Game.BringCargoHome();
+		Game.Leave();
+
+		Game.BootOnTheSameService(Platform.login);
+		Assert.Equal(10, Game.NewGame().caps);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TheHudNamesTheWorldsNextHighscore_TopScoreOncePassed()
+	{
+		Game.Service("score\tOMEGA5\tann\t50");
+		Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
+		Assert.Contains("[label] Next: 1. ann - 50", Engine.ScreenText());
+		Game.BringCargoHome();
+		Assert.Contains("[label] Top score!", Engine.ScreenText());
+		Game.Leave();
+		Game.ContinueToMainMenu();
+		Game.NewGame();
+		Assert.Contains("[label] Next: 2. ann - 50", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}
 
