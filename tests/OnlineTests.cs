@@ -145,7 +145,7 @@ public class OnlineTests
 		Assert.Contains("[label] Top score!", Engine.ScreenText());
 		Game.Leave();
 		Game.ContinueToMainMenu();
-		Game.NewGame();
+		Game.NewGame(GameMode.arcade, "OMEGA5");
 		Assert.Contains("[label] Next: 2. ann - 50", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}

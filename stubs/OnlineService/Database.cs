@@ -23,8 +23,8 @@ public static class Database
 	static Dictionary<int, List<ObjectIntPair>> cargoLists = new Dictionary<int, List<ObjectIntPair>>();
 	static Dictionary<string, List<Highscore>> highscores = new Dictionary<string, List<Highscore>>();
 	static string path;
-	static int mNextId = 1;
-	static System.Random mRandom = new System.Random();
+	static int nextId = 1;
+	static System.Random random = new System.Random();
 
 	/// <summary>
 	/// The cargo list of the user logged in now (Global.userId).
@@ -53,7 +53,7 @@ public static class Database
 	/// theirs, else the id.
 	/// </summary>
 	public static void SendPostcard(Postcard p) {
-		if (p.id < 0) p.id = mNextId++;
+		if (p.id < 0) p.id = nextId++;
 		if (p.senderId < 0) p.senderId = Global.userId;
 		p.writable = false;
 		if (p.receiverType == ReceiverType.player_id) {
@@ -81,7 +81,7 @@ public static class Database
 			if (p.senderId == Global.userId) nSent++;
 		}
 		while (others.Count > 0) {
-			int k = mRandom.Next(others.Count);
+			int k = random.Next(others.Count);
 			randomFilled.Add(others[k]);
 			others.RemoveAt(k);
 		}
@@ -142,10 +142,10 @@ public static class Database
 				p.isRead = bool.Parse(f[9]);
 				p.text = f[10];
 				sent.Add(p);
-				mNextId = Math.Max(mNextId, p.id + 1);
+				nextId = Math.Max(nextId, p.id + 1);
 			} else if (f[0] == "cargo") {
 				List<ObjectIntPair> list = new List<ObjectIntPair>();
-				for (int i = 2; i + 1 < f.Length; i += 2) list.Add(new ObjectIntPair(Collectible.Get(int.Parse(f[i])), int.Parse(f[i + 1])));
+				for (int i = 2; i + 1 < f.Length; i += 2) list.Add(new ObjectIntPair(Collectible.list[int.Parse(f[i])], int.Parse(f[i + 1])));
 				cargoLists[int.Parse(f[1])] = list;
 			} else if (f[0] == "score") {
 				Highscore h = new Highscore();
