@@ -7,8 +7,9 @@
 //            ("Sticker", "Body/Head"; missing parents are made). Types are component class names looked up in
 //            every loaded assembly (game classes and engine ones such as MeshRenderer, BoxCollider, Rigidbody,
 //            AudioSource, Animation). A line  PATH: layer N  sets the layer. A line  PATH: Type.member[.member] = VALUE
-//            sets a serialized value: an enum name, a number, true/false, a vector "X Y Z", text, a child path ("." the root) for an
-//            object or component reference, or an asset path for another asset (an array gets one element). As in
+//            sets a serialized value: an enum name, a number, true/false, a vector "X Y Z", a quaternion "X Y Z W", text, an
+//            asset path (a prefab for an object or component reference) or else a child path ("." the root), or for an
+//            array its elements separated by commas. As in
 //            Unity, the game's components hold "" for unset strings, empty arrays and lists, and an instance of
 //            each [Serializable] class. Blank lines and # comments are skipped.
 //   .png .jpg .tex         a blank 64x64 Texture2D named after the file
@@ -170,14 +171,19 @@ namespace UnityEngine
             if (t.IsEnum) return Enum.Parse(t, s);
             if (t == typeof(string)) return s;
             if (t == typeof(Vector3)) { var w = s.Split(' '); return new Vector3(F(w[0]), F(w[1]), F(w[2])); }
+            if (t == typeof(Quaternion)) { var w = s.Split(' '); return new Quaternion(F(w[0]), F(w[1]), F(w[2]), F(w[3])); }
             if (t.IsArray)
             {
-                var a = Array.CreateInstance(t.GetElementType(), 1);
-                a.SetValue(Value(root, t.GetElementType(), s), 0);
+                var parts = s.Split(',');
+                var a = Array.CreateInstance(t.GetElementType(), parts.Length);
+                for (int i = 0; i < parts.Length; i++) a.SetValue(Value(root, t.GetElementType(), parts[i].Trim()), i);
                 return a;
             }
-            if (t == typeof(GameObject)) return Child(root, s);
-            if (typeof(Component).IsAssignableFrom(t)) return Child(root, s).GetComponent(t);
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                var go = Load(s, typeof(GameObject)) as GameObject ?? Child(root, s);
+                return t == typeof(GameObject) ? go : go.GetComponent(t);
+            }
             if (typeof(Object).IsAssignableFrom(t)) return Load(s, t);
             return Convert.ChangeType(s, t, inv);
         }
