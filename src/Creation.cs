@@ -32,7 +32,6 @@ public class Creation {
 		{ ResourceObject.corpse, 0.4f },
 		{ ResourceObject.door, 0.3f },
 		{ ResourceObject.toilet, 0.2f },
-		{ ResourceObject.area_trigger, 0.2f },
 		{ ResourceObject.sector_pass, 0.1f },
 		{ ResourceObject.cap, 0.5f },
 		{ ResourceObject.acid, 0.2f },
@@ -130,7 +129,8 @@ public class Creation {
 
 	/// <summary>
 	/// Spawns ro at a free tile of the floor row; null when none is found. A spawner is set going
-	/// for the container's danger, and a crate with cargo is given its piece.
+	/// for the container's danger and spawns into the container's content, a crate with cargo is
+	/// given its piece, and the sector pass makes its container a sector pass container.
 	/// </summary>
 	GameObject Place(ResourceObject ro) {
 		for (int i = 0; i < 10 && freeTiles.Count > 0; i++) {
@@ -141,7 +141,9 @@ public class Creation {
 			if (go == null) return null;
 			Spawner s = go.GetComponent<Spawner>();
 			if (s != null) s.Randomize(container.danger, Mathf.RoundToInt(2f * Difficulty.GetAmountFactor(container.danger, 0.5f, 2f)));
+			if (s != null) s.spawnIn = container.content.transform;
 			if (ro == ResourceObject.box_with_cargo) go.GetComponent<Box>().collectible = Cargo.available[Rnd.SRange(0, Cargo.available.Count)];
+			if (ro == ResourceObject.sector_pass) container.type = ContainerType.sector_pass;
 			return go;
 		}
 		return null;

@@ -57,9 +57,10 @@ public class Enemy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The strike lands if the player is still within reach.
+	/// The strike lands if the player is still within reach and the game goes on.
 	/// </summary>
 	void AnimEvent_Damage() {
+		if (Global.mainState != MainState.game) return;
 		Vector3 d = Global.player.transform.position - transform.position;
 		d.z = 0f;
 		if (d.magnitude < meleeReach) Global.player.life.Damage(meleeDamage, DamageReason.melee, gameObject);
@@ -73,9 +74,11 @@ public class Enemy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The dead mutant leaves its ragdoll in its pose, kicked by the killing hit.
+	/// The dead mutant leaves its ragdoll in its pose, kicked by the killing hit, and counts for
+	/// Steam's killed stat.
 	/// </summary>
 	void OnKill(DamageInfo info) {
+		Steam.AddStat(SteamStat.killed, 1);
 		GameObject go = Instantiate(Resource.Load("Weapons/Ragdoll"), transform.position, transform.rotation) as GameObject;
 		ContainerObject cob = GetComponent<ContainerObject>();
 		go.GetComponent<ContainerObject>().InitContainer(cob != null ? cob.container : null);

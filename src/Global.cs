@@ -115,6 +115,7 @@ public class Global : MonoBehaviour
 
 	public void ShowMainMenu()
 	{
+		Menu.travelHyperdrive = false;
 		mainState = MainState.menu;
 		menu.state = MenuState.main;
 		Music.UpdateMusic();
@@ -160,15 +161,17 @@ public class Global : MonoBehaviour
 		po.layer = (int)LC.player;
 		po.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);
 		po.AddComponent<AudioSource>();
-		po.AddComponent<Life>();
 		po.AddComponent<Character>();
 		po.AddComponent<ContainerObject>().InitContainer(c);
 		player = po.AddComponent<Player>();
+		// Life after Player: the pain that a frame of choking adds is drawn before Player fades it.
+		player.life = po.AddComponent<Life>();
 		player.sfxBuy = menu.sfxBuy;
 
 		// The home's blank postcard, consoles and lever, left to right about the player's start.
 		Resource.Spawn(c, 1, 1, ResourceObject.postcard_empty, false);
 		if (UpgradesMeta.IsUnlocked(UpgradeEffectMeta.upgrade_menu)) Resource.Spawn(c, 5, 1, ResourceObject.console_upgrades, false);
+		if (UpgradesMeta.IsUnlocked(UpgradeEffectMeta.maintenance_menu)) Resource.Spawn(c, 8, 1, ResourceObject.console_maintenance, false);
 		ioNavigator = Resource.Spawn(c, 7, 1, ResourceObject.console_navigator, false).GetComponent<Interactive>();
 		ioMagnetLever = Resource.Spawn(c, 9, 1, ResourceObject.magnet_lever, false).GetComponent<Interactive>();
 		arcadeState = ArcadeState.start;
@@ -223,9 +226,12 @@ public class Global : MonoBehaviour
 
 	/// <summary>
 	/// Going home for good: the home turns and flies off, the ending music plays, then the results.
+	/// With the hyperdrive unlocked this is its travel, which wins the game.
 	/// </summary>
 	public IEnumerator CGoHome()
 	{
+		Menu.travelHyperdrive = UpgradesMeta.IsUnlocked(UpgradeEffectMeta.hyperdrive);
+		if (Menu.travelHyperdrive) Steam.Gain(Achievement.won);
 		mainState = MainState.home;
 		Home.traveling = true;
 		Home.finished = false;

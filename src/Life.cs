@@ -23,8 +23,16 @@ public class Life : MonoBehaviour {
 		player = GetComponent<Player>();
 	}
 
+	/// <summary>
+	/// Outside a game (the back menu, a console, the results) air and health stand still: the
+	/// time spent there does not count towards the next regeneration.
+	/// </summary>
 	void Update() {
 		if (dead) return;
+		if (Global.mainState != MainState.game) {
+			lastDamage += Time.deltaTime;
+			return;
+		}
 		if (player != null && player.containerObject != null) UpdateAir();
 
 		// A damaged chunk fills up again after regenDelay seconds without damage; lost chunks stay lost.

@@ -6,8 +6,12 @@ using UnityEngine;
 /// </summary>
 public static class Tutorial
 {
+	/// <summary>
+	/// A spawner the player destroys is still there when it tells: the step is done once it is the
+	/// last one in the player's container.
+	/// </summary>
 	public static void SpawnerDestroyed() {
-		Checklist.ActionDone(DoneEvent.destroyed_spawners);
+		if (Global.player.containerObject.container.content.GetComponentsInChildren<Spawner>().Length <= 1) Checklist.ActionDone(DoneEvent.destroyed_spawners);
 	}
 
 	public static void Drilled(Structure s) {
@@ -35,9 +39,10 @@ public static class Tutorial
 	}
 
 	/// <summary>
-	/// The magnet steps give the lever back.
+	/// The magnet steps give the lever back; the end, which has no steps, leaves the HUD.
 	/// </summary>
 	public static void ChecklistStarted(ChecklistType t) {
+		if (t == ChecklistType.end) Hud.checklist = null;
 		if (t == ChecklistType.container1 || t == ChecklistType.container3) Global.ioMagnetLever.GetComponent<MagnetLever>().SetState(MagnetState.off);
 	}
 

@@ -32,7 +32,8 @@ public class CombatTests
 		Container c = Container.containers.Find(o => o.docked);
 		Enemy[] mutants = c.content.GetComponentsInChildren<Enemy>();
 		Assert.Equal(new[] { "mutant_normal", "mutant_small" }, mutants.Select(e => e.name).OrderBy(n => n));
-		Assert.All(mutants, e => Assert.Equal(0.2f, e.transform.localPosition.magnitude, 3));
+		Spawner[] spawners = c.content.GetComponentsInChildren<Spawner>();
+		Assert.All(mutants, e => Assert.Contains(spawners, s => Mathf.Abs((e.transform.position - s.transform.position).magnitude - 0.2f) < 0.001f));
 		Assert.Contains(Engine.sounds, s => s.StartsWith("oneshot mutant_idle @mutant_small"));
 		Assert.False(Global.music.audioSourceBattle0.isPlaying);
 		Game.Enter(c);
@@ -205,13 +206,13 @@ public class CombatTests
 	}
 
 	/// <summary>
-	/// A210's first container: a flamethrower's flame, an unlocker's blinking clip, an exploding crate's
-	/// material, a gravity switch's arrow and a pool of acid that eats the floor under it.
+	/// A1820's first container: a flamethrower's flame, an unlocker's blinking clip, an exploding crate's
+	/// material, a gravity switch's arrow and a pool of acid that eats the floor under it (tile 1).
 	/// </summary>
 	[Fact]
 	public void TheFirstContainersEffectsRun_AcidEatsTheFloor()
 	{
-		Game.Start(Platform.login, GameMode.arcade, "A210");
+		Game.Start(Platform.login, GameMode.arcade, "A1820");
 		Game.WalkTo(Home, 9);
 		Game.Use();
 		Engine.Frames(200);
@@ -221,7 +222,7 @@ public class CombatTests
 		Vector2 frame = flame.GetTextureOffset("_MainTex");
 		Transform arrow = content.Find("gravityswitch/Arrow");
 		float angle = arrow.localEulerAngles.y;
-		Life floor = c.tiles[4, 0].GetComponent<Life>();
+		Life floor = c.tiles[1, 0].GetComponent<Life>();
 		Engine.Frames(30);
 		Assert.NotEqual(frame, flame.GetTextureOffset("_MainTex"));
 		Assert.Equal(angle + 45f, arrow.localEulerAngles.y, 1);

@@ -229,8 +229,8 @@ public class InteractionTests
 		Container c = Container.containers.Find(o => o.docked);
 		Spawner s = c.content.GetComponentInChildren<Spawner>();
 		Engine.Frames(60 * 20);
-		Assert.Equal(s.spawnAmount, s.transform.GetComponentsInChildren<Enemy>().Length);
-		Assert.Equal(ResourceObject.mutant_normal, s.GetComponentInChildren<Enemy>().resourceObject);
+		Assert.Equal(s.spawnAmount, c.content.GetComponentsInChildren<Enemy>().Length);
+		Assert.Equal(ResourceObject.mutant_normal, c.content.GetComponentInChildren<Enemy>().resourceObject);
 
 		Game.Enter(c);
 		Game.WalkTo(c, Game.Tile(c, "spawner_mutant_normal"));
@@ -242,8 +242,12 @@ public class InteractionTests
 		Assert.Empty(Engine.errors);
 	}
 
+	/// <summary>
+	/// The home's checklist leads to the lever and the first container, whose step "Destroy the
+	/// spawners" is done with the last of its two spawners, not the first.
+	/// </summary>
 	[Fact]
-	public void TheTutorialsHomeLeadsThroughItsChecklistToTheFirstContainer()
+	public void TheTutorialsHomeLeadsThroughItsChecklistToTheFirstContainer_WhoseSpawnersStepWaitsForTheLast()
 	{
 		Player p = Game.Start(Platform.login, GameMode.tutorial);
 		Assert.Contains("[label]  Leave the bedroom", Engine.ScreenText());
@@ -273,6 +277,17 @@ public class InteractionTests
 		Use();
 		Engine.Frames(200);
 		Assert.Equal(1, Container.GetNDockedContainers());
+
+		Container c = Game.Enter(Container.containers.Find(o => o.docked));
+		Spawner[] spawners = c.content.GetComponentsInChildren<Spawner>();
+		Assert.Equal(2, spawners.Length);
+		foreach (Spawner s in spawners)
+		{
+			Game.WalkTo(c, c.transform.InverseTransformPoint(s.transform.position).x / c.tileWidth);
+			Assert.Contains("[label]  Destroy the spawners", Engine.ScreenText());
+			Use();
+		}
+		Assert.Contains("[label]  Go back home", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}
 }

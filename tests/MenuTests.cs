@@ -102,7 +102,7 @@ public class MenuTests
 	[Fact]
 	public void APassFoundShowsItselfAmongTheResults()
 	{
-		Player p = Game.Start(Platform.login, GameMode.arcade, "NOVA8");
+		Player p = Game.Start(Platform.login, GameMode.arcade, "A268");
 		Container c = Game.PullLeverAndEnter();
 		Game.WalkTo(c, Game.Tile(c, "sector_pass"));
 		Assert.True(p.sectorPassTaken);

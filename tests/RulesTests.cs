@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11 (difficulty rules) and job 22 (seeded randomness and the utilities).
+/// Job 11 (difficulty rules), job 22 (seeded randomness and the utilities) and the back menu's pause.
 /// </summary>
 public class RulesTests
 {
@@ -93,5 +93,34 @@ public class RulesTests
 
 		Assert.Equal(768, Layer.Mask(LC.platform, LC.hull));
 		Assert.True(Layer.IsOneOf(9, LC.platform, LC.hull));
+	}
+
+	/// <summary>
+	/// Choked out in space, the player drills back into the home and opens the back menu: while it is
+	/// open the air does not refill and health does not regenerate, and the time spent there does not
+	/// count towards the regeneration after it.
+	/// </summary>
+	[Fact]
+	public void TheBackMenuPausesTheAirAndTheHealth()
+	{
+		Player p = Game.Start();
+		Game.WalkTo(30f);
+		Game.DrillAhead();
+		Game.WalkTo(30f);
+		Engine.Frames(60 * 25);
+		Game.WalkTo(15f);
+		Game.DrillAhead();
+		Game.WalkTo(15f);
+		Engine.PressKey("escape");
+		Engine.Frame();
+		float air = p.life.GetAirFrac(), hp = p.life.hp;
+		Assert.True(air < 1f && hp < 100f);
+		Engine.Frames(60 * 20);
+		Assert.Equal(air, p.life.GetAirFrac());
+		Assert.Equal(hp, p.life.hp);
+		Engine.Click(Text.Get("GENERIC_CONTINUE"));
+		Engine.Frames(60);
+		Assert.Equal(hp, p.life.hp);
+		Assert.Empty(Engine.errors);
 	}
 }
