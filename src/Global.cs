@@ -18,6 +18,7 @@ public class Global : MonoBehaviour
 	public Sky[] skiesScene;
 	public Platform platformScene = Platform.login;
 	public Language languageScene = Language.en;
+	public float deathDelay = 4f;
 
 	// Shared state
 
@@ -80,13 +81,9 @@ public class Global : MonoBehaviour
 		music.Init();
 		if (platform == Platform.steam)
 		{
-			// A steam build goes no further without Steam (a missing library fails too); after a failed
-			// init the game no longer counts as on Steam, so the library hears nothing more.
-			bool steamOk = false;
-			try { steamOk = Steam.Init(); } catch (System.DllNotFoundException) { }
-			if (!steamOk)
+			// A steam build goes no further without Steam.
+			if (!Steam.Init())
 			{
-				platform = Platform.login;
 				mainState = MainState.menu;
 				menu.state = MenuState.steam_failure;
 				return;
@@ -194,7 +191,14 @@ public class Global : MonoBehaviour
 		Postcard.AddToStartContainer(c);
 		Rnd.SetUnseeded();
 		Cargo.Init(available);
-		if (Email.emails.Exists(e => e.type == EmailType.gift)) Resource.Spawn(c, 10, 1, ResourceObject.drawings, false);
+		foreach (Email e in Email.emails)
+		{
+			if (e.type == EmailType.gift)
+			{
+				Resource.Spawn(c, 10, 1, ResourceObject.drawings, false);
+				break;
+			}
+		}
 		hud.Init(player, player.life);
 		hud.SetConsoleScreen(monitor.rtScreen);
 		hud.SetArrow(c);
@@ -217,8 +221,6 @@ public class Global : MonoBehaviour
 		Music.UpdateMusic();
 		StartCoroutine(CEndRun(deathDelay));
 	}
-
-	public float deathDelay = 4f;
 
 	IEnumerator CEndRun(float delay)
 	{

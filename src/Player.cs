@@ -8,9 +8,12 @@ using System.Collections.Generic;
 /// </summary>
 public class Player : MonoBehaviour {
 	public Gun[] weaponsAvailable = new Gun[2];
-	int mCurrentSlot;
-	Gun mWieldNext;
+	int currentSlot;
+	Gun wieldNext;
 	float nextShot;
+	float reloadEnd;
+	float vertSpeed;
+	int drinkChunks;
 	Dictionary<AmmoType, int> ammo = new Dictionary<AmmoType, int>();
 
 	public int score;
@@ -23,6 +26,9 @@ public class Player : MonoBehaviour {
 
 	public float pain;
 	public float painFade = 1f;
+	public float walkSpeed = 4f;
+	public float jumpHeight = 1.2f;
+	public float reloadDuration = 1f, strikeDamage = 25f;
 	public float aimAnimationPos;
 	public bool isAiming;
 	public HatType hat;
@@ -85,10 +91,6 @@ public class Player : MonoBehaviour {
 		}
 	}
 
-	public float walkSpeed = 4f;
-	public float jumpHeight = 1.2f;
-	float vertSpeed;
-
 	/// <summary>
 	/// The jump key leaves the floor for jumpHeight (raised by its upgrade); in a container its
 	/// gravity brings the player down onto the floor row again, and the ceiling row stops the rise.
@@ -122,8 +124,6 @@ public class Player : MonoBehaviour {
 	void AnimEvent_FootStep() {
 		Audio.PlaySFX(audio, sfxStep);
 	}
-
-	int drinkChunks;
 
 	/// <summary>
 	/// A snack is drunk: its health comes at the clip's Drink event, and the empty can is thrown
@@ -191,7 +191,7 @@ public class Player : MonoBehaviour {
 		}
 		Gun w = GetCurrentWeapon();
 		if (Controls.WasPressed(Key.weapon_switch) && GetCurrentOtherWeapon() != null) {
-			mCurrentSlot = 1 - GetCurrentPrimarySlot();
+			currentSlot = 1 - GetCurrentPrimarySlot();
 			reloadEnd = 0f;
 		}
 		else if (Controls.WasPressed(Key.reload) && reloadEnd == 0f && w.ammoInClip < w.clipSize) reloadEnd = Time.time + reloadDuration / Upgrades.reloadSpeed;
@@ -213,21 +213,18 @@ public class Player : MonoBehaviour {
 			hit.collider.GetComponent<Life>().Damage(50f * Upgrades.drillSpeed * Time.deltaTime, DamageReason.drilled, gameObject);
 	}
 
-	public float reloadDuration = 1f, strikeDamage = 25f;
-	float reloadEnd;
-
 	void OnDamage(DamageInfo info) {
 		if (life != null && life.regenChunk > 0) pain = Mathf.Clamp01(pain + 0.5f * info.damage / life.regenChunk);
 	}
 
 	public int GetCurrentPrimarySlot() {
 		// A gun handed out by Wield becomes current once it has been put into a slot.
-		if (mWieldNext != null) {
-			int i = System.Array.IndexOf(weaponsAvailable, mWieldNext);
-			if (i >= 0) mCurrentSlot = i;
-			mWieldNext = null;
+		if (wieldNext != null) {
+			int i = System.Array.IndexOf(weaponsAvailable, wieldNext);
+			if (i >= 0) currentSlot = i;
+			wieldNext = null;
 		}
-		return mCurrentSlot;
+		return currentSlot;
 	}
 
 	public Gun GetCurrentWeapon() {
@@ -250,7 +247,7 @@ public class Player : MonoBehaviour {
 	public Gun Wield(int slot, ResourceObject weapon, bool loaded) {
 		Gun g = new Gun(weapon);
 		if (!loaded) g.ammoInClip = 0;
-		mWieldNext = slot == 0 ? g : null;
+		wieldNext = slot == 0 ? g : null;
 		return g;
 	}
 

@@ -27,17 +27,10 @@ public static class Resource {
 	/// piece of the run's cargo, drawn seeded when seeded is set; postcard_filled_rnd holds a card
 	/// another player filled, when the online service has one. The flag (doomed) marks the spawned
 	/// object's interactives to go after the player's first touch or use.
-	/// Returns null, with a warning, when the prefab is missing.
 	/// </summary>
 	public static GameObject Spawn(Container c, Vector3 pos, ResourceObject ro, bool seeded, bool doomed) {
 		ResourceObject r = Resolve(ro, seeded);
-		GameObject prefab = Load("Objects/" + r);
-		if (prefab == null && r != ro) prefab = Load("Objects/" + ro);
-		if (prefab == null) {
-			Debug.LogWarning("Resource.Spawn: no prefab 'Objects/" + r + "'");
-			return null;
-		}
-		GameObject go = Object.Instantiate(prefab, pos, c != null ? c.transform.rotation : Quaternion.identity) as GameObject;
+		GameObject go = Object.Instantiate(Load("Objects/" + r), pos, c != null ? c.transform.rotation : Quaternion.identity) as GameObject;
 		go.name = r.ToString();
 		ContainerObject cob = go.GetComponent<ContainerObject>();
 		if (cob == null) cob = go.AddComponent<ContainerObject>();

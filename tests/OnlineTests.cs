@@ -69,7 +69,6 @@ public class OnlineTests
 		string s = Engine.ScreenText();
 		Assert.Contains("[label] " + Text.Get("MENUSTEAM_FAILURE"), s);
 		Assert.DoesNotContain("New game", s);
-		Assert.Equal(Platform.login, Global.platform);
 		Click("Quit");
 		Assert.True(Engine.quitRequested);
 
