@@ -92,7 +92,7 @@ public class Global : MonoBehaviour
 			Steam.SynchFriends();
 		}
 		Database.Load();
-		MetaData.Init();
+		MetaData.ApplyPromotions();
 		ShowMainMenu();
 	}
 

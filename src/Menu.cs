@@ -965,11 +965,7 @@ public partial class Menu : MonoBehaviour
 			if (resultProgressFrom == MenuState.main) {
 				state = MenuState.result_progress;
 			} else {
-				foreach (UpgradeMeta m in UpgradesMeta.upgrades.Values) {
-					if (!m.unlocked && paNCollected >= m.needed) {
-						m.Buy ();
-					}
-				}
+				MetaData.ApplyPromotions ();
 				Global.global0.ShowMainMenu ();
 			}
 			break;

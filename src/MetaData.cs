@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Progress kept between runs: the collectibles that have a scanner installed, and at the start the
-/// promotions that the cargo found in earlier starts has reached.
+/// Progress kept between runs: the collectibles that have a scanner installed, and the promotions
+/// that the cargo found has reached.
 /// </summary>
 public static class MetaData
 {
@@ -17,9 +17,10 @@ public static class MetaData
 	}
 
 	/// <summary>
-	/// The promotions that the service's cargo list has reached apply, as at the last result screen.
+	/// The promotions that the service's cargo list has reached apply: at the start, and at the last
+	/// result screen.
 	/// </summary>
-	public static void Init() {
+	public static void ApplyPromotions() {
 		int found = 0;
 		foreach (ObjectIntPair op in Database.cargoList) {
 			if (op.i > -1) found++;
