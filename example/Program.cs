@@ -24,8 +24,7 @@ public static class Program
 		{
 			any = true;
 			try { Do(line.Trim()); }
-			catch (FormatException) { System.Console.WriteLine("unknown: " + line.Trim()); }
-			catch (IndexOutOfRangeException) { System.Console.WriteLine("unknown: " + line.Trim()); }
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { System.Console.WriteLine("unknown: " + line.Trim()); }
 			if (Engine.quitRequested) break;
 		}
 		if (!any) System.Console.Write(Engine.ScreenText());

@@ -26,9 +26,7 @@ public class CombatTests
 	public void MutantsRunAtThePlayerInTheirContainerAndStrike_FlamesBurnThem_TheBattleLayerStarts()
 	{
 		Player p = Game.Start(Platform.login, GameMode.arcade, "W125");
-		Game.WalkTo(Home, 9);
-		Game.Use();
-		Engine.Frames(60 * 12);
+		Game.PullLever(60 * 12);
 		Container c = Container.containers.Find(o => o.docked);
 		Enemy[] mutants = c.content.GetComponentsInChildren<Enemy>();
 		Assert.Equal(new[] { "mutant_normal", "mutant_small" }, mutants.Select(e => e.name).OrderBy(n => n));
@@ -157,9 +155,7 @@ public class CombatTests
 	public void ThePlayerStepsAndJumps_ASnackIsDrunkAndItsCanThrownAtTheAim()
 	{
 		Player p = Game.Start(Platform.login, GameMode.arcade, "W607");
-		Game.WalkTo(Home, 9);
-		Game.Use();
-		Engine.Frames(60 * 12);
+		Game.PullLever(60 * 12);
 		Container c = Game.Enter(Container.containers.Find(o => o.docked));
 		Assert.Contains(Engine.sounds, s => s.StartsWith("oneshot step @Player"));
 		float floor = p.transform.position.y, top = floor;
@@ -213,9 +209,7 @@ public class CombatTests
 	public void TheFirstContainersEffectsRun_AcidEatsTheFloor()
 	{
 		Game.Start(Platform.login, GameMode.arcade, "A1820");
-		Game.WalkTo(Home, 9);
-		Game.Use();
-		Engine.Frames(200);
+		Game.PullLever();
 		Container c = Container.containers.Find(o => o.docked);
 		Transform content = c.content.transform;
 		Material flame = content.Find("flamethrower_right/Flame").renderer.material;

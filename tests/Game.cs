@@ -108,14 +108,22 @@ public static class Game
 	}
 
 	/// <summary>
+	/// Walks to the home's lever, pulls it and waits the given frames.
+	/// </summary>
+	public static void PullLever(int frames = 200)
+	{
+		WalkTo(Container.GetStartContainer(), 9);
+		Use();
+		Engine.Frames(frames);
+	}
+
+	/// <summary>
 	/// Pulls the home's lever, waits for the first container to dock and walks into it through both
 	/// walls.
 	/// </summary>
 	public static Container PullLeverAndEnter()
 	{
-		WalkTo(Container.GetStartContainer(), 9);
-		Use();
-		Engine.Frames(200);
+		PullLever();
 		return Enter(Container.containers.Find(o => o.docked));
 	}
 

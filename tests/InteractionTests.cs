@@ -38,9 +38,7 @@ public class InteractionTests
 		for (int i = 0; i < 3; i++)
 		{
 			Game.Start(Platform.login, GameMode.arcade, names[i]);
-			Game.WalkTo(Home, 9);
-			Use();
-			Engine.Frames(200);
+			Game.PullLever();
 			seen[i] = Contents(Container.containers.Find(c => c.docked));
 			if (i == 0) Assert.Equal("OMEGA5", Global.worldName);
 		}
@@ -207,9 +205,7 @@ public class InteractionTests
 	public void ASpawnerSpawnsItsGroupsAndIsDestroyedForScore()
 	{
 		Player p = Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
-		Game.WalkTo(Home, 9);
-		Use();
-		Engine.Frames(200);
+		Game.PullLever();
 		Container c = Container.containers.Find(o => o.docked);
 		Spawner s = c.content.GetComponentInChildren<Spawner>();
 		Engine.Frames(60 * 20);
@@ -257,9 +253,7 @@ public class InteractionTests
 		Game.AimAt(Home.content.transform.Find("box_empties").position);
 		for (int i = 0; i < 4; i++) { Engine.HoldKey("mouse 1"); Engine.Frame(); Engine.ReleaseKey("mouse 1"); Engine.Frame(); }
 		Assert.Equal(ChecklistType.container1, Hud.checklist.type);
-		Game.WalkTo(Home, 9);
-		Use();
-		Engine.Frames(200);
+		Game.PullLever();
 		Assert.Equal(1, Container.GetNDockedContainers());
 
 		Container c = Game.Enter(Container.containers.Find(o => o.docked));
