@@ -23,8 +23,7 @@ public static class Program
 		while ((line = System.Console.ReadLine()) != null)
 		{
 			any = true;
-			try { Do(line.Trim()); }
-			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { System.Console.WriteLine("unknown: " + line.Trim()); }
+			Do(line.Trim());
 			if (Engine.quitRequested) break;
 		}
 		if (!any) System.Console.Write(Engine.ScreenText());
@@ -57,7 +56,11 @@ public static class Program
 		string arg = space < 0 ? "" : line.Substring(space + 1);
 		switch (cmd)
 		{
-			case "frames": Frames(int.Parse(arg)); break;
+			case "frames":
+				int n;
+				if (!int.TryParse(arg, out n)) goto default;
+				Frames(n);
+				break;
 			case "click": Engine.Click(arg); Frames(1); break;
 			case "type": Engine.Type(arg); Frames(1); break;
 			case "key": Engine.PressKey(arg); Frames(1); break;
@@ -65,7 +68,9 @@ public static class Program
 			case "release": Engine.ReleaseKey(arg); Frames(1); break;
 			case "mouse":
 				string[] xy = arg.Split(' ');
-				Engine.MoveMouse(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+				float x, y;
+				if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) goto default;
+				Engine.MoveMouse(x, y);
 				Frames(1);
 				break;
 			case "show": System.Console.Write(Engine.ScreenText()); break;

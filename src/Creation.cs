@@ -140,8 +140,10 @@ public class Creation {
 			GameObject go = Resource.Spawn(container, x, 1, ro, true);
 			if (go == null) return null;
 			Spawner s = go.GetComponent<Spawner>();
-			if (s != null) s.Randomize(container.danger, Mathf.RoundToInt(2f * Difficulty.GetAmountFactor(container.danger, 0.5f, 2f)));
-			if (s != null) s.spawnIn = container.content.transform;
+			if (s != null) {
+				s.Randomize(container.danger, Mathf.RoundToInt(2f * Difficulty.GetAmountFactor(container.danger, 0.5f, 2f)));
+				s.spawnIn = container.content.transform;
+			}
 			if (ro == ResourceObject.box_with_cargo) go.GetComponent<Box>().collectible = Cargo.available[Rnd.SRange(0, Cargo.available.Count)];
 			if (ro == ResourceObject.sector_pass) container.type = ContainerType.sector_pass;
 			return go;

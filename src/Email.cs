@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A message that arrives on a given day; Add queues it in the inbox.
+/// A message that arrives on a given day; Add queues it in the inbox, which the online service keeps
+/// for each user.
 /// </summary>
 public class Email
 {
-	public static List<Email> emails = new List<Email>();
+	public static List<Email> emails { get { return Database.GetEmails(); } }
 
 	public EmailType type;
 	public string text;
@@ -18,6 +19,6 @@ public class Email
 	}
 
 	public static void Add(Email email) {
-		emails.Add(email);
+		Database.AddEmail(email);
 	}
 }

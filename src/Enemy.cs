@@ -57,10 +57,9 @@ public class Enemy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The strike lands if the player is still within reach and the game goes on.
+	/// The strike lands if the player is still within reach.
 	/// </summary>
 	void AnimEvent_Damage() {
-		if (Global.mainState != MainState.game) return;
 		Vector3 d = Global.player.transform.position - transform.position;
 		d.z = 0f;
 		if (d.magnitude < meleeReach) Global.player.life.Damage(meleeDamage, DamageReason.melee, gameObject);

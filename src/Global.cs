@@ -103,6 +103,8 @@ public class Global : MonoBehaviour
 		{
 			mainState = MainState.backmenu;
 			menu.state = MenuState.backMenu;
+			// The game's time stands still while the back menu is open, as the engine pauses.
+			Time.timeScale = 0f;
 		}
 	}
 
@@ -256,6 +258,7 @@ public class Global : MonoBehaviour
 	/// </summary>
 	public void EndRun()
 	{
+		Time.timeScale = 1f;
 		GameResult result = new GameResult();
 		result.newCargo = player.collected.GetRange(0, Container.GetStartContainer().nCargoStored);
 		result.passFound = player.sectorPassTaken;

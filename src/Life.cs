@@ -24,15 +24,10 @@ public class Life : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Outside a game (the back menu, a console, the results) air and health stand still: the
-	/// time spent there does not count towards the next regeneration.
+	/// Outside a game (the results and the main menu after a run) air and health stand still.
 	/// </summary>
 	void Update() {
-		if (dead) return;
-		if (Global.mainState != MainState.game) {
-			lastDamage += Time.deltaTime;
-			return;
-		}
+		if (dead || Global.mainState != MainState.game) return;
 		if (player != null && player.containerObject != null) UpdateAir();
 
 		// A damaged chunk fills up again after regenDelay seconds without damage; lost chunks stay lost.

@@ -974,6 +974,7 @@ public partial class Menu : MonoBehaviour
 		case MenuState.postcard:
 			state = MenuState.none;
 			Global.mainState = MainState.game;
+			Time.timeScale = 1f;
 			break;
 		case MenuState.main:
 		case MenuState.none:

@@ -60,7 +60,6 @@ public class Player : MonoBehaviour {
 	}
 
 	void FindParts() {
-		if (life == null) life = GetComponent<Life>();
 		if (character == null) character = GetComponent<Character>();
 		if (containerObject == null) containerObject = GetComponent<ContainerObject>();
 	}

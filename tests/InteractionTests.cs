@@ -119,8 +119,12 @@ public class InteractionTests
 		Assert.Empty(Engine.errors);
 	}
 
+	/// <summary>
+	/// The lever brings a container at once, then one every 90 seconds of the game's time, which stands
+	/// still while the back menu is open.
+	/// </summary>
 	[Fact]
-	public void JourneyOnceUnlockedBringsAContainerAtOnceThenOneAfterAnother()
+	public void JourneyOnceUnlockedBringsAContainerAtOnceThenOneAfterAnother_NotWhileTheBackMenuIsOpen()
 	{
 		Game.Promote(Platform.login, Game.Range(0, 22));
 		Game.NewGame(GameMode.journey, "SECTOR");
@@ -132,6 +136,9 @@ public class InteractionTests
 		Assert.Null(Prompt);
 		Engine.Frames(2);
 		Assert.Equal(1, Container.GetNDockedContainers());
+		Engine.PressKey("escape");
+		Engine.Frames(60 * 100);
+		Engine.Click(Text.Get("GENERIC_CONTINUE"));
 		Engine.Frames(60 * 89);
 		Assert.Equal(1, Container.GetNDockedContainers());
 		Engine.Frames(60 * 2);

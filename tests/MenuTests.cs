@@ -113,7 +113,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AParcelIsPaidWithCargoAndBringsDrawings()
+	public void AParcelIsPaidWithCargoAndBringsDrawingsToTheNextStart()
 	{
 		Game.Account(0, 0, 0, 1);
 		Game.Boot();
@@ -135,11 +135,10 @@ public class MenuTests
 		s = Click("Send parcel");
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.DoesNotContain("[button] Send a parcel", s);
-		Assert.Contains(Email.emails, e => e.type == EmailType.gift);
 		Assert.Equal(1, Database.cargoList[0].i);
 		Assert.Equal(0, Database.cargoList[1].i);
-		Game.ContinueToMainMenu();
 
+		Game.BootOnTheSameService(Platform.login);
 		Game.NewGame();
 		Game.WalkTo(Container.GetStartContainer(), 10);
 		Assert.Equal("Look", Game.Prompt);

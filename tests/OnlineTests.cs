@@ -120,31 +120,24 @@ public class OnlineTests
 		Assert.Empty(Engine.errors);
 	}
 
+	/// <summary>
+	/// The service holds an account with 7 cargo and a score in world OMEGA5: the HUD names that score
+	/// as the next one, and Top score! once passed. The next start counts the cargo brought home, whose
+	/// promotion applies from the start, and the run's score.
+	/// </summary>
 	[Fact]
-	public void CargoFoundInOneStartCountsInTheNext_ItsPromotionAppliesFromTheStart()
+	public void CargoAndScoreOfOneStartCountInTheNext_TheHudNamesTheWorldsNextHighscore()
 	{
-		Game.Account(Game.Range(0, 7));
+		Game.Service("cargo\t0\t0\t1\t1\t1\t2\t1\t3\t1\t4\t1\t5\t1\t6\t1", "score\tOMEGA5\tann\t50");
 		Game.Boot();
 		Assert.Equal(0, Game.NewGame(GameMode.arcade, "OMEGA5").caps);
-		Game.BringCargoHome();
-		Game.Leave();
-
-		Game.BootOnTheSameService(Platform.login);
-		Assert.Equal(10, Game.NewGame().caps);
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void TheHudNamesTheWorldsNextHighscore_TopScoreOncePassed()
-	{
-		Game.Service("score\tOMEGA5\tann\t50");
-		Game.Start(Platform.login, GameMode.arcade, "OMEGA5");
 		Assert.Contains("[label] Next: 1. ann - 50", Engine.ScreenText());
 		Game.BringCargoHome();
 		Assert.Contains("[label] Top score!", Engine.ScreenText());
 		Game.Leave();
-		Game.ContinueToMainMenu();
-		Game.NewGame(GameMode.arcade, "OMEGA5");
+
+		Game.BootOnTheSameService(Platform.login);
+		Assert.Equal(10, Game.NewGame(GameMode.arcade, "OMEGA5").caps);
 		Assert.Contains("[label] Next: 2. ann - 50", Engine.ScreenText());
 		Assert.Empty(Engine.errors);
 	}

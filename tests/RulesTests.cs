@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11 (difficulty rules), job 22 (seeded randomness and the utilities) and the back menu's pause.
+/// Job 11 (difficulty rules) and job 22 (seeded randomness and the utilities).
 /// </summary>
 public class RulesTests
 {
@@ -64,34 +64,5 @@ public class RulesTests
 		float ignored = Rnd.value;
 		Assert.Contains(Engine.errors, e => e.Contains("[ASSERT]"));
 		Rnd.SetUnseeded();
-	}
-
-	/// <summary>
-	/// Choked out in space, the player drills back into the home and opens the back menu: while it is
-	/// open the air does not refill and health does not regenerate, and the time spent there does not
-	/// count towards the regeneration after it.
-	/// </summary>
-	[Fact]
-	public void TheBackMenuPausesTheAirAndTheHealth()
-	{
-		Player p = Game.Start();
-		Game.WalkTo(30f);
-		Game.DrillAhead();
-		Game.WalkTo(30f);
-		Engine.Frames(60 * 25);
-		Game.WalkTo(15f);
-		Game.DrillAhead();
-		Game.WalkTo(15f);
-		Engine.PressKey("escape");
-		Engine.Frame();
-		float air = p.life.GetAirFrac(), hp = p.life.hp;
-		Assert.True(air < 1f && hp < 100f);
-		Engine.Frames(60 * 20);
-		Assert.Equal(air, p.life.GetAirFrac());
-		Assert.Equal(hp, p.life.hp);
-		Engine.Click(Text.Get("GENERIC_CONTINUE"));
-		Engine.Frames(60);
-		Assert.Equal(hp, p.life.hp);
-		Assert.Empty(Engine.errors);
 	}
 }

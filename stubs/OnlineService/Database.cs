@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Stand-in for the game's online service, kept in one plain text file between starts: postcards sent
-/// and received with their read flags, each user's sent count and cargo list, the highscores of
+/// and received with their read flags, each user's sent count, cargo list and emails, the highscores of
 /// finished runs per world, and the friends list (from Steam at each start, not kept). The file is
 /// online_service.txt beside the program, or where the environment variable ONLINE_SERVICE_FILE
 /// points; it is read at the start and written after each change. One record a line, its fields
@@ -14,6 +14,7 @@ using UnityEngine;
 ///   card  id senderId senderName receiverType receiverId receiverName receiverEmail picture isRead text
 ///   cargo userId nr count nr count ...   (the cargo found; a piece never found is left out)
 ///   score world name score
+///   email userId type day text
 /// </summary>
 public static class Database
 {
@@ -22,6 +23,7 @@ public static class Database
 
 	static Dictionary<int, List<ObjectIntPair>> cargoLists = new Dictionary<int, List<ObjectIntPair>>();
 	static Dictionary<string, List<Highscore>> highscores = new Dictionary<string, List<Highscore>>();
+	static Dictionary<int, List<Email>> emailLists = new Dictionary<int, List<Email>>();
 	static string path;
 	static int nextId = 1;
 	static System.Random random = new System.Random();
@@ -40,6 +42,20 @@ public static class Database
 		List<ObjectIntPair> copy = new List<ObjectIntPair>();
 		foreach (ObjectIntPair op in list) copy.Add(new ObjectIntPair(op.ob, op.i));
 		cargoLists[Global.userId] = copy;
+		Save();
+	}
+
+	/// <summary>
+	/// The inbox of the user logged in now (Global.userId).
+	/// </summary>
+	public static List<Email> GetEmails() {
+		List<Email> list;
+		if (!emailLists.TryGetValue(Global.userId, out list)) emailLists[Global.userId] = list = new List<Email>();
+		return list;
+	}
+
+	public static void AddEmail(Email e) {
+		GetEmails().Add(e);
 		Save();
 	}
 
@@ -125,6 +141,7 @@ public static class Database
 		sent = new List<Postcard>();
 		cargoLists = new Dictionary<int, List<ObjectIntPair>>();
 		highscores = new Dictionary<string, List<Highscore>>();
+		emailLists = new Dictionary<int, List<Email>>();
 		if (!File.Exists(path)) return;
 		foreach (string line in File.ReadAllLines(path)) {
 			string[] f = line.Split('\t');
@@ -153,6 +170,10 @@ public static class Database
 				h.score = int.Parse(f[3]);
 				if (!highscores.ContainsKey(f[1])) highscores[f[1]] = new List<Highscore>();
 				highscores[f[1]].Add(h);
+			} else if (f[0] == "email") {
+				int user = int.Parse(f[1]);
+				if (!emailLists.ContainsKey(user)) emailLists[user] = new List<Email>();
+				emailLists[user].Add(new Email((EmailType)Enum.Parse(typeof(EmailType), f[2]), f[4], int.Parse(f[3])));
 			}
 		}
 	}
@@ -176,6 +197,9 @@ public static class Database
 		}
 		foreach (KeyValuePair<string, List<Highscore>> kv in highscores) {
 			foreach (Highscore h in kv.Value) s.Append(Line(new object[] { "score", kv.Key, h.name, h.score }));
+		}
+		foreach (KeyValuePair<int, List<Email>> kv in emailLists) {
+			foreach (Email e in kv.Value) s.Append(Line(new object[] { "email", kv.Key, e.type, e.day, e.text }));
 		}
 		File.WriteAllText(path, s.ToString());
 	}

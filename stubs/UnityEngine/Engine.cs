@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the player loop, messages by reflection, object lifetime, cloning,
 // and the host side (class Engine), which is not Unity's API: it runs frames and plays the user.
+// Time.timeScale scales the game's time, animation and physics; audio plays on in real time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,7 +68,7 @@ namespace UnityEngine
             {
                 if (g.destroyed || !g.activeInHierarchy) continue;
                 foreach (var c in g.components.ToArray())
-                    if (!c.destroyed && (!(c is Behaviour b) || b.enabled)) c.EngineUpdate(frameDelta);
+                    if (!c.destroyed && (!(c is Behaviour b) || b.enabled)) c.EngineUpdate(c is AudioSource ? Time.unscaledDeltaTime : frameDelta);
             }
             Run("LateUpdate");
             RenderImage();

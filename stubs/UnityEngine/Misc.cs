@@ -62,7 +62,6 @@ namespace UnityEngine
         static HashSet<string> held = new HashSet<string>(), prevHeld = new HashSet<string>();
 
         public static Vector3 mousePosition { get; internal set; }
-        public static string inputString { get; internal set; } = "";
 
         internal static string Norm(string name) { return name.Trim().ToLowerInvariant(); }
 
@@ -76,7 +75,6 @@ namespace UnityEngine
             prevHeld = held;
             held = new HashSet<string>(hostHeld);
             held.UnionWith(hostPressed);
-            inputString = GUI.pendingTyped;
         }
         internal static void EndFrame()
         {
@@ -86,7 +84,7 @@ namespace UnityEngine
         {
             hostHeld.Clear(); hostPressed.Clear(); axes.Clear();
             held.Clear(); prevHeld.Clear();
-            mousePosition = Vector3.zero; inputString = "";
+            mousePosition = Vector3.zero;
         }
     }
 
