@@ -58,7 +58,6 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<string> hostHeld = new HashSet<string>(), hostPressed = new HashSet<string>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static HashSet<string> held = new HashSet<string>(), prevHeld = new HashSet<string>();
 
         public static Vector3 mousePosition { get; internal set; }
@@ -82,7 +81,7 @@ namespace UnityEngine
         }
         internal static void ResetAll()
         {
-            hostHeld.Clear(); hostPressed.Clear(); axes.Clear();
+            hostHeld.Clear(); hostPressed.Clear();
             held.Clear(); prevHeld.Clear();
             mousePosition = Vector3.zero;
         }
