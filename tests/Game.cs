@@ -180,15 +180,23 @@ public static class Game
 	}
 
 	/// <summary>
+	/// Clicks the control with this text; returns what the screen shows then.
+	/// </summary>
+	public static string Click(string text)
+	{
+		Engine.Click(text);
+		Engine.Frame();
+		return Engine.ScreenText();
+	}
+
+	/// <summary>
 	/// Leaves the run from the back menu; the result screens follow.
 	/// </summary>
 	public static string Leave()
 	{
 		Engine.PressKey("escape");
 		Engine.Frame();
-		Engine.Click(Text.Get("MENUBACK_LEAVE"));
-		Engine.Frame();
-		return Engine.ScreenText();
+		return Click(Text.Get("MENUBACK_LEAVE"));
 	}
 
 	/// <summary>

@@ -8,13 +8,6 @@ using Xunit;
 /// </summary>
 public class MenuTests
 {
-	static string Click(string text)
-	{
-		Engine.Click(text);
-		Engine.Frame();
-		return Engine.ScreenText();
-	}
-
 	static string ClickCargo(int nr)
 	{
 		Collectible c = Collectible.list[nr];
@@ -41,16 +34,16 @@ public class MenuTests
 		UseConsole();
 		Assert.Equal(MainState.console, Global.mainState);
 		Assert.Equal(20, p.caps);
-		string s = Click("Running boots");
+		string s = Game.Click("Running boots");
 		Assert.Equal(14, p.caps);
 		Assert.Equal(1.2f, Upgrades.moveSpeed, 3);
 		Assert.DoesNotContain("[button] Running boots", s);
 		Assert.Contains("[label] Installed", s);
-		s = Click("Snack");
+		s = Game.Click("Snack");
 		Assert.Equal(12, p.caps);
 		Assert.Contains("[button] Snack", s);
 
-		Click(Text.Get("GENERIC_BACK"));
+		Game.Click(Text.Get("GENERIC_BACK"));
 		Assert.Equal(MainState.game, Global.mainState);
 		Assert.Equal(MenuState.none, Global.menu.state);
 		Assert.Null(Console.currentConsole);
@@ -73,7 +66,7 @@ public class MenuTests
 		Assert.Equal(MenuState.result_newcargo, Global.menu.state);
 		Assert.Contains("[label] Cargo found", s);
 		Assert.Contains("[label] Glass unicorn", s);
-		s = Click("Continue");
+		s = Game.Click("Continue");
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.Contains("[label]  of 88 cargo found", s);
 		Assert.Contains("[label] 3", s.Split('\n'));
@@ -82,20 +75,20 @@ public class MenuTests
 		Assert.Contains("[texture] unknown", s);
 		Assert.Contains("[label] 1x", ClickCargo(34));
 		Assert.Contains("[label] Unknown", ClickCargo(40));
-		s = Click("Continue");
+		s = Game.Click("Continue");
 		Assert.Equal(MenuState.result_rewards, Global.menu.state);
 		Assert.Contains("[label] Promotion!", s);
 		Assert.Contains("[label] Reward: " + Text.Get("METAUPGRADE_CAPS1"), s);
 		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.money0));
-		Assert.Contains("[button] New game", Click("Continue"));
+		Assert.Contains("[button] New game", Game.Click("Continue"));
 		Assert.True(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.money0));
 		Assert.False(UpgradesMeta.IsUnlocked(UpgradeEffectMeta.maintenance_menu));
 
-		s = Click(Text.Get("MENUMAIN_PROGRESS"));
+		s = Game.Click(Text.Get("MENUMAIN_PROGRESS"));
 		Assert.Contains("[label] 3", s.Split('\n'));
-		Assert.Contains("[label] Next reward: " + Text.Get("METAUPGRADE_MAINTENANCE"), Click("Promotions"));
-		Click("Back");
-		Click("Back");
+		Assert.Contains("[label] Next reward: " + Text.Get("METAUPGRADE_MAINTENANCE"), Game.Click("Promotions"));
+		Game.Click("Back");
+		Game.Click("Back");
 		Assert.Equal(MenuState.main, Global.menu.state);
 		Assert.Equal(10, Game.NewGame().caps);
 		Assert.Empty(Engine.errors);
@@ -120,7 +113,7 @@ public class MenuTests
 		Game.NewGame();
 		Game.Leave();
 		Assert.Contains("[label] 3x", ClickCargo(0));
-		string s = Click("Send a parcel");
+		string s = Game.Click("Send a parcel");
 		Assert.Equal(MenuState.shop, Global.menu.state);
 		Assert.Contains("[label] 15", s);
 		Assert.Contains("[label] Paid: 0", s);
@@ -132,7 +125,7 @@ public class MenuTests
 		s = ClickCargo(1);
 		Assert.Contains("[label] Paid: 20", s);
 		Assert.Contains("[button] Send parcel", s);
-		s = Click("Send parcel");
+		s = Game.Click("Send parcel");
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.DoesNotContain("[button] Send a parcel", s);
 		Assert.Equal(1, Database.cargoList[0].i);
@@ -146,9 +139,9 @@ public class MenuTests
 		s = Engine.ScreenText();
 		Assert.Contains("[texture] drawing3", s);
 		Assert.DoesNotContain("[button] Next", s);
-		Assert.Contains("[texture] drawing2", Click("Previous"));
-		Assert.Contains("[texture] drawing3", Click("Next"));
-		Click("Close");
+		Assert.Contains("[texture] drawing2", Game.Click("Previous"));
+		Assert.Contains("[texture] drawing3", Game.Click("Next"));
+		Game.Click("Close");
 		Assert.Equal(MainState.game, Global.mainState);
 		Assert.Equal(MenuState.none, Global.menu.state);
 		Assert.Empty(Engine.errors);
@@ -163,14 +156,14 @@ public class MenuTests
 		Game.NewGame(GameMode.arcade, "OMEGA5");
 		Game.BringCargoHome();
 		Game.Leave();
-		string s = Click("Continue");
+		string s = Game.Click("Continue");
 		Assert.Contains("[label] Set completed!", s);
 		Assert.Contains("[button]  - " + Collectible.CargoSetName(CargoSet.unicorns), s);
 		Assert.Contains("[label] Scanners available: ", s);
 		int available = Global.menu.paScannersAvailable;
 		ClickCargo(34);
-		Click("Install scanner");
-		s = Click("Sure? Click to install");
+		Game.Click("Install scanner");
+		s = Game.Click("Sure? Click to install");
 		Assert.Contains("[label] Scanner installed", s);
 		Assert.Contains(Collectible.list[34], MetaData.scanners);
 		Assert.Equal(available - 1, Global.menu.paScannersAvailable);
@@ -184,12 +177,12 @@ public class MenuTests
 		Engine.PressKey("escape");
 		Engine.Frame();
 		Assert.Equal(MainState.backmenu, Global.mainState);
-		Click(Text.Get("GENERIC_CONTINUE"));
+		Game.Click(Text.Get("GENERIC_CONTINUE"));
 		Assert.Equal(MainState.game, Global.mainState);
 		Assert.Equal(MenuState.none, Global.menu.state);
 		Engine.PressKey("escape");
 		Engine.Frame();
-		Click(Text.Get("MENUBACK_LEAVE"));
+		Game.Click(Text.Get("MENUBACK_LEAVE"));
 		Assert.Equal(MainState.postgame, Global.mainState);
 		Assert.Equal(MenuState.result_progress, Global.menu.state);
 		Assert.Empty(Engine.errors);
@@ -213,16 +206,16 @@ public class MenuTests
 			{
 				Engine.Type("Wish you were here");
 				Engine.Frame();
-				Assert.Contains("[label] Send", Click("Email address"));
+				Assert.Contains("[label] Send", Game.Click("Email address"));
 				Engine.Type("Me@Home.example");
 			}
 			else
 			{
-				Assert.DoesNotContain("[button] Send", Click("Wife"));
+				Assert.DoesNotContain("[button] Send", Game.Click("Wife"));
 				Engine.Type("Hi");
 			}
 			Engine.Frame();
-			Click("Send");
+			Game.Click("Send");
 			Assert.Equal(i == 9, Email.emails.Exists(e => e.type == EmailType.moosehat));
 			Game.Leave();
 			Game.ContinueToMainMenu();
@@ -233,7 +226,7 @@ public class MenuTests
 
 		Player p = Game.NewGame();
 		UseConsole();
-		Click("Moose hat");
+		Game.Click("Moose hat");
 		Assert.Equal(HatType.moose, p.hat);
 		Assert.Empty(Engine.errors);
 	}

@@ -10,13 +10,6 @@ public class OnlineTests
 {
 	static Container Home { get { return Container.GetStartContainer(); } }
 
-	static string Click(string text)
-	{
-		Engine.Click(text);
-		Engine.Frame();
-		return Engine.ScreenText();
-	}
-
 	/// <summary>
 	/// Writes the home's blank postcard: its text, the clicks that choose its receiver, then Send.
 	/// </summary>
@@ -26,8 +19,8 @@ public class OnlineTests
 		Game.Use();
 		Engine.Type(text);
 		Engine.Frame();
-		foreach (string r in receiver) Click(r);
-		Click("Send");
+		foreach (string r in receiver) Game.Click(r);
+		Game.Click("Send");
 	}
 
 
@@ -35,15 +28,15 @@ public class OnlineTests
 	public void OptionsFromTheMainMenuAndTheBackMenuTakeEffectAtOnce()
 	{
 		Game.Boot();
-		Click("Options");
+		Game.Click("Options");
 		Assert.True(Global.cam.effectVignetting.enabled);
-		Click("Fast");
+		Game.Click("Fast");
 		Assert.False(Global.cam.effectVignetting.enabled);
-		Click("Music volume: 100%");
+		Game.Click("Music volume: 100%");
 		Assert.Equal(0.75f, Global.music.audioSourceMusic.volume, 3);
-		Assert.Contains("[button] Gamma: 1.5", Click("Gamma: 1.0"));
+		Assert.Contains("[button] Gamma: 1.5", Game.Click("Gamma: 1.0"));
 		Assert.Equal(1.5f, Global.cam.effectGamma.gammaCorrection);
-		Assert.Contains("[button] New game", Click("Back"));
+		Assert.Contains("[button] New game", Game.Click("Back"));
 
 		Game.NewGame();
 		Game.WalkTo(30f);
@@ -52,12 +45,12 @@ public class OnlineTests
 		Assert.Equal(1f, AudioListener.volume);
 		Engine.PressKey("escape");
 		Engine.Frame();
-		Click("Options");
-		Click("Silent space");
+		Game.Click("Options");
+		Game.Click("Silent space");
 		Assert.Equal(0f, AudioListener.volume);
-		Click("Aim with the cursor keys");
+		Game.Click("Aim with the cursor keys");
 		Assert.Equal(AimType.cursor_keys, Controls.aimType);
-		Assert.Contains("[button] Leave the run", Click("Back"));
+		Assert.Contains("[button] Leave the run", Game.Click("Back"));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -69,7 +62,7 @@ public class OnlineTests
 		string s = Engine.ScreenText();
 		Assert.Contains("[label] " + Text.Get("MENUSTEAM_FAILURE"), s);
 		Assert.DoesNotContain("New game", s);
-		Click("Quit");
+		Game.Click("Quit");
 		Assert.True(Engine.quitRequested);
 
 		Game.SteamUser("4242", "Bo", "5151,6161");
@@ -90,9 +83,9 @@ public class OnlineTests
 		WriteCard("Hi Bo", "Another player", "4242");
 		Engine.PressKey("escape");
 		Engine.Frame();
-		Click("Leave the run");
-		Click("Continue");
-		Click("Continue");
+		Game.Click("Leave the run");
+		Game.Click("Continue");
+		Game.Click("Continue");
 		Game.NewGame();
 		WriteCard("Dear wife", "Wife");
 
@@ -104,11 +97,11 @@ public class OnlineTests
 		string s = Engine.ScreenText();
 		Assert.Contains("[label] Hi Bo", s);
 		Assert.Contains("[label] From: ann", s);
-		Click("Back");
+		Game.Click("Back");
 		Game.WalkTo(Home, 4);
 		Game.Use();
 		Assert.Contains("[label] Hi Bo", Engine.ScreenText());
-		Click("Back");
+		Game.Click("Back");
 
 		Container c = Game.PullLeverAndEnter();
 		Game.WalkTo(c, Game.Tile(c, "box_with_postcard"));
