@@ -399,7 +399,7 @@ public class Cam : MonoBehaviour {
 		if (this.consoleView) {
 			if (this.useConsoleCamera) tilt = Vector2.zero;
 			else tilt = Vector2.zero;
-		} else if (!(Global.menu.IsLargeMenu() && Application.loadedLevel == Global.levelMenu)) {
+		} else if (!(Global.menu != null && Global.menu.IsLargeMenu() && Application.loadedLevel == Global.levelMenu)) {
 			// Aim tilt applies only in game, with a target and a non-keyboard aim type. Otherwise
 			// tilt decays 5% per frame, so the decay depends on frame rate. On the large main menu
 			// the tilt is left as it is.

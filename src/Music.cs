@@ -100,7 +100,7 @@ public class Music : MonoBehaviour
 
 		if(curBattle != null)
 		{
-			for(int i=0; i<1; i++) audioBattle[i].volume = curBattle.volume * Global.optionsVolumeMusic;
+			for(int i=0; i<3; i++) audioBattle[i].volume = curBattle.volume * Global.optionsVolumeMusic;
 		}
 		
 		PlayHomeMusic();
@@ -110,7 +110,7 @@ public class Music : MonoBehaviour
 
 	private static float CalcMusicVolume(SFX sfx)
 	{
-		float vol = curMusic.volume;
+		float vol = sfx.volume;
 
 		// The ending track follows the sound volume slider, not the music slider.
 		if(sfx.music && curMusicType != MusicType.ending)
@@ -179,7 +179,7 @@ public class Music : MonoBehaviour
 				Audio.PlaySFX(audio, Global.music.musicHome, false);
 		}
 		
-		if(!Global.player.radio) audio.volume = 0f;
+		if(Global.player != null && !Global.player.radio) audio.volume = 0f;
 	}
 
 
@@ -344,7 +344,7 @@ public class Music : MonoBehaviour
 		{
 			if(curBattle != null)
 			{
-				audioBattle[0].Stop();
+				for(int i=0; i<3; i++) audioBattle[i].Stop();
 				curBattle = null;
 			}
 			return;
@@ -380,9 +380,8 @@ public class Music : MonoBehaviour
 							else if(sqd < (near_dist*near_dist*4f)) nearby_enemies += (e.credits*0.5f);
 						}
 					}
-
-					nearby_enemies += Global.space.GetComponentsInChildren<SpaceEnemy>().Length;
 				}
+				nearby_enemies += Global.space.GetComponentsInChildren<SpaceEnemy>().Length;
 
 				// Below one regen chunk, any threat means full stress. Otherwise stress grows as
 				// hp drops: hp 25 with regenChunk 100 gives 0.75.
@@ -429,8 +428,8 @@ public class Music : MonoBehaviour
 				int ts = audioMusic.timeSamples;
 				SFX m;
 				if(enoughStressForBattleLayer) m = musicSectorPassBattle; else m = musicSectorPass;
-				m.volume = CalcMusicVolume(m);
 				Audio.PlaySFX(audioMusic, m, true);
+				audioMusic.volume = CalcMusicVolume(m);
 				audioMusic.timeSamples = ts;
 				sectorPassBattlePlaying = enoughStressForBattleLayer;
 			}

@@ -18,8 +18,8 @@ public class Particles : MonoBehaviour
 	
 
 	/// <summary>
-	/// Called before Start to set the gravity. Without it, Start takes the player's container
-	/// gravity.
+	/// Called before Start to set the gravity. Without it, or when useContainerGravity is off,
+	/// Start takes the player's container gravity.
 	/// </summary>
 	public void Init(Quaternion _gravityRot, float _gravityStrength)
 	{
@@ -27,8 +27,8 @@ public class Particles : MonoBehaviour
 		{
 			gravityRot = _gravityRot;
 			gravityStrength = _gravityStrength;
+			initDone = true;
 		}
-		initDone = true;
 	}
 	
 	public void Start()

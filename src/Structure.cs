@@ -229,6 +229,12 @@ public class Structure : MonoBehaviour
             if (glowTransform != null)
             {
                 glowMeshRenderer = glowTransform.GetComponent<MeshRenderer>();
+                if (glowMeshRenderer != null)
+                {
+                    glowMeshOrigColor = glowMeshRenderer.material.color;
+                    origShader = glowMeshRenderer.material.shader;
+                    origTexture = glowMeshRenderer.material.mainTexture;
+                }
             }
         }
         if (glowMeshRenderer != null)

@@ -49,6 +49,7 @@ public class Text
         {
             Debug.LogError("Couldn't find " + path);
             Application.Quit();
+            return;
         }
 
         XmlDocument doc = new XmlDocument();

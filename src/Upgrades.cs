@@ -36,7 +36,7 @@ public static class Upgrades
 		Add(UpgradeCategory.nailgun, "UPGRADE_N_AUTO", UpgradeEffect.nailgun_autofire, 10, false);
 		Add(UpgradeCategory.rotator, "UPGRADE_R_CLIP", UpgradeEffect.rotator_clip, 6, false);
 		Add(UpgradeCategory.rotator, "UPGRADE_R_DAMAGE", UpgradeEffect.rotator_damage, 8, false);
-		Add(UpgradeCategory.rotator, Text.Get("UPGRADE_S_LASER"), Text.Get("UPGRADE_S_LASER"), UpgradeEffect.rotator_laser, 10, false).state = UpgradeState.unavailable;
+		Add(UpgradeCategory.rotator, Text.Get("UPGRADE_S_LASER"), Text.Get("UPGRADE_S_LASER_EFF"), UpgradeEffect.rotator_laser, 10, false).state = UpgradeState.unavailable;
 		Add(UpgradeCategory.hailgun, "UPGRADE_H_CLIP", UpgradeEffect.hailgun_clip, 6, false);
 		Add(UpgradeCategory.hailgun, "UPGRADE_H_DAMAGE", UpgradeEffect.hailgun_damage, 8, false);
 		Add(UpgradeCategory.sticky, "UPGRADE_STICKY_MAX", UpgradeEffect.sticky_max, 6, false);

@@ -45,7 +45,7 @@ public class UpgradesMeta
 
         upgrades.Add(4, new UpgradeMeta(4, UpgradeEffectMeta.weapon, 46, Text.Get("METAUPGRADE_WEAPON"), Text.Get("METAUPGRADE_WEAPON_EFF")));
 
-        upgrades.Add(12, new UpgradeMeta(12, UpgradeEffectMeta.upgrade_rotator_laser, 52, Text.Get("UPGRADE_S_LASER"), Text.Get("MENUUPGRADES_CAT_UPG", sixshooter) + " " + Text.Get("UPGRADE_S_LASER")));
+        upgrades.Add(12, new UpgradeMeta(12, UpgradeEffectMeta.upgrade_rotator_laser, 52, Text.Get("UPGRADE_S_LASER"), Text.Get("MENUUPGRADES_CAT_UPG", sixshooter) + " " + Text.Get("UPGRADE_S_LASER_EFF")));
 
         upgrades.Add(3, new UpgradeMeta(3, UpgradeEffectMeta.upgrade_melee, 58, Text.Get("UPGRADE_FIST"), Text.Get("MENUUPGRADES_CAT_UPG", tool) + " " + Text.Get("UPGRADE_FIST_EFF")));
 

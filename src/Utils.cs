@@ -65,12 +65,12 @@ public class Utils {
 	}
 
 	/// <summary>
-	/// Destroys children depth-first and then ob itself. A transform equal to Global.player is left
-	/// alone together with its children.
+	/// Destroys children depth-first and then ob itself. The player's transform is left alone
+	/// together with its children.
 	/// </summary>
 	public static void DestroyRecursively (Transform ob) {
 		if (ob == null) return;
-		if (ob == Global.player) return;
+		if (Global.player != null && ob == Global.player.transform) return;
 
 		// Walks the indices backwards so they stay valid while children are handled.
 		for (int i=ob.GetChildCount()-1; i>=0; i--) {
@@ -93,7 +93,7 @@ public class Utils {
 		closest_dist = 1000000;
 		vertex = pos;
 		foreach (Vector3 v in mesh.vertices) {
-			float dist = (v - pos).sqrMagnitude;
+			float dist = (sub_transform.TransformPoint(v) - pos).sqrMagnitude;
 			if (dist < closest_dist) {
 				closest_dist = dist;
 				vertex = v;
@@ -217,7 +217,7 @@ public class Utils {
 			if ( (f >= 'a' && f <= 'z') // lowercase
 				|| (f >= 'A' && f <= 'Z') // uppercase
 				|| (f >= '0' && f <= '9') // numeric
-				|| (other_allowed.IndexOf(f) > 0) // special chars
+				|| (other_allowed.IndexOf(f) >= 0) // special chars
 				) {
 				filter += name[i];
 			}
@@ -237,7 +237,7 @@ public class Utils {
 			if ( (f >= 'a' && f <= 'z') // lowercase
 				|| (f >= 'A' && f <= 'Z') // uppercase
 				|| (f >= '0' && f <= '9') // numeric
-				|| (other_allowed.IndexOf(f) > 0) // special chars
+				|| (other_allowed.IndexOf(f) >= 0) // special chars
 				) {
 				filter += name[i];
 			}

@@ -94,13 +94,28 @@ public class MenuTests
 		Assert.Empty(Engine.errors);
 	}
 
+	/// <summary>
+	/// With the music at 75%, the pass's calm music turns to its battle variant as the player's
+	/// health runs low, at the same volume.
+	/// </summary>
 	[Fact]
-	public void APassFoundShowsItselfAmongTheResults()
+	public void APassFoundShowsItselfAmongTheResults_ItsMusicTurnsToBattleAtTheSameVolume()
 	{
-		Player p = Game.Start(Platform.login, GameMode.arcade, "A268");
+		Game.Boot();
+		Game.Click("Options");
+		Game.Click("Music volume: 100%");
+		Game.Click("Back");
+		Player p = Game.NewGame(GameMode.arcade, "A268");
 		Container c = Game.PullLeverAndEnter();
 		Game.WalkTo(c, Game.Tile(c, "sector_pass"));
 		Assert.True(p.sectorPassTaken);
+		AudioSource music = Global.music.audioSourceMusic;
+		Engine.Frames(60);
+		Assert.Equal("musicSectorPass", music.clip.name);
+		Assert.Equal(0.75f, music.volume, 3);
+		Engine.Frames(580);
+		Assert.Equal("musicSectorPassBattle", music.clip.name);
+		Assert.Equal(0.75f, music.volume, 3);
 		Assert.Contains("[label] Sector pass found", Game.Leave());
 		Assert.Empty(Engine.errors);
 	}

@@ -162,6 +162,7 @@ public class OnlineTests
 			if (Global.music.audioSourceBattle1.isPlaying) layer1 = Global.music.audioSourceBattle1.clip.name;
 		}
 		Assert.EndsWith("1", layer1);
+		Assert.Equal(Global.music.audioSourceBattle0.volume, Global.music.audioSourceBattle1.volume);
 		Assert.Empty(Engine.errors);
 	}
 }
