@@ -41,9 +41,9 @@ public class Box : MonoBehaviour {
         
         foreach(ResourceObject ro in contents) {
             GameObject go = Resource.Spawn(c, transform.position, ro, false, false);
-            // A spawned self-destruct is made non-interactive and its countdown starts at once.
-            if(ro == ResourceObject.selfdestruct && go != null) { go.GetComponent<Interactive>().disabled = true; go.GetComponent<Countdown>().Trigger(); }
             if(go != null) {
+                // A spawned self-destruct is made non-interactive and its countdown starts at once.
+                if(ro == ResourceObject.selfdestruct) { go.GetComponent<Interactive>().disabled = true; go.GetComponent<Countdown>().Trigger(); }
                 ContainerObject cob = go.GetComponent<ContainerObject>();
                 // Spawned items get the crate's jumpOnSpawn as vertical motion.
                 if(cob != null) cob.vertMotion = jumpOnSpawn;
